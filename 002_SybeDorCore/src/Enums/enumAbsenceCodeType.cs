@@ -1,0 +1,12 @@
+/*
+ * Absence code kinds: a whole day or single hours.
+ */
+namespace SybeDor.Core.Enums
+{
+    public enum enumAbsenceCodeType
+    {
+        NotSet = 1,
+        Day = 1,
+        Hour = 2
+    }
+}

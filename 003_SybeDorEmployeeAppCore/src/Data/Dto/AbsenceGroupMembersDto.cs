@@ -1,0 +1,19 @@
+/*
+ * Carries one group member's absence data: the name, a list of documentation states, the absence
+ * type and a selection flag.
+ */
+using System.Collections.Generic;
+using SybeDor.EmployeeApp.Core.Enums;
+
+namespace SybeDor.EmployeeApp.Core.Data.Dto
+{
+  public class AbsenceGroupMembersDto
+  {
+    public int Id { get; set; }
+    public string FirstName { get; set; }
+    public string LastName { get; set; }
+    public List<enumAbsenceDocumentation> AbsenceDocumentation { get; set; }
+    public enumAbsenceType AbsenceType { get; set; }
+    public bool IsSelected { get; set; }
+  }
+}

@@ -1,0 +1,56 @@
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using System.Collections.Generic;
+using SybeDor.EmployeeApp.Droid.Models;
+
+namespace SybeDor.EmployeeApp.Droid.Adapter
+{
+    public class SettingsAdapter : ArrayAdapter<SettingsCellViewModel>
+    {
+        private readonly IList<SettingsCellViewModel> _userSettingsDictionary;
+
+        public SettingsAdapter(Context context, IList<SettingsCellViewModel> list) : base(context, 0, list)
+        {
+            _userSettingsDictionary = list;
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var itemViewModel = GetItem(position);
+
+            if (!itemViewModel.IsDefaultButton)
+            {
+                convertView = convertView ?? (Context as Activity).LayoutInflater.Inflate(Resource.Layout.settings_cell, parent, false);
+                convertView.FindViewById<TextView>(Resource.Id.title).Text = itemViewModel.Title;
+                convertView.FindViewById<TextView>(Resource.Id.value).Text = itemViewModel.Value;
+                convertView.FindViewById<ImageView>(Resource.Id.rightarrow).Visibility = itemViewModel.HasArrow ? ViewStates.Visible : ViewStates.Invisible;
+            }
+            else
+            {
+                convertView = convertView ?? (Context as Activity).LayoutInflater.Inflate(Resource.Layout.settings_button_cell, parent, false);
+                convertView.FindViewById<TextView>(Resource.Id.button_title).Text = itemViewModel.Value;
+                convertView.FindViewById<ImageView>(Resource.Id.rightarrowbutton).Visibility = itemViewModel.HasArrow ? ViewStates.Visible : ViewStates.Invisible;
+                var switchButton = convertView.FindViewById<Switch>(Resource.Id.notification_switch);
+                if (itemViewModel.HasSwitch)
+                {
+                    switchButton.Visibility = ViewStates.Visible;
+                    switchButton.Checked = itemViewModel.IsChecked;
+                    switchButton.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs args) =>
+                    {
+                        itemViewModel.OnClickAction(sender, args);
+                    };
+                }
+                else
+                {
+                    switchButton.Visibility = ViewStates.Invisible;
+                }
+            }
+
+            return convertView;
+        }
+
+        public override int Count => _userSettingsDictionary.Count;
+    }
+}

@@ -1,0 +1,10 @@
+namespace SybeDor.EmployeeApp.Droid.Enums
+{
+    public enum enumPickerType
+    {
+        Single,
+        Multiple,
+        Hybrid
+        
+    }
+}

@@ -1,0 +1,9 @@
+using SybeDor.Core.Models;
+
+namespace SybeDor.EmployeeApp.Droid.Interfaces
+{
+    public interface IDayPickerListener
+    {
+        void OnDaySelected(DayPickerModel selectedDay);
+    }
+}
