@@ -16,7 +16,7 @@ namespace SybeDor.Core.Helper
     {
         public static int GetAttemptsCount(IStorageService storageService, enumPassCodeViewStatus passCodeViewStatus)
         {
-            if (passCodeViewStatus != enumPassCodeViewStatus.EnterPassCodeOnAppStart)
+            if (passCodeViewStatus != enumPassCodeViewStatus.AfterAppLaunch)
                 return Globals.MaxPinCodeAttemptsCount;
 
             var userAttemptsForPassCode =
@@ -29,7 +29,7 @@ namespace SybeDor.Core.Helper
         public static void SetAttemptsCount(IStorageService storageService, int attemptsCount,
             enumPassCodeViewStatus passCodeViewStatus)
         {
-            if (passCodeViewStatus != enumPassCodeViewStatus.EnterPassCodeOnAppStart)
+            if (passCodeViewStatus != enumPassCodeViewStatus.AfterAppLaunch)
                 return;
 
             // Reaching the limit stores an empty string, which resets the next GetAttemptsCount to

@@ -26,7 +26,7 @@ namespace SybeDor.Core.Service
             // Starts as an empty dictionary, so a success response whose body deserializes to null
             // still returns an empty dictionary rather than null.
             var returnList = new Dictionary<string, string>();
-            var rawResponse = await _clientConnection.SendGetWithoutAuthorization("https://school.example/webapi/Municipality/GetMunicipalities");
+            var rawResponse = await _clientConnection.SendGetWithoutAuthorization(AppData.BravitixMobileApi.GetMunicipalitiesForParentAppUrl);
 
             if (rawResponse.IsSuccessStatusCode)
             {
@@ -57,7 +57,7 @@ namespace SybeDor.Core.Service
         public async Task<Dictionary<string, string>> GetMunicipalitiesForEmployeeApp()
         {
             var returnList = new Dictionary<string, string>();
-            var rawResponse = await _clientConnection.SendGetWithoutAuthorization("https://school.example/webapi/Municipality/GetMunicipalitiesForEmployeeApp");
+            var rawResponse = await _clientConnection.SendGetWithoutAuthorization(AppData.BravitixMobileApi.GetMunicipalitiesForEmployeeAppUrl);
 
             if (rawResponse.IsSuccessStatusCode)
             {

@@ -23,7 +23,7 @@ namespace SybeDor.Core.Service
 
         public async Task<DateTime> GetServerDateTime()
         {
-            var response = await _clientConnection.GetRawResponse("https://school.example/webapi/Session/GetServerDateTime");
+            var response = await _clientConnection.GetRawResponse(AppData.BravitixMobileApi.ServerDateTimeUrl);
             var result = await response.Content.ReadAsStringAsync();
 
             if (response.IsSuccessStatusCode)

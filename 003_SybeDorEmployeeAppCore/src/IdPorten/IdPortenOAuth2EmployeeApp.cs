@@ -55,7 +55,7 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
             }
             else
             {
-                RaiseErrorEvent(enumIdPortenErrorType.BadCode, "Bad code: " + url.Query);
+                RaiseErrorEvent(enumIdPortenErrorType.AuthenticationCodeParseFailed, "Bad code: " + url.Query);
             }
         }
 
@@ -93,14 +93,14 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
                         }
                         else
                         {
-                            RaiseErrorEvent(enumIdPortenErrorType.ErrorInUserInfo, $"Response: {dataResponse}");
+                            RaiseErrorEvent(enumIdPortenErrorType.UserInfoRetrievalFailed, $"Response: {dataResponse}");
                         }
                     }
                 }
                 else
                 {
                     // A failed token exchange ends the flow here, and no user info is requested.
-                    RaiseErrorEvent(enumIdPortenErrorType.ErrorInGettingAccessToken, $"Response: {response}");
+                    RaiseErrorEvent(enumIdPortenErrorType.AccessTokenRetrievalFailed, $"Response: {response}");
                 }
             }
         }

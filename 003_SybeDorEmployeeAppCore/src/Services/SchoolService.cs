@@ -38,7 +38,7 @@ namespace SybeDor.EmployeeApp.Core.Services
 
         public async Task<System.DateTime> GetServerDateTime()
         {
-            var response = await _clientConnection.GetRawResponse("https://timeserver.example/webapi/Session/GetServerDateTime");
+            var response = await _clientConnection.GetRawResponse(AppData.BravitixMobileApi.ServerDateTimeUrl);
             var timeAsTicks = await _clientConnection.ParseJsonResponse<long>(response, $"Exception in SchoolService - GetServerDateTime: {(int)response.StatusCode} {response.StatusCode}");
             return new System.DateTime(timeAsTicks);
         }

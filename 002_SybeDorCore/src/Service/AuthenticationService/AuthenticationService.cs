@@ -85,7 +85,7 @@ namespace SybeDor.Core.Service.AuthenticationService
         /// </summary>
         private async Task<bool> IsUserAuthorized()
         {
-            var rawResponse = await _clientConnection.GetRawResponse("https://school.example/webapi/Session/CheckIfAuthorized");
+            var rawResponse = await _clientConnection.GetRawResponse(AppData.BravitixMobileApi.CheckIfAuthorizedUrl);
             if (rawResponse.IsSuccessStatusCode)
             {
                 return true;
@@ -118,7 +118,7 @@ namespace SybeDor.Core.Service.AuthenticationService
                 FirebaseTokenId = string.IsNullOrEmpty(firebaseToken) ? " " : firebaseToken
             };
 
-            var rawResponse = await _clientConnection.PostRawResponse("https://school.example/webapi/Session/Logout", JsonConvert.SerializeObject(model));
+            var rawResponse = await _clientConnection.PostRawResponse(AppData.BravitixMobileApi.LogoutUrl, JsonConvert.SerializeObject(model));
             return rawResponse.IsSuccessStatusCode;
         }
 

@@ -193,7 +193,7 @@ namespace SybeDor.Core.Service.UserService
                 { "type", type }
             };
 
-            var rawResponse = await _clientConnection.GetRawResponse("https://school.example/webapi/Session/SessionBegins", parameters);
+            var rawResponse = await _clientConnection.GetRawResponse(AppData.BravitixMobileApi.SessionBeginsUrl, parameters);
 
             return rawResponse.IsSuccessStatusCode;
         }
@@ -209,7 +209,7 @@ namespace SybeDor.Core.Service.UserService
                 { "type", type.ToString() }
             };
 
-            var rawResponse = await _clientConnection.GetRawResponse("https://school.example/webapi/Session/GetAppVersionByType", parameters);
+            var rawResponse = await _clientConnection.GetRawResponse(AppData.BravitixMobileApi.GetMobileAppVersionByTypeUrl, parameters);
 
             if (rawResponse.IsSuccessStatusCode)
             {

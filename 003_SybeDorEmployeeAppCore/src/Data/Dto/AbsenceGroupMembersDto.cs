@@ -16,4 +16,22 @@ namespace SybeDor.EmployeeApp.Core.Data.Dto
     public enumAbsenceType AbsenceType { get; set; }
     public bool IsSelected { get; set; }
   }
+
+  public class HourAbsenceDto : DayAbsenceDto
+  {
+    public int MinutesAbsent { get; set; }
+    public int SessionNumber { get; set; }
+  }
+
+  public class DayAbsenceDto
+  {
+    public string Comment { get; set; }
+    public enumAbsenceDocumentation AbsenceDocumentation { get; set; }
+  }
+
+  public class SchoolDayStartEndTimeDto
+  {
+    public long SchoolDayStartTime { get; set; }
+    public long SchoolDayEndTime { get; set; }
+  }
 }
