@@ -20,7 +20,6 @@ namespace SybeDor.EmployeeApp.Droid
     using SybeDor.Core.Helper;
     using SybeDor.Core.Interface;
     using SybeDor.EmployeeApp.Core.IdPorten;
-    using XLabs.Ioc;
 
     [Application]
     public class BravitixEmployeeDroidApplication : Application

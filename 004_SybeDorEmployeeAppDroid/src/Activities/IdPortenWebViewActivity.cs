@@ -1,5 +1,4 @@
 using System;
-using SybeDor.CommonAndroid;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;

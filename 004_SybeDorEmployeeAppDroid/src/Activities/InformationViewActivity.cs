@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Xamarin.Essentials;
-using SybeDor.CommonAndroid;
 using SybeDor.Core.Data.AppData;
 using SybeDor.EmployeeApp.Droid.IoC;
 using SybeDor.Translations;
@@ -153,7 +152,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             _progressBar.Visibility = ViewStates.Visible;
 
             Intent intent;
-            var mobileAppData = await ExecuteWithExceptionHandlingAsync(() => MobileUserService.GetMobileAppVersion(SybeDor.Core.Enums.enumMobileAppVersion.EmployeeApp));
+            var mobileAppData = await ExecuteWithExceptionHandlingAsync(() => MobileUserService.GetMobileAppVersion(SybeDor.Core.Enums.enumMobileAppVersion.EmployeeAndroid));
             if (mobileAppData != null)
             {
                 if (mobileAppData.Item1 > AppInfo.Version.Major || mobileAppData.Item2 > AppInfo.Version.Minor)

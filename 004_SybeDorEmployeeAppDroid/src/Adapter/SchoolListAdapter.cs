@@ -66,7 +66,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
             convertView = convertView ?? (Context as Activity).LayoutInflater.Inflate(Resource.Layout.asccess_pass_code_row_layout, parent, false);
             var number = GetItem(position);
 
-            if (_passCodeActivityInfo.Item1 == SybeDor.Core.Enums.enumPassCodeViewStatus.AccessPassCodeView || _isFirstTime)
+            if (_passCodeActivityInfo.Item1 == SybeDor.Core.Enums.enumPassCodeViewStatus.AfterAppLaunch || _isFirstTime)
             {
                 if (_passCodeActivityInfo.Item2 == position)
                 {

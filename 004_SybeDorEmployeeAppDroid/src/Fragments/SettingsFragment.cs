@@ -22,7 +22,6 @@ using SybeDor.EmployeeApp.Droid.IoC;
 using Android.App;
 using SybeDor.EmployeeApp.Droid.Activities;
 using AndroidX.AppCompat.Widget;
-using SybeDor.EmployeeApp.Droid.Helpers;
 
 namespace SybeDor.EmployeeApp.Droid.Fragments
 {
