@@ -1,0 +1,298 @@
+/*
+ * The stand-in device's public face, in place of a phone and its user: starts the app's
+ * [Application] class and its MainLauncher activity, runs the commands of the start program
+ * (screen, tap, type, pick, swipe, seek, back, finger, network, home, quit) on the UI thread,
+ * waits until the app is idle and prints the screen: the top activity, its toolbar title, each
+ * visible view with its id name, type and state, list rows expanded, a dialog last.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using Google.Android.Material.BottomNavigation;
+using Google.Android.Material.Tabs;
+
+namespace Android.Device
+{
+    public static class DeviceHost
+    {
+        private static readonly TimeSpan IdleTimeout = TimeSpan.FromSeconds(60);
+
+        /// <summary>The activity on top of the stack, or null when the app is closed.</summary>
+        public static Activity TopActivity => DeviceState.Top;
+
+        /// <summary>The app's version as the device knows it (manifest versionName, else the assembly's version).</summary>
+        public static string AppVersion => DeviceState.AppVersion;
+
+        /// <summary>Whether the device's network is on (the `network` command).</summary>
+        public static bool NetworkOn => DeviceState.NetworkOn;
+
+        /// <summary>The device's data folder: SYBEDOR_DEVICE_DIR, else ./device-data.</summary>
+        public static string DataDirectory => DeviceState.DataDirectory;
+
+        /// <summary>
+        /// Starts the app: creates the [Application] class of the assembly (by its (IntPtr,
+        /// JniHandleOwnership) constructor), calls OnCreate, then starts the activity marked
+        /// MainLauncher = true. A device already running is shut down first. Returns the screen.
+        /// </summary>
+        public static string Start(Assembly app)
+        {
+            if (DeviceState.App != null)
+                Quit();
+            DeviceState.Reset(app);
+            DeviceState.Run(() =>
+            {
+                var type = app.GetTypes().FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
+                var handle = type?.GetConstructor(new[] { typeof(IntPtr), typeof(Android.Runtime.JniHandleOwnership) });
+                DeviceState.Application = type == null ? new Application()
+                    : handle != null ? (Application)handle.Invoke(new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer })
+                    : (Application)Activator.CreateInstance(type);
+                DeviceState.Application.OnCreate();
+                var launcher = app.GetTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
+                               ?? throw new InvalidOperationException("The app has no activity with MainLauncher = true.");
+                DeviceState.Launch(new Intent(DeviceState.Application, launcher) { Action = "android.intent.action.MAIN" }, null, null, -1);
+            });
+            DeviceState.WaitIdle(IdleTimeout);
+            return Screen();
+        }
+
+        /// <summary>Runs one command, waits until the app is idle and returns the screen (or why the command did nothing).</summary>
+        public static string Execute(string command)
+        {
+            var parts = (command ?? string.Empty).Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return Screen();
+            if (DeviceState.App == null) return "! the device has not started";
+            string note;
+            try
+            {
+                note = parts[0] switch
+                {
+                    "screen" => null,
+                    "tap" when parts.Length >= 2 => OnUi(() => Tap(string.Join(' ', parts.Skip(1)))),
+                    "type" when parts.Length >= 2 => OnUi(() => Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty)),
+                    "pick" when parts.Length == 3 && int.TryParse(parts[2], out var n) => OnUi(() => Pick(parts[1], n)),
+                    "swipe" when parts.Length == 3 && int.TryParse(parts[2], out var n) => OnUi(() => Swipe(parts[1], n)),
+                    "seek" when parts.Length == 3 && int.TryParse(parts[2], out var n) => OnUi(() => Seek(parts[1], n)),
+                    "back" => OnUi(Back),
+                    "finger" when parts.Length == 2 && (parts[1] == "ok" || parts[1] == "wrong") => OnUi(() => Finger(parts[1] == "ok")),
+                    "network" when parts.Length == 2 && (parts[1] == "on" || parts[1] == "off") => Network(parts[1] == "on"),
+                    "home" when parts.Length == 2 && int.TryParse(parts[1], out var seconds) && seconds >= 0 => Home(seconds),
+                    "quit" => Quit(),
+                    _ => "? commands: screen | tap <id or text> | type <id> <text> | pick <id> <n> | swipe <id> <n> | seek <id> <value> | back | finger ok|wrong | network on|off | home <seconds> | quit"
+                };
+            }
+            catch (Exception e) when (e is ArgumentException || e is InvalidOperationException && DeviceState.App != null)
+            {
+                note = "! " + e.Message;
+            }
+            if (parts[0] == "quit" || note?.StartsWith("?") == true) return note;
+            DeviceState.WaitIdle(IdleTimeout);
+            var screen = Screen();
+            return note == null ? screen : note + "\n" + screen;
+        }
+
+        /// <summary>The screen as the device shows it now.</summary>
+        public static string Screen()
+        {
+            if (DeviceState.App == null) return "== (the device has not started)";
+            string text = null;
+            DeviceState.Run(() => text = Snapshot.Take().Text);
+            lock (DeviceState.Crashes)
+            {
+                if (DeviceState.Crashes.Count > 0)
+                    text += string.Concat(DeviceState.Crashes.Select(c => "\n! crash: " + c));
+                DeviceState.Crashes.Clear();
+            }
+            return text;
+        }
+
+        /// <summary>Closes the app: every activity is finished and destroyed.</summary>
+        public static string Quit()
+        {
+            if (DeviceState.App == null) return "bye";
+            DeviceState.Run(() =>
+            {
+                foreach (var activity in DeviceState.Stack.AsEnumerable().Reverse().ToList())
+                    DeviceState.Destroy(activity, false);
+            });
+            DeviceState.WaitIdle(TimeSpan.FromSeconds(5));
+            DeviceState.App = null;
+            return "bye";
+        }
+
+        private static string OnUi(Func<string> action)
+        {
+            string note = null;
+            DeviceState.Run(() => note = action());
+            return note;
+        }
+
+        private static string Tap(string target)
+        {
+            var snapshot = Snapshot.Take();
+            var entry = snapshot.Find(target) ?? throw new ArgumentException($"nothing on the screen is '{target}'");
+            if (entry.Tap != null)
+            {
+                entry.Tap();
+                return null;
+            }
+            return Click(entry.View, snapshot);
+        }
+
+        /// <summary>A touch goes to the view or the nearest parent that listens for clicks, else to the list row it is in.</summary>
+        private static string Click(View view, Snapshot snapshot)
+        {
+            for (var v = view; v != null; v = v.Parent as View)
+                if (!v.Enabled) return $"{Snapshot.Name(view)} is disabled";
+            if (view is CompoundButton button)
+            {
+                button.Checked = !button.Checked;
+                button.RaiseClick();
+                return null;
+            }
+            for (var v = view; v != null; v = v.Parent as View)
+            {
+                if (v.HasClick)
+                {
+                    v.RaiseClick();
+                    return null;
+                }
+                if (snapshot.RowOf(v) is Row row && row.Tap != null)
+                {
+                    row.Tap();
+                    return null;
+                }
+                if (v is EditText)
+                {
+                    v.RequestFocus();
+                    return null;
+                }
+            }
+            return $"nothing happens on {Snapshot.Name(view)}";
+        }
+
+        private static View ById(Snapshot snapshot, string id) =>
+            snapshot.Entries.FirstOrDefault(e => e.View != null && e.Id == id)?.View ?? throw new ArgumentException($"no view '{id}' on the screen");
+
+        private static string Type(string id, string text)
+        {
+            var view = ById(Snapshot.Take(), id) as EditText ?? throw new ArgumentException($"'{id}' is no text field");
+            if (!view.Enabled) return $"{id} is disabled";
+            view.RequestFocus();
+            view.Text = text;
+            return null;
+        }
+
+        private static string Pick(string id, int n)
+        {
+            var snapshot = Snapshot.Take();
+            var view = ById(snapshot, id);
+            switch (view)
+            {
+                case TabLayout tabs:
+                    (tabs.GetTabAt(n) ?? throw new ArgumentException($"{id} has no tab {n}")).Select();
+                    return null;
+                case BottomNavigationView navigation when n >= 0 && n < navigation.Items.Items.Count:
+                    navigation.Select(navigation.Items.Items[n]);
+                    return null;
+                case RecyclerView list:
+                    var holder = list.HolderAt(n);
+                    var target = Snapshot.Descendants(holder.ItemView).FirstOrDefault(v => v.HasClick && v.Visibility == ViewStates.Visible)
+                                 ?? throw new ArgumentException($"row {n} of {id} does not listen for touches");
+                    return Click(target, snapshot);
+            }
+            var rows = view.Rows() ?? throw new ArgumentException($"'{id}' is no list");
+            var row = rows.Where(r => r.Tap != null).ElementAtOrDefault(n) ?? throw new ArgumentException($"{id} has no item {n}");
+            row.Tap();
+            return null;
+        }
+
+        private static string Swipe(string id, int n)
+        {
+            var list = ById(Snapshot.Take(), id) as RecyclerView ?? throw new ArgumentException($"'{id}' is no RecyclerView");
+            var callback = list.TouchHelper?.TouchCallback ?? throw new ArgumentException($"the rows of {id} can't be swiped");
+            var holder = list.HolderAt(n);
+            var directions = (callback.GetMovementFlags(list, holder) >> 8) & 0xff;
+            if (directions == 0) return $"row {n} of {id} can't be swiped";
+            callback.OnSwiped(holder, (directions & ItemTouchHelper.Left) != 0 ? ItemTouchHelper.Left : directions & -directions);
+            return null;
+        }
+
+        private static string Seek(string id, int value)
+        {
+            var bar = ById(Snapshot.Take(), id) as SeekBar ?? throw new ArgumentException($"'{id}' is no SeekBar");
+            bar.Seek(value);
+            return null;
+        }
+
+        private static string Back()
+        {
+            var top = DeviceState.Top;
+            if (top == null) return "the app is closed";
+            var dialog = top.Dialogs.LastOrDefault();
+            if (dialog != null)
+            {
+                if (!dialog.Cancelable) return "the dialog can't be cancelled";
+                dialog.Cancel();
+                return null;
+            }
+            top.OnBackPressed();
+            return null;
+        }
+
+        private static string Finger(bool ok)
+        {
+            if (DeviceState.Fingerprint is not var (crypto, callback) || callback == null)
+                return "no app is waiting for a fingerprint";
+            if (ok)
+            {
+                DeviceState.Fingerprint = null;
+                callback.OnAuthenticationSucceeded(new AndroidX.Core.Hardware.Fingerprint.FingerprintManagerCompat.AuthenticationResult(crypto));
+            }
+            else
+            {
+                callback.OnAuthenticationFailed();
+            }
+            return null;
+        }
+
+        private static string Network(bool on)
+        {
+            DeviceState.NetworkOn = on;
+            return null;
+        }
+
+        /// <summary>
+        /// Leaves the app for a while: the top activity pauses, the application gets
+        /// OnTrimMemory(UiHidden) and the activity stops; the device then waits that many seconds
+        /// of real time (the app reads the clock itself) and brings the activity back.
+        /// </summary>
+        private static string Home(int seconds)
+        {
+            Activity top = null;
+            DeviceState.Run(() =>
+            {
+                top = DeviceState.Top;
+                if (top == null) return;
+                DeviceState.Pause(top);
+                DeviceState.Application.OnTrimMemory(TrimMemory.UiHidden);
+                DeviceState.Stop(top);
+            });
+            if (top == null) return "the app is closed";
+            DeviceState.WaitIdle(IdleTimeout);
+            Thread.Sleep(TimeSpan.FromSeconds(seconds));
+            DeviceState.Run(() =>
+            {
+                if (DeviceState.Top != null) DeviceState.Resume(DeviceState.Top);
+            });
+            return null;
+        }
+    }
+}

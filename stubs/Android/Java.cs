@@ -1,0 +1,115 @@
+/*
+ * Stand-in for Mono.Android's Java bridge: Java.Lang (Object, ICharSequence, String), Java.IO.File,
+ * Javax.Crypto and Android.Runtime. Values of the project wrap plain .NET values; nothing crosses
+ * to a Java VM.
+ */
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Android.Runtime
+{
+    public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
+
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue | AttributeTargets.Property)]
+    public sealed class GeneratedEnumAttribute : Attribute { }
+}
+
+namespace Java.Lang
+{
+    public class Object : IDisposable
+    {
+        private readonly object _value;
+
+        public Object() { }
+
+        public Object(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { Handle = handle; }
+
+        private Object(object value) { _value = value; }
+
+        public IntPtr Handle { get; }
+
+        public void Dispose() => GC.SuppressFinalize(this);
+
+        public override string ToString() => _value?.ToString() ?? base.ToString();
+
+        public override bool Equals(object obj) => _value != null && obj is Object other ? Equals(_value, other._value) : base.Equals(obj);
+
+        public override int GetHashCode() => _value?.GetHashCode() ?? base.GetHashCode();
+
+        public static implicit operator Object(int value) => new Object(value);
+        public static implicit operator Object(long value) => new Object(value);
+        public static implicit operator Object(bool value) => new Object(value);
+        public static implicit operator Object(string value) => value == null ? null : new Object(value);
+        public static explicit operator int(Object value) => Convert.ToInt32(value._value);
+        public static explicit operator long(Object value) => Convert.ToInt64(value._value);
+        public static explicit operator bool(Object value) => (bool)value._value;
+        public static explicit operator string(Object value) => value?._value?.ToString();
+    }
+
+    public interface ICharSequence : IEnumerable<char>
+    {
+        char CharAt(int index);
+        int Length();
+        string ToString();
+    }
+
+    public class String : Object, ICharSequence
+    {
+        private readonly string _text;
+
+        public String(string text) { _text = text ?? string.Empty; }
+
+        public char CharAt(int index) => _text[index];
+        public int Length() => _text.Length;
+        public override string ToString() => _text;
+        public IEnumerator<char> GetEnumerator() => _text.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class Exception : System.Exception
+    {
+        public Exception() { }
+        public Exception(string message) : base(message) { }
+    }
+}
+
+namespace Java.IO
+{
+    public class File : Java.Lang.Object
+    {
+        public File(string path) { Path = path; }
+
+        public string Path { get; }
+        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
+        public bool Readable { get; private set; } = true;
+
+        public bool SetReadable(bool readable)
+        {
+            Readable = readable;
+            return System.IO.File.Exists(Path);
+        }
+
+        public override string ToString() => Path;
+    }
+}
+
+namespace Javax.Crypto
+{
+    public class BadPaddingException : Java.Lang.Exception { }
+
+    public class IllegalBlockSizeException : Java.Lang.Exception { }
+
+    /// <summary>A cipher that the fingerprint unlocks: AES with a key made for it.</summary>
+    public class Cipher : Java.Lang.Object
+    {
+        private readonly System.Security.Cryptography.Aes _aes = System.Security.Cryptography.Aes.Create();
+
+        public byte[] DoFinal(byte[] input)
+        {
+            using var encryptor = _aes.CreateEncryptor();
+            return encryptor.TransformFinalBlock(input, 0, input.Length);
+        }
+    }
+}
