@@ -305,11 +305,14 @@ namespace SchoolApi
                 var unread = list.Count(m => UnreadBy(m, Id(me)));
                 return new { Messages = list.Select(m => Row(m, Id(me), other.Id, m.Pupil, unread)).ToList(), UnreadMesagesCount = unread, CanSendMessage = other.App };
             });
-            Message NewMessage(Access me, School s, JToken body, List<int> to, int pupil, Guid? group) => new Message
+            Message NewMessage(Access me, School s, JToken body, List<int> to, int pupil, Guid id) => new Message
             {
-                Id = Guid.NewGuid(), Group = group, School = s.Id, From = Id(me), To = to, Pupil = pupil, Title = (string)body["Title"],
+                Id = id, School = s.Id, From = Id(me), To = to, Pupil = pupil, Title = (string)body["Title"],
                 Text = string.IsNullOrWhiteSpace((string)body["Text"]) ? throw new Fail(400) : (string)body["Text"], Sent = DateTime.Now
             };
+            // A sent message keeps the id the app gave it unless that is empty or taken; a group message is
+            // one record per pupil (to the parents chosen) or employee, all under the one id.
+            Guid NewId(Guid? id) => id is Guid g && g != Guid.Empty && db.Messages.All(m => m.Id != g) ? g : Guid.NewGuid();
             Post("EmployeeParticipants/SendMessage", (me, body) =>
             {
                 var s = db.SchoolOf(me, (string)body["SchoolId"]);
@@ -318,11 +321,7 @@ namespace SchoolApi
                 var parents = pupil == 0 ? new List<int>() : MyPupil(s, me, pupil).Parents;
                 if (to.Count == 0 || to.Any(r => !parents.Contains(r) && !s.Employees.Contains(r)))
                     throw new Fail(400);
-                var message = NewMessage(me, s, body, to, pupil, null);
-                var id = (Guid?)body["IdMessage"] ?? Guid.Empty;
-                if (id != Guid.Empty && db.Messages.All(m => m.Id != id))
-                    message.Id = id;
-                db.Messages.Add(message);
+                db.Messages.Add(NewMessage(me, s, body, to, pupil, NewId((Guid?)body["IdMessage"])));
                 return true;
             });
             Post("EmployeeParticipants/SendGroupMessage", (me, body) =>
@@ -331,16 +330,14 @@ namespace SchoolApi
                 var alternative = (int?)body["AlternativeForReceiversWithoutApp"] ?? 0;
                 if (body["MessageReceiversIdsDictionary"] is not JObject receivers || receivers.Count == 0 || alternative == 2 && !s.Sms)
                     throw new Fail(400);
-                var group = (Guid?)body["MessageId"] ?? Guid.Empty;
-                if (group == Guid.Empty)
-                    group = Guid.NewGuid();
+                var id = NewId((Guid?)body["MessageId"]);
                 var made = receivers.Properties().Select(x =>
                 {
                     var member = int.TryParse(x.Name, out var n) ? n : throw new Fail(400);
                     var parents = x.Value.Select(p => (int)p).ToList();
                     if (parents.Count == 0 ? !s.Employees.Contains(member) : parents.Any(p => !MyPupil(s, me, member).Parents.Contains(p)))
                         throw new Fail(400);
-                    var message = NewMessage(me, s, body, parents.Count == 0 ? new List<int> { member } : parents, parents.Count == 0 ? 0 : member, group);
+                    var message = NewMessage(me, s, body, parents.Count == 0 ? new List<int> { member } : parents, parents.Count == 0 ? 0 : member, id);
                     message.AlternativeForReceiversWithoutApp = alternative;
                     return message;
                 }).ToList();
@@ -351,7 +348,7 @@ namespace SchoolApi
             {
                 var s = db.SchoolOf(me, c.Request.Query["schoolId"]);
                 var id = QueryGuid(c, "messageId");
-                var sent = db.Messages.Where(m => m.School == s.Id && m.From == Id(me) && (m.Id == id || m.Group == id)).ToList();
+                var sent = db.Messages.Where(m => m.School == s.Id && m.From == Id(me) && m.Id == id).ToList();
                 return sent.Count == 0 ? throw new Fail(404) : sent.SelectMany(m => m.To.Select(r => new
                 {
                     ReceiverFullName = Name(r),

@@ -61,7 +61,7 @@ namespace SchoolApi
 
     public class Message
     {
-        public Guid Id, School; public Guid? Group; public int From, Pupil; public List<int> To = new();
+        public Guid Id, School; public int From, Pupil; public List<int> To = new();
         public string Title, Text; public DateTime Sent; public bool Notification; public int AlternativeForReceiversWithoutApp;
         public Dictionary<int, DateTime> ReadBy = new();
         public List<Attachment> Attachments = new();
