@@ -3,7 +3,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
 using Android.Widget;
-using Java.Interop;
 using SybeDor.EmployeeApp.Droid.Security;
 using SybeDor.EmployeeApp.Droid.IoC;
 using SybeDor.Core.Data.AppData;

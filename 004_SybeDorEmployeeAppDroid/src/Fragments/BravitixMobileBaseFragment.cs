@@ -89,7 +89,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
             {
                 Crashes.TrackError(e, new Dictionary<string, string>
                 {
-                    {$"{nameof(BravitixMobileBaseActivity)} - {nameof(BravitixWebApiCustomException)}", e.ToString()}
+                    {$"{nameof(BravitixEmployeeBaseActivity)} - {nameof(BravitixWebApiCustomException)}", e.ToString()}
                 });
                 StartActivity(new Intent(Activity, typeof(InformationViewActivity)));
                 return default(T);
