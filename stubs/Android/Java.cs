@@ -95,21 +95,91 @@ namespace Java.IO
     }
 }
 
+namespace Java.Security
+{
+    public interface IKey
+    {
+        string Algorithm { get; }
+        byte[] GetEncoded();
+    }
+}
+
 namespace Javax.Crypto
 {
     public class BadPaddingException : Java.Lang.Exception { }
 
     public class IllegalBlockSizeException : Java.Lang.Exception { }
 
-    /// <summary>A cipher that the fingerprint unlocks: AES with a key made for it.</summary>
+    public enum CipherMode { EncryptMode = 1, DecryptMode = 2 }
+
+    public interface ISecretKey : Java.Security.IKey { }
+
+    /// <summary>Makes AES keys, as the device's key store does for the fingerprint.</summary>
+    public class KeyGenerator : Java.Lang.Object
+    {
+        private KeyGenerator(string algorithm) { Algorithm = algorithm; }
+
+        public string Algorithm { get; }
+
+        public static KeyGenerator GetInstance(string algorithm) =>
+            string.Equals(algorithm, "AES", StringComparison.OrdinalIgnoreCase) ? new KeyGenerator("AES")
+                : throw new Java.Lang.Exception($"{algorithm} KeyGenerator not available");
+
+        public ISecretKey GenerateKey() => new SecretKey(Algorithm, System.Security.Cryptography.RandomNumberGenerator.GetBytes(32));
+
+        private sealed class SecretKey : Java.Lang.Object, ISecretKey
+        {
+            private readonly byte[] _key;
+
+            public SecretKey(string algorithm, byte[] key)
+            {
+                Algorithm = algorithm;
+                _key = key;
+            }
+
+            public string Algorithm { get; }
+            public byte[] GetEncoded() => (byte[])_key.Clone();
+        }
+    }
+
+    /// <summary>AES (CBC, PKCS7 padding) with the key it is given; encryption takes a fresh IV each time.</summary>
     public class Cipher : Java.Lang.Object
     {
-        private readonly System.Security.Cryptography.Aes _aes = System.Security.Cryptography.Aes.Create();
+        private System.Security.Cryptography.Aes _aes;
+        private CipherMode _mode;
+
+        private Cipher() { }
+
+        public static Cipher GetInstance(string transformation) =>
+            transformation.StartsWith("AES", StringComparison.OrdinalIgnoreCase) ? new Cipher()
+                : throw new Java.Lang.Exception($"Cannot find any provider supporting {transformation}");
+
+        public byte[] IV => _aes?.IV;
+
+        public void Init(CipherMode opmode, Java.Security.IKey key)
+        {
+            _aes = System.Security.Cryptography.Aes.Create();
+            _aes.Key = key.GetEncoded();
+            _mode = opmode;
+        }
 
         public byte[] DoFinal(byte[] input)
         {
-            using var encryptor = _aes.CreateEncryptor();
-            return encryptor.TransformFinalBlock(input, 0, input.Length);
+            if (_aes == null)
+                throw new Java.Lang.Exception("Cipher not initialized");
+            try
+            {
+                if (_mode == CipherMode.EncryptMode)
+                {
+                    _aes.GenerateIV();
+                    return _aes.EncryptCbc(input, _aes.IV);
+                }
+                return _aes.DecryptCbc(input, _aes.IV);
+            }
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+                throw new BadPaddingException();
+            }
         }
     }
 }
