@@ -39,6 +39,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
                     switchButton.Checked = itemViewModel.IsChecked;
                     switchButton.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs args) =>
                     {
+                        itemViewModel.IsChecked = args.IsChecked;
                         itemViewModel.OnClickAction(sender, args);
                     };
                 }
