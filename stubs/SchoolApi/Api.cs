@@ -20,8 +20,9 @@ namespace SchoolApi
         {
             void Get(string path, Func<HttpContext, Access, object> handler) =>
                 app.MapGet("/webapi/{municipality}/" + path, (HttpContext c) => Server.Json(handler(c, Server.Me(c))));
+            // A block with a return: an async expression lambda would be taken as a RequestDelegate and its reply dropped.
             void Post(string path, Func<Access, JToken, object> handler) =>
-                app.MapPost("/webapi/{municipality}/" + path, async (HttpContext c) => Server.Json(handler(Server.Me(c), await Server.Body(c.Request))));
+                app.MapPost("/webapi/{municipality}/" + path, async (HttpContext c) => { return Server.Json(handler(Server.Me(c), await Server.Body(c.Request))); });
 
             int Id(Access me) => me.Grant.Person.Id;
             IEnumerable<Group> MyGroups(School s, int me) => db.GroupsOf(s).Where(g => g.Employees.Contains(me) || g.Responsible.Contains(me));

@@ -1,0 +1,72 @@
+/*
+ * Jobs 6, 7 and 9 against the server: the schools with their unread counts, the groups and their
+ * members, and the timetable.
+ */
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using SybeDor.EmployeeApp.Core.Model;
+using SybeDor.EmployeeApp.Core.Services;
+using Xunit;
+
+namespace SybeDor.Tests.Server
+{
+    [Collection("Server")]
+    public class SchoolTests
+    {
+        private readonly ServerFixture _f;
+
+        public SchoolTests(ServerFixture fixture) => _f = fixture;
+
+        [Fact]
+        public async Task SchoolsAreSortedWithUnreadCountsThatFollowReads()
+        {
+            await _f.SignIn(ServerFixture.Sjoside);
+            var schools = new SchoolService(_f.Connection, _f.Storage);
+            var messages = new EmployeeMessageService(_f.Connection, _f.Storage);
+
+            var before = await schools.GetSchools();
+            await messages.GetConversationWithParent(13, 23);
+            await messages.MarkNotificationAsRead((await messages.GetLatestEmployeeNotifications()).Single().MessageId);
+            var after = (await schools.GetSchools())[1];
+
+            Assert.Equal(new[] { "Fjellheim skole", "Sjoside skole" }, before.Select(s => s.Name));
+            Assert.Equal((1, 1), (before[1].UnreadMessagesCount, before[1].UnreadNotificationsCount));
+            Assert.Equal((ServerFixture.Sjoside, 0, 0), (after.Id, after.UnreadMessagesCount, after.UnreadNotificationsCount));
+        }
+
+        [Fact]
+        public async Task GroupsAndTheMembersAGroupMessageCanReach()
+        {
+            await _f.SignIn();
+            var service = new EmployeeGroupService(_f.Connection, _f.Storage);
+
+            var groups = await service.GetEmployeeGroups();
+            var members = await service.GetGroupMembersForGroupMessage(groups[0].GroupId);
+
+            Assert.Equal(new[] { "5A", "Matematikk 5" }, groups.Select(g => g.Name)); // not SFO, where she does not work
+            Assert.Equal(enumGroupType.ClassGroup, groups[0].GroupType);
+            // Sofie has no parents and Ingrid is the group's responsible: both are left out.
+            Assert.Equal(new[] { "Emma", "Jonas", "Kari" }, members.Select(m => m.FirstName));
+            Assert.Equal(new[] { 20, 21 }, members[0].Parents.Select(p => p.ParentId));
+            Assert.True(members[0].Parents[1].AppNotActivated);
+            Assert.True(await service.IsGroupMessagesInEmployeeAppEnabled());
+        }
+
+        [Fact]
+        public async Task TimeTableGivesTheWeekOfTheDate()
+        {
+            await _f.SignIn();
+
+            var week = await new EmployeeTimeTableService(_f.Connection, _f.Storage).GetEmployeeTimeTable(ServerFixture.Fjellheim, new DateTime(2027, 1, 13));
+
+            Assert.Equal(Enumerable.Range(11, 5).Select(d => new DateTime(2027, 1, d)), week.Select(d => d.Day));
+            Assert.Equal(new[] { "Norsk", "Matematikk" }, week[0].TimeTableDayModel.Select(s => s.SubjectName));
+            Assert.Equal(new TimeSpan(8, 15, 0).Ticks, week[0].TimeTableDayModel[0].SessionStartTime);
+            Assert.Equal(new[] { "Kari Nordmann", "Ingrid Berg" }, week[0].TimeTableDayModel[1].SubjectTeachers);
+            Assert.Empty(week[1].TimeTableDayModel); // Tuesday's lesson is Ingrid's
+            Assert.Equal(new[] { "5A", "Matematikk 5" }, week[2].TimeTableDayModel.Select(s => s.SubjectGroupName));
+            Assert.Equal("Skidag", Assert.Single(week[2].SchoolEventModel).EventName);
+        }
+    }
+}
