@@ -27,7 +27,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 {
     public class BravitixMobileBaseFragment : Fragment
     {
-        private const string EmployeeApplicationId = "<idporten-client-id>";
+        private const string EmployeeApplicationId = "com.galbemex.vfsmobileemployeeapp";
 
         private LinearLayout _progressBar;
 
