@@ -23,6 +23,14 @@ namespace Android
 
     public static class Resource
     {
+        /// <summary>The platform's own colours, which every device has.</summary>
+        public static class Color
+        {
+            public const int White = 0x0106000b;
+            public const int Black = 0x0106000c;
+            public const int Transparent = 0x0106000d;
+        }
+
         public static class Id
         {
             public const int Empty = 0x01020004;

@@ -111,7 +111,7 @@ namespace Android.Device
         /// <summary>The names of the app's Resource.&lt;kind&gt; class by value.</summary>
         private static Dictionary<int, string> Table(string kind) => Names.GetOrAdd(kind, k =>
         {
-            var resource = App?.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Id") != null);
+            var resource = App?.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
             var nested = resource?.GetNestedType(k);
             var table = new Dictionary<int, string>();
             foreach (var field in nested?.GetFields(BindingFlags.Public | BindingFlags.Static) ?? Array.Empty<FieldInfo>())
@@ -151,6 +151,12 @@ namespace Android.Device
 
         internal static int Color(int id)
         {
+            switch (id)
+            {
+                case Android.Resource.Color.White: return unchecked((int)0xFFFFFFFF);
+                case Android.Resource.Color.Black: return unchecked((int)0xFF000000);
+                case Android.Resource.Color.Transparent: return 0;
+            }
             if (!Table("Color").TryGetValue(id, out var name))
                 throw new Android.Content.Res.Resources.NotFoundException($"Resource ID #0x{id:x} is no colour of the app");
             return ColorValue("@color/" + name);
