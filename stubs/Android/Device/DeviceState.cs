@@ -224,35 +224,29 @@ namespace Android.Device
         internal static bool OnUiThread => _loop.IsLoopThread;
 
         /// <summary>
-        /// Waits until the app has been quiet for a while: the UI thread idle, no request in flight,
-        /// no thread-pool work queued and hardly any CPU used (work that the app hands to the pool,
-        /// such as the sign-in's token exchange, is busy before its first request).
+        /// Waits until the app has been quiet for a while: the UI thread idle, no request in flight
+        /// and no thread-pool work queued or running (work that the app hands to the pool, such as
+        /// the sign-in's token exchange, is busy before its first request).
         /// </summary>
         internal static void WaitIdle(TimeSpan timeout)
         {
-            var process = System.Diagnostics.Process.GetCurrentProcess();
             var deadline = DateTime.UtcNow + timeout;
             var quietSince = DateTime.UtcNow;
-            var cpuSince = process.TotalProcessorTime;
             while (DateTime.UtcNow < deadline)
             {
                 Thread.Sleep(10);
-                if (!_loop.Idle || Volatile.Read(ref _work) > 0 || ThreadPool.PendingWorkItemCount > 0)
-                {
+                if (!_loop.Idle || Volatile.Read(ref _work) > 0 || ThreadPool.PendingWorkItemCount > 0 || BusyPoolThreads() > 0)
                     quietSince = DateTime.UtcNow;
-                    process.Refresh();
-                    cpuSince = process.TotalProcessorTime;
-                }
                 else if (DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(150))
-                {
-                    process.Refresh();
-                    var cpu = process.TotalProcessorTime;
-                    if (cpu - cpuSince < TimeSpan.FromMilliseconds(40))
-                        return;
-                    quietSince = DateTime.UtcNow;
-                    cpuSince = cpu;
-                }
+                    return;
             }
+        }
+
+        private static int BusyPoolThreads()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
         }
 
         internal static void Crash(Exception e)
