@@ -1,18 +1,19 @@
 /*
  * The employee app on the stand-in device against the school API stand-in (stubs/SchoolApi), for
- * the tests of the app's jobs: starts the server in this process on a free loopback port, points
- * SYBEDOR_SERVER at it and keeps the device's data in a temp folder. The tests of the collection
- * "App" run one at a time, since the device and the two settings belong to the whole process.
+ * the tests of the app's jobs. The server runs in this process on a free loopback port; the app
+ * runs as the README says, in the start program stubs/Device, one process for each start (as on a
+ * phone), with SYBEDOR_SERVER pointing at the server and its data in a temp folder. While Reply is
+ * set, the server gives every request that reply (a fault, another app version) instead.
  */
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
-using Android.Device;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
-using SybeDor.Core.Helper;
 using Xunit;
 
 namespace SybeDor.Tests.App
@@ -24,64 +25,98 @@ namespace SybeDor.Tests.App
 
     public class AppFixture : IAsyncLifetime
     {
-        private const string DeviceDirSetting = "SYBEDOR_DEVICE_DIR";
         private WebApplication _server;
-        private string _oldServer, _oldDeviceDir;
+        private Process _device;
 
         public string ServerUrl { get; private set; }
-        public string DeviceDir { get; private set; }
+        public string DeviceDir { get; } = Directory.CreateTempSubdirectory("sybedor-app-tests").FullName;
+        public (int Status, string Body)? Reply { get; set; }
 
         public async Task InitializeAsync()
         {
-            _oldServer = Environment.GetEnvironmentVariable(ServerAddressHandler.ServerSetting);
-            _oldDeviceDir = Environment.GetEnvironmentVariable(DeviceDirSetting);
-            DeviceDir = Directory.CreateTempSubdirectory("sybedor-app-tests").FullName;
-            Environment.SetEnvironmentVariable(DeviceDirSetting, DeviceDir);
-
             _server = SchoolApi.Server.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            _server.Use(async (context, next) =>
+            {
+                if (Reply is not (int status, string body))
+                {
+                    await next();
+                    return;
+                }
+                context.Response.StatusCode = status;
+                await context.Response.WriteAsync(body);
+            });
             await _server.StartAsync();
             ServerUrl = _server.Urls.First();
-            Environment.SetEnvironmentVariable(ServerAddressHandler.ServerSetting, ServerUrl);
         }
 
         public async Task DisposeAsync()
         {
-            DeviceHost.Quit();
+            Stop();
             await _server.DisposeAsync();
-            Environment.SetEnvironmentVariable(ServerAddressHandler.ServerSetting, _oldServer);
-            Environment.SetEnvironmentVariable(DeviceDirSetting, _oldDeviceDir);
             Directory.Delete(DeviceDir, true);
         }
 
-        /// <summary>Starts the app as the launcher does; clean wipes the device's data first.</summary>
+        /// <summary>Starts the app; clean wipes the device's data first, as a new install. Gives the first screen.</summary>
         public string Start(bool clean)
         {
-            DeviceHost.Quit();
+            Stop();
             if (clean)
                 File.Delete(Path.Combine(DeviceDir, "secure-storage.json"));
-            return DeviceHost.Start(typeof(SybeDor.EmployeeApp.Droid.Resource).Assembly);
+            var start = new ProcessStartInfo("dotnet", "Device.dll")
+            {
+                WorkingDirectory = AppContext.BaseDirectory,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                StandardOutputEncoding = Encoding.UTF8,
+                UseShellExecute = false
+            };
+            start.Environment["SYBEDOR_SERVER"] = ServerUrl;
+            start.Environment["SYBEDOR_DEVICE_DIR"] = DeviceDir;
+            _device = Process.Start(start);
+            return ReadScreen();
+        }
+
+        private void Stop()
+        {
+            if (_device == null)
+                return;
+            if (!_device.HasExited)
+                Do("quit");
+            _device.WaitForExit(10000);
+            _device.Dispose();
+            _device = null;
         }
 
         /// <summary>Runs device commands; gives the screen after the last.</summary>
-        public string Do(params string[] commands) => commands.Select(DeviceHost.Execute).Last();
+        public string Do(params string[] commands)
+        {
+            string screen = null;
+            foreach (var command in commands)
+            {
+                _device.StandardInput.WriteLine(command);
+                screen = ReadScreen();
+            }
+            return screen;
+        }
 
         public string Pin(string pin) => Do(pin.Select(digit => "tap " + digit).ToArray());
 
         /// <summary>The screen once it shows the text: a login ends on a background thread.</summary>
         public string Until(string text)
         {
-            var screen = DeviceHost.Screen();
-            for (var i = 0; i < 100 && !screen.Contains(text); i++)
+            var screen = Do("screen");
+            for (var i = 0; i < 50 && !screen.Contains(text); i++)
             {
                 Thread.Sleep(200);
-                screen = DeviceHost.Screen();
+                screen = Do("screen");
             }
             return screen;
         }
 
-        /// <summary>A fresh app signed in through ID-porten with a new PIN; gives the school list.</summary>
+        /// <summary>A new install signed in through ID-porten, with a new PIN; gives the school list.</summary>
         public string SignIn(string pin = "123456")
         {
+            Reply = null;
             Start(true);
             Do("tap login_button");
             Until("== PassCodeActivity");
@@ -92,29 +127,14 @@ namespace SybeDor.Tests.App
 
         public string Storage() => File.ReadAllText(Path.Combine(DeviceDir, "secure-storage.json"));
 
-        /// <summary>
-        /// Sends the app to a server that gives every request the same reply (a fault, another app
-        /// version) while the action runs, then back to the school API stand-in.
-        /// </summary>
-        public async Task<string> WithServerReply(int status, string body, Func<string> action)
+        /// <summary>The device prints a screen and then an empty line; the end of its output ends it too.</summary>
+        private string ReadScreen()
         {
-            var other = WebApplication.Create(new[] { "--urls", "http://127.0.0.1:0" });
-            other.Run(context =>
-            {
-                context.Response.StatusCode = status;
-                return context.Response.WriteAsync(body);
-            });
-            await other.StartAsync();
-            Environment.SetEnvironmentVariable(ServerAddressHandler.ServerSetting, other.Urls.First());
-            try
-            {
-                return action();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable(ServerAddressHandler.ServerSetting, ServerUrl);
-                await other.DisposeAsync();
-            }
+            var screen = new StringBuilder();
+            string line;
+            while ((line = _device.StandardOutput.ReadLine()) != null && line.Length > 0)
+                screen.AppendLine(line);
+            return line == null ? screen + "(the device stopped)" : screen.ToString();
         }
     }
 }

@@ -118,7 +118,7 @@ namespace SybeDor.Tests.App
         }
 
         [Fact]
-        public async Task InformationScreens_NoNetwork_ServerFault_AccessDenied_ForceUpdate()
+        public void InformationScreens_NoNetwork_ServerFault_AccessDenied_ForceUpdate()
         {
             _app.SignIn();
             _app.Do("network off");
@@ -127,15 +127,17 @@ namespace SybeDor.Tests.App
             _app.Do("network on");
             Assert.StartsWith("== PassCodeActivity", _app.Do("tap Prøv igjen"));
 
-            var fault = await _app.WithServerReply(500, "", () => _app.Start(false));
+            _app.Reply = (500, "");
+            var fault = _app.Start(false);
+            _app.Reply = null;
             Assert.StartsWith("== InformationViewActivity", fault);
             Assert.Contains("information_button Button \"Prøv igjen\"", fault);
             Assert.StartsWith("== PassCodeActivity", _app.Do("tap Prøv igjen"));
 
-            var update = await _app.WithServerReply(200, "{\"Item1\":9,\"Item2\":0}", () => _app.Pin("123456"));
-            Assert.Contains("information_button Button \"Fortsett\"", update);
-            var store = await _app.WithServerReply(200, "{\"Item1\":9,\"Item2\":0}", () => _app.Do("tap Fortsett"));
-            Assert.Contains("market://details?id=com.galbemex.vfsmobileemployeeapp", store);
+            _app.Reply = (200, "{\"Item1\":9,\"Item2\":0}");
+            Assert.Contains("information_button Button \"Fortsett\"", _app.Pin("123456"));
+            Assert.Contains("market://details?id=com.galbemex.vfsmobileemployeeapp", _app.Do("tap Fortsett"));
+            _app.Reply = null;
             _app.Do("back");
             Assert.StartsWith("== SchoolsActivity", _app.Do("tap Fortsett"));
 
