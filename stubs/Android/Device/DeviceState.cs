@@ -232,12 +232,18 @@ namespace Android.Device
         {
             var deadline = DateTime.UtcNow + timeout;
             var quietSince = DateTime.UtcNow;
+            var poolQuietSince = DateTime.UtcNow;
             while (DateTime.UtcNow < deadline)
             {
                 Thread.Sleep(10);
-                if (!_loop.Idle || Volatile.Read(ref _work) > 0 || ThreadPool.PendingWorkItemCount > 0 || BusyPoolThreads() > 0)
-                    quietSince = DateTime.UtcNow;
-                else if (DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(150))
+                var now = DateTime.UtcNow;
+                if (!_loop.Idle || Volatile.Read(ref _work) > 0)
+                    quietSince = poolQuietSince = now;
+                else if (ThreadPool.PendingWorkItemCount > 0 || BusyPoolThreads() > 0)
+                    poolQuietSince = now;
+                // The pool may also be busy with work that isn't the app's (a test runner's): a
+                // second with the UI thread idle and no request in flight is quiet enough then.
+                if (now - poolQuietSince > TimeSpan.FromMilliseconds(150) || now - quietSince > TimeSpan.FromSeconds(1))
                     return;
             }
         }
