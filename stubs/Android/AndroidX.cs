@@ -395,7 +395,7 @@ namespace AndroidX.RecyclerView.Widget
         internal ViewHolder HolderAt(int position)
         {
             Rows();
-            return position >= 0 && position < _holders.Count ? _holders[position] : throw new ArgumentOutOfRangeException(nameof(position), $"no row {position}");
+            return position >= 0 && position < _holders.Count ? _holders[position] : null;
         }
 
         public abstract class Adapter : Java.Lang.Object

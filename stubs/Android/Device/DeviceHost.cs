@@ -88,7 +88,7 @@ namespace Android.Device
                     _ => "? commands: screen | tap <id or text> | type <id> <text> | pick <id> <n> | swipe <id> <n> | seek <id> <value> | back | finger ok|wrong | network on|off | home <seconds> | quit"
                 };
             }
-            catch (Exception e) when (e is ArgumentException || e is InvalidOperationException && DeviceState.App != null)
+            catch (CommandException e)
             {
                 note = "! " + e.Message;
             }
@@ -127,17 +127,29 @@ namespace Android.Device
             return "bye";
         }
 
+        /// <summary>Runs a command on the UI thread; what the app throws there is a crash, printed with the screen.</summary>
         private static string OnUi(Func<string> action)
         {
             string note = null;
-            DeviceState.Run(() => note = action());
+            DeviceState.Run(() =>
+            {
+                try { note = action(); }
+                catch (CommandException) { throw; }
+                catch (Exception e) { DeviceState.Crash(e); }
+            });
             return note;
+        }
+
+        /// <summary>A command the screen can't carry out (no such view, not a list...).</summary>
+        private sealed class CommandException : Exception
+        {
+            public CommandException(string message) : base(message) { }
         }
 
         private static string Tap(string target)
         {
             var snapshot = Snapshot.Take();
-            var entry = snapshot.Find(target) ?? throw new ArgumentException($"nothing on the screen is '{target}'");
+            var entry = snapshot.Find(target) ?? throw new CommandException($"nothing on the screen is '{target}'");
             if (entry.Tap != null)
             {
                 entry.Tap();
@@ -179,11 +191,11 @@ namespace Android.Device
         }
 
         private static View ById(Snapshot snapshot, string id) =>
-            snapshot.Entries.FirstOrDefault(e => e.View != null && e.Id == id)?.View ?? throw new ArgumentException($"no view '{id}' on the screen");
+            snapshot.Entries.FirstOrDefault(e => e.View != null && e.Id == id)?.View ?? throw new CommandException($"no view '{id}' on the screen");
 
         private static string Type(string id, string text)
         {
-            var view = ById(Snapshot.Take(), id) as EditText ?? throw new ArgumentException($"'{id}' is no text field");
+            var view = ById(Snapshot.Take(), id) as EditText ?? throw new CommandException($"'{id}' is no text field");
             if (!view.Enabled) return $"{id} is disabled";
             view.RequestFocus();
             view.Text = text;
@@ -197,28 +209,28 @@ namespace Android.Device
             switch (view)
             {
                 case TabLayout tabs:
-                    (tabs.GetTabAt(n) ?? throw new ArgumentException($"{id} has no tab {n}")).Select();
+                    (tabs.GetTabAt(n) ?? throw new CommandException($"{id} has no tab {n}")).Select();
                     return null;
                 case BottomNavigationView navigation when n >= 0 && n < navigation.Items.Items.Count:
                     navigation.Select(navigation.Items.Items[n]);
                     return null;
                 case RecyclerView list:
-                    var holder = list.HolderAt(n);
+                    var holder = list.HolderAt(n) ?? throw new CommandException($"{id} has no row {n}");
                     var target = Snapshot.Descendants(holder.ItemView).FirstOrDefault(v => v.HasClick && v.Visibility == ViewStates.Visible)
-                                 ?? throw new ArgumentException($"row {n} of {id} does not listen for touches");
+                                 ?? throw new CommandException($"row {n} of {id} does not listen for touches");
                     return Click(target, snapshot);
             }
-            var rows = view.Rows() ?? throw new ArgumentException($"'{id}' is no list");
-            var row = rows.Where(r => r.Tap != null).ElementAtOrDefault(n) ?? throw new ArgumentException($"{id} has no item {n}");
+            var rows = view.Rows() ?? throw new CommandException($"'{id}' is no list");
+            var row = rows.Where(r => r.Tap != null).ElementAtOrDefault(n) ?? throw new CommandException($"{id} has no item {n}");
             row.Tap();
             return null;
         }
 
         private static string Swipe(string id, int n)
         {
-            var list = ById(Snapshot.Take(), id) as RecyclerView ?? throw new ArgumentException($"'{id}' is no RecyclerView");
-            var callback = list.TouchHelper?.TouchCallback ?? throw new ArgumentException($"the rows of {id} can't be swiped");
-            var holder = list.HolderAt(n);
+            var list = ById(Snapshot.Take(), id) as RecyclerView ?? throw new CommandException($"'{id}' is no RecyclerView");
+            var callback = list.TouchHelper?.TouchCallback ?? throw new CommandException($"the rows of {id} can't be swiped");
+            var holder = list.HolderAt(n) ?? throw new CommandException($"{id} has no row {n}");
             var directions = (callback.GetMovementFlags(list, holder) >> 8) & 0xff;
             if (directions == 0) return $"row {n} of {id} can't be swiped";
             callback.OnSwiped(holder, (directions & ItemTouchHelper.Left) != 0 ? ItemTouchHelper.Left : directions & -directions);
@@ -227,7 +239,7 @@ namespace Android.Device
 
         private static string Seek(string id, int value)
         {
-            var bar = ById(Snapshot.Take(), id) as SeekBar ?? throw new ArgumentException($"'{id}' is no SeekBar");
+            var bar = ById(Snapshot.Take(), id) as SeekBar ?? throw new CommandException($"'{id}' is no SeekBar");
             bar.Seek(value);
             return null;
         }
