@@ -91,6 +91,8 @@ namespace Android.Widget
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
+        internal bool HasCheckedChange => CheckedChange != null;
+
         public class CheckedChangeEventArgs : EventArgs
         {
             public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }

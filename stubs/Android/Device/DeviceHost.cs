@@ -47,6 +47,7 @@ namespace Android.Device
             if (DeviceState.App != null)
                 Quit();
             DeviceState.Reset(app);
+            var pool = DeviceState.BusyPoolThreads();
             DeviceState.Run(() =>
             {
                 var type = app.GetTypes().FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
@@ -59,7 +60,7 @@ namespace Android.Device
                                ?? throw new InvalidOperationException("The app has no activity with MainLauncher = true.");
                 DeviceState.Launch(new Intent(DeviceState.Application, launcher) { Action = "android.intent.action.MAIN" }, null, null, -1);
             });
-            DeviceState.WaitIdle(IdleTimeout);
+            DeviceState.WaitIdle(IdleTimeout, pool);
             return Screen();
         }
 
@@ -69,6 +70,7 @@ namespace Android.Device
             var parts = (command ?? string.Empty).Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return Screen();
             if (DeviceState.App == null) return "! the device has not started";
+            var pool = DeviceState.BusyPoolThreads();
             string note;
             try
             {
@@ -93,7 +95,7 @@ namespace Android.Device
                 note = "! " + e.Message;
             }
             if (parts[0] == "quit" || note?.StartsWith("?") == true) return note;
-            DeviceState.WaitIdle(IdleTimeout);
+            DeviceState.WaitIdle(IdleTimeout, pool);
             var screen = Screen();
             return note == null ? screen : note + "\n" + screen;
         }
@@ -122,7 +124,7 @@ namespace Android.Device
                 foreach (var activity in DeviceState.Stack.AsEnumerable().Reverse().ToList())
                     DeviceState.Destroy(activity, false);
             });
-            DeviceState.WaitIdle(TimeSpan.FromSeconds(5));
+            DeviceState.WaitIdle(TimeSpan.FromSeconds(5), DeviceState.BusyPoolThreads());
             DeviceState.App = null;
             return "bye";
         }
@@ -216,7 +218,7 @@ namespace Android.Device
                     return null;
                 case RecyclerView list:
                     var holder = list.HolderAt(n) ?? throw new CommandException($"{id} has no row {n}");
-                    var target = Snapshot.Descendants(holder.ItemView).FirstOrDefault(v => v.HasClick && v.Visibility == ViewStates.Visible)
+                    var target = Snapshot.Descendants(holder.ItemView).FirstOrDefault(v => (v.HasClick || v is CompoundButton { HasCheckedChange: true }) && v.Visibility == ViewStates.Visible)
                                  ?? throw new CommandException($"row {n} of {id} does not listen for touches");
                     return Click(target, snapshot);
             }
@@ -298,7 +300,7 @@ namespace Android.Device
                 DeviceState.Stop(top);
             });
             if (top == null) return "the app is closed";
-            DeviceState.WaitIdle(IdleTimeout);
+            DeviceState.WaitIdle(IdleTimeout, DeviceState.BusyPoolThreads());
             Thread.Sleep(TimeSpan.FromSeconds(seconds));
             DeviceState.Run(() =>
             {

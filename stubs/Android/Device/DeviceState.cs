@@ -225,10 +225,10 @@ namespace Android.Device
 
         /// <summary>
         /// Waits until the app has been quiet for a while: the UI thread idle, no request in flight
-        /// and no thread-pool work queued or running (work that the app hands to the pool, such as
-        /// the sign-in's token exchange, is busy before its first request).
+        /// and no more thread-pool threads busy than before the command (work that the app hands to
+        /// the pool, such as the sign-in's token exchange, is busy before its first request).
         /// </summary>
-        internal static void WaitIdle(TimeSpan timeout)
+        internal static void WaitIdle(TimeSpan timeout, int poolBefore)
         {
             var deadline = DateTime.UtcNow + timeout;
             var quietSince = DateTime.UtcNow;
@@ -239,16 +239,17 @@ namespace Android.Device
                 var now = DateTime.UtcNow;
                 if (!_loop.Idle || Volatile.Read(ref _work) > 0)
                     quietSince = poolQuietSince = now;
-                else if (ThreadPool.PendingWorkItemCount > 0 || BusyPoolThreads() > 0)
+                else if (BusyPoolThreads() > poolBefore || ThreadPool.PendingWorkItemCount > 0)
                     poolQuietSince = now;
-                // The pool may also be busy with work that isn't the app's (a test runner's): a
-                // second with the UI thread idle and no request in flight is quiet enough then.
-                if (now - poolQuietSince > TimeSpan.FromMilliseconds(150) || now - quietSince > TimeSpan.FromSeconds(1))
+                // Other work of the process (a test runner's) may take pool threads too: two seconds
+                // with the UI thread idle and no request in flight are quiet enough then.
+                if (now - poolQuietSince > TimeSpan.FromMilliseconds(150) || now - quietSince > TimeSpan.FromSeconds(2))
                     return;
             }
         }
 
-        private static int BusyPoolThreads()
+        /// <summary>Thread-pool threads at work now, besides the caller.</summary>
+        internal static int BusyPoolThreads()
         {
             ThreadPool.GetMaxThreads(out var max, out _);
             ThreadPool.GetAvailableThreads(out var available, out _);
