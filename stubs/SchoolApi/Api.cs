@@ -119,7 +119,8 @@ namespace SchoolApi
                     {
                         p.Id, p.FirstName, p.LastName,
                         AbsenceDocumentation = list.Select(a => a.Documentation).ToList(),
-                        AbsenceType = list.Any(a => a.Day) ? 2 : list.Any() ? 1 : 0,
+                        AbsenceType = list.Any(a => a.Day) ? 2 : list.Any() ? 1
+                            : db.ParentReports.Any(r => r.Pupil == p.Id && r.Date == day.Date) ? 3 : 0,
                         IsSelected = false
                     };
                 }).ToList();
@@ -349,7 +350,7 @@ namespace SchoolApi
             {
                 var s = db.SchoolOf(me, c.Request.Query["schoolId"]);
                 var id = QueryGuid(c, "messageId");
-                var sent = db.Messages.Where(m => m.School == s.Id && m.From == Id(me) && m.Id == id).ToList();
+                var sent = db.Messages.Where(m => m.School == s.Id && (m.From == Id(me) || m.To.Contains(Id(me))) && m.Id == id).ToList();
                 return sent.Count == 0 ? throw new Fail(404) : sent.SelectMany(m => m.To.Select(r => new
                 {
                     ReceiverFullName = Name(r),

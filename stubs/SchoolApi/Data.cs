@@ -57,6 +57,7 @@ namespace SchoolApi
     }
 
     public class Absence { public int Id, Pupil, Minutes, Documentation, ModifiedBy; public Guid School; public DateTime Date; public bool Day; public int? Session; public string Comment; }
+    public class ParentReport { public int Pupil; public DateTime Date; }
     public class Attachment { public int FileId; public string Name, ContentType; public byte[] Content; }
 
     public class Message
@@ -88,6 +89,7 @@ namespace SchoolApi
         public List<School> Schools = new();
         public List<Group> Groups = new();
         public List<Absence> Absences = new();
+        public List<ParentReport> ParentReports = new();
         public List<Message> Messages = new();
         public List<Conversation> Conversations = new();
 
