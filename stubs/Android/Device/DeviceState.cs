@@ -225,24 +225,31 @@ namespace Android.Device
 
         /// <summary>
         /// Waits until the app has been quiet for a while: the UI thread idle, no request in flight
-        /// and no thread-pool work queued or running (work that the app hands to the pool, such as
-        /// the sign-in's token exchange, is busy before its first request).
+        /// and no more thread-pool threads busy than before the command (work that the app hands to
+        /// the pool, such as the sign-in's token exchange, is busy before its first request).
         /// </summary>
-        internal static void WaitIdle(TimeSpan timeout)
+        internal static void WaitIdle(TimeSpan timeout, int poolBefore)
         {
             var deadline = DateTime.UtcNow + timeout;
             var quietSince = DateTime.UtcNow;
+            var poolQuietSince = DateTime.UtcNow;
             while (DateTime.UtcNow < deadline)
             {
                 Thread.Sleep(10);
-                if (!_loop.Idle || Volatile.Read(ref _work) > 0 || ThreadPool.PendingWorkItemCount > 0 || BusyPoolThreads() > 0)
-                    quietSince = DateTime.UtcNow;
-                else if (DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(150))
+                var now = DateTime.UtcNow;
+                if (!_loop.Idle || Volatile.Read(ref _work) > 0)
+                    quietSince = poolQuietSince = now;
+                else if (BusyPoolThreads() > poolBefore || ThreadPool.PendingWorkItemCount > 0)
+                    poolQuietSince = now;
+                // Other work of the process (a test runner's) may take pool threads too: two seconds
+                // with the UI thread idle and no request in flight are quiet enough then.
+                if (now - poolQuietSince > TimeSpan.FromMilliseconds(150) || now - quietSince > TimeSpan.FromSeconds(2))
                     return;
             }
         }
 
-        private static int BusyPoolThreads()
+        /// <summary>Thread-pool threads at work now, besides the caller.</summary>
+        internal static int BusyPoolThreads()
         {
             ThreadPool.GetMaxThreads(out var max, out _);
             ThreadPool.GetAvailableThreads(out var available, out _);
