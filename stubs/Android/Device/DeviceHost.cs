@@ -41,11 +41,16 @@ namespace Android.Device
         /// Starts the app: creates the [Application] class of the assembly (by its (IntPtr,
         /// JniHandleOwnership) constructor), calls OnCreate, then starts the activity marked
         /// MainLauncher = true. A device already running is shut down first. Returns the screen.
+        /// As Android starts each launch in a new process, an app with an [Application] class is
+        /// loaded afresh each time, with the assemblies beside it (their static state starts anew);
+        /// this platform stand-in is shared.
         /// </summary>
         public static string Start(Assembly app)
         {
             if (DeviceState.App != null)
                 Quit();
+            if (app.GetTypes().Any(t => t.GetCustomAttribute<ApplicationAttribute>() != null && typeof(Application).IsAssignableFrom(t)))
+                app = new AppProcess(app.Location).LoadFromAssemblyPath(app.Location);
             DeviceState.Reset(app);
             var pool = DeviceState.BusyPoolThreads();
             DeviceState.Run(() =>
@@ -125,8 +130,27 @@ namespace Android.Device
                     DeviceState.Destroy(activity, false);
             });
             DeviceState.WaitIdle(TimeSpan.FromSeconds(5), DeviceState.BusyPoolThreads());
+            if (System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(DeviceState.App) is AppProcess process)
+                process.Unload();
             DeviceState.App = null;
             return "bye";
+        }
+
+        /// <summary>The app's "process": its assembly and those beside it, loaded afresh; the runtime and this stand-in are shared.</summary>
+        private sealed class AppProcess : System.Runtime.Loader.AssemblyLoadContext
+        {
+            private readonly string _folder;
+
+            public AppProcess(string appPath) : base("app process", isCollectible: true) { _folder = System.IO.Path.GetDirectoryName(appPath); }
+
+            protected override Assembly Load(AssemblyName name)
+            {
+                if (name.Name == typeof(DeviceHost).Assembly.GetName().Name
+                    || System.IO.File.Exists(System.IO.Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), name.Name + ".dll")))
+                    return null;
+                var path = System.IO.Path.Combine(_folder, name.CultureName ?? string.Empty, name.Name + ".dll");
+                return System.IO.File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
         }
 
         /// <summary>Runs a command on the UI thread; what the app throws there is a crash, printed with the screen.</summary>
