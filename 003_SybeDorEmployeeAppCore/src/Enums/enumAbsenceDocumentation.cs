@@ -9,6 +9,6 @@ namespace SybeDor.EmployeeApp.Core.Enums
     /// </summary>
     public enum enumAbsenceDocumentation
     {
-        None = 0, Documented = 1, Undocumented = 2
+        None = 0, Documented = 1, Undocumented = 2, LocallyDocumented = 3
     }
 }

@@ -11,6 +11,10 @@ namespace SybeDor.EmployeeApp.Core.Enums
     {
         None = 0,
         Hour = 1,
-        Day = 2
+        Day = 2,
+        // Reported by a parent and not yet registered by the school: selectable for marking as absent.
+        ParentPupilAbsence = 3,
+        // Left early (the early-leave indicator in the absence list).
+        PartMissingOriginally = 4
     }
 }

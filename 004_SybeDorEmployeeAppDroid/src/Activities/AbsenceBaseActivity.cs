@@ -57,7 +57,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         protected PupilAbsenceInformationDto PupilInformation;
         protected DateTime ServerDateTime;
 
-        private IQueryable<AbsenceCodeDto> AbsenceCodesOfSelectedType => PupilInformation?.AbsenceCodes?.Where(x => x.CodeType == (int)CurrentAbsenceState.AbsenceType).AsQueryable();
+        private IQueryable<AbsenceCodeDto> AbsenceCodesOfSelectedType => PupilInformation?.AbsenceCodes?.Where(x => x.CodeType == (CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour ? 2 : 1)).AsQueryable();
 
         public IEmployeeAbsenceService EmployeeAbsenceService { get; set; }
         public ISessionService SessionService { get; set; }
@@ -226,7 +226,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         private void ToggleHourAbsenceControlsVisibility()
         {
-            var visible = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hours;
+            var visible = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour;
             SessionLayout.Visibility = UiHelper.GetViewVisibilityState(visible);
             MinutesAbsentLayout.Visibility = UiHelper.GetViewVisibilityState(SelectedSessions.Count == 1 & visible);
         }
@@ -243,7 +243,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         private AbsenceCodesSpinnerAdapter GetAbsenceCodesAdapter()
         {
-            var absenceType = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Day ? 1 : CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hours ? 2 : 1;
+            var absenceType = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Day ? 1 : CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour ? 2 : 1;
             var codesList = PupilInformation?.AbsenceCodes?.Where(x => x.CodeType == absenceType).OrderByDescending(x => x.IsStandard).ToList() ?? new List<AbsenceCodeDto>();
 
             if (!codesList.Any(x => x.IsStandard))
@@ -288,12 +288,12 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         protected Bundle GetDocumentationPickerArgs()
         {
-            var isDocumented = AbsenceDocumentation == CoreEnums.enumAbsenceDocumentation.Document;
+            var isDocumented = AbsenceDocumentation == CoreEnums.enumAbsenceDocumentation.Documented;
 
             var absenceTypes = new List<PickerItemViewModel>
             {
-                new PickerItemViewModel { Title = AppResources.Absence_Documented, Value = CoreEnums.enumAbsenceDocumentation.Document, IsSelected = isDocumented },
-                new PickerItemViewModel { Title = AppResources.Absence_NotDocumented, Value = CoreEnums.enumAbsenceDocumentation.DoNotDocument, IsSelected = !isDocumented },
+                new PickerItemViewModel { Title = AppResources.Absence_Documented, Value = CoreEnums.enumAbsenceDocumentation.Documented, IsSelected = isDocumented },
+                new PickerItemViewModel { Title = AppResources.Absence_NotDocumented, Value = CoreEnums.enumAbsenceDocumentation.Undocumented, IsSelected = !isDocumented },
             };
 
             var args = new Bundle();
@@ -305,11 +305,11 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         private Bundle GetAbsenceTypePickerArgs()
         {
-            var isSelectedAbsenceType = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hours;
+            var isSelectedAbsenceType = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour;
 
             var absenceTypes = new List<PickerItemViewModel>
             {
-                new PickerItemViewModel { Title = AppResources.Absence_Hour, Value = CoreEnums.enumAbsenceType.Hours, IsSelected = isSelectedAbsenceType },
+                new PickerItemViewModel { Title = AppResources.Absence_Hour, Value = CoreEnums.enumAbsenceType.Hour, IsSelected = isSelectedAbsenceType },
                 new PickerItemViewModel { Title = AppResources.Absence_Day, Value = CoreEnums.enumAbsenceType.Day, IsSelected = !isSelectedAbsenceType },
             };
 
@@ -324,12 +324,12 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             switch (result)
             {
-                case CoreEnums.enumAbsenceOperationStatus.Success:
+                case CoreEnums.enumAbsenceOperationStatus.None:
                     SetResult(Result.Ok);
                     Finish();
                     break;
 
-                case CoreEnums.enumAbsenceOperationStatus.AbsenceTimeOutOfRangeError:
+                case CoreEnums.enumAbsenceOperationStatus.OutsideSchoolSchedule:
                     AlertHelper.CreateDefaultAlertController(
                         this,
                         AppResources.Common_Sorry,
@@ -337,7 +337,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                         null);
                     break;
 
-                case CoreEnums.enumAbsenceOperationStatus.OutsideSchoolyearError:
+                case CoreEnums.enumAbsenceOperationStatus.OutsideSchoolYear:
                     AlertHelper.CreateDefaultAlertController(
                         this,
                         AppResources.Common_Sorry,

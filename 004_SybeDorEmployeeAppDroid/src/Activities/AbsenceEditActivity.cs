@@ -35,7 +35,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             get
             {
-                if (CurrentAbsenceState.AbsenceType == enumAbsenceType.DayAbsence)
+                if (CurrentAbsenceState.AbsenceType == enumAbsenceType.Day)
                 {
                     return new List<AbsenceItemViewModel>
                     {
@@ -103,7 +103,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
             base.SetInitialState();
 
-            if (CurrentAbsenceState.AbsenceType == enumAbsenceType.DayAbsence)
+            if (CurrentAbsenceState.AbsenceType == enumAbsenceType.Day)
             {
                 AbsenceComment.Text = CurrentAbsences?.FirstOrDefault()?.Comment;
             }
@@ -185,7 +185,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         private async void OnConfirmDeleteAbsence(bool singleAbsence)
         {
             int? absenceId = null;
-            if (singleAbsence && CurrentAbsenceState.AbsenceType == enumAbsenceType.HourAbsence)
+            if (singleAbsence && CurrentAbsenceState.AbsenceType == enumAbsenceType.Hour)
             {
                 var firstSelectedSession = SelectedSessions.FirstOrDefault();
                 if (firstSelectedSession == null)
@@ -205,7 +205,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             switch (result)
             {
-                case enumAbsenceOperationStatus.Ok:
+                case enumAbsenceOperationStatus.None:
                     if (singleAbsence && PupilInformation.RegisteredAbsences.Count != 1)
                     {
                         await LoadData();
@@ -219,7 +219,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                     SetResult(Result.Ok);
                     Finish();
                     return;
-                case enumAbsenceOperationStatus.TimeOutOfRange:
+                case enumAbsenceOperationStatus.OutsideSchoolSchedule:
                     AlertHelper.CreateDefaultAlertController(
                         this,
                         AppResources.Common_Sorry,
@@ -231,7 +231,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                         AppResources.Common_Sorry,
                         AppResources.Absence_OutsideSchoolYear);
                     break;
-                case enumAbsenceOperationStatus.NoAbsence:
+                case enumAbsenceOperationStatus.NoAbsenceFound:
                     AlertHelper.CreateDefaultAlertController(
                         this,
                         AppResources.Common_Sorry,
@@ -280,7 +280,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         private void SetSelectedAbsenceData()
         {
-            SetFragment<PickerFragment>(Resource.Id.fragment_documentation,
+            SetFragment<PickerFragment>(Resource.Id.absence_documentation_type_layout,
                 GetDocumentationPickerArgs());
 
             if (CurrentAbsences == null)
@@ -303,7 +303,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                 return;
             }
          
-            CurrentAbsenceState.AbsenceType = registeredAbsences.FirstOrDefault()?.DayAbsence ?? true ? enumAbsenceType.DayAbsence : enumAbsenceType.HourAbsence;
+            CurrentAbsenceState.AbsenceType = registeredAbsences.FirstOrDefault()?.DayAbsence ?? true ? enumAbsenceType.Day : enumAbsenceType.Hour;
 
             foreach (var absence in registeredAbsences)
             {
@@ -323,11 +323,11 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             SendAbsence.Visibility = UiHelper.GetViewVisibilityState(IsReadyToBeSent());
 
-            var isSingleAbsence = CurrentAbsenceState.AbsenceType == enumAbsenceType.DayAbsence ||
+            var isSingleAbsence = CurrentAbsenceState.AbsenceType == enumAbsenceType.Day ||
                                   SelectedSessions.Any();
             AbsenceComment.Visibility = UiHelper.GetViewVisibilityState(isSingleAbsence);
 
-            var enableDeleteActions = _initialAbsenceState.AbsenceType == enumAbsenceType.DayAbsence ||
+            var enableDeleteActions = _initialAbsenceState.AbsenceType == enumAbsenceType.Day ||
                                       SelectedSessions.Count == 1;
 
             var enableDeleteSingle =
@@ -342,7 +342,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         private bool IsReadyToBeSent()
         {
-            if (CurrentAbsenceState.AbsenceType == enumAbsenceType.DayAbsence)
+            if (CurrentAbsenceState.AbsenceType == enumAbsenceType.Day)
             {
                 return CurrentAbsenceState.DayAbsence.HasChanges(_initialAbsenceState.DayAbsence) && CurrentAbsenceState.DayAbsence.IsValid;
             }
@@ -368,7 +368,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
             SaveAbsenceDto saveAbsenceDto;
 
-            if (CurrentAbsenceState.AbsenceType == enumAbsenceType.HourAbsence)
+            if (CurrentAbsenceState.AbsenceType == enumAbsenceType.Hour)
             {
                 var hourAbsenceDto = new SaveHourAbsenceDto();
 
@@ -417,7 +417,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
             SetCommonParameters(saveAbsenceDto);
 
-            var result = await ExecuteWithExceptionHandlingAsync(() => EmployeeAbsenceService.SendAbsence(saveAbsenceDto, CurrentAbsenceState.AbsenceType == enumAbsenceType.DayAbsence));
+            var result = await ExecuteWithExceptionHandlingAsync(() => EmployeeAbsenceService.SendAbsence(saveAbsenceDto, CurrentAbsenceState.AbsenceType == enumAbsenceType.Day));
             HandleSendResult(result);
 
             SendAbsence.Enabled = true;

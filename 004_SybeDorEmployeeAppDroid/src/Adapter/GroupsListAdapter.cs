@@ -36,16 +36,14 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
         {
             switch (groupGroupType)
             {
-                case enumGroupType.Custom:
+                case enumGroupType.MixedGroup:
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.customGroupColor));
-                case enumGroupType.SchoolClass:
+                case enumGroupType.ClassGroup:
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.schoolClassGroupColor));
-                case enumGroupType.SchoolFreeTimeGroup:
+                case enumGroupType.SfoGroup:
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.schoolFreeTimeGroupColor));
-                case enumGroupType.SchoolCourse:
+                case enumGroupType.SubjectGroup:
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.schoolCourseGroupColor));
-                case enumGroupType.PupilFreeTimeGroup:
-                    return new Color(ContextCompat.GetColor(Context, Resource.Color.pupilFreeTimeGroupColor));
                 default:
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.customGroupColor));
             }

@@ -211,9 +211,9 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
                 .ThenBy(x => x.FirstName);
             
             _all = pupils.Select(x => new AbsencePupilViewModel(x)).ToList();
-            _dayAbsence = pupils.Where(x => x.AbsenceType == Core.Enums.enumAbsenceType.DayAbsence).Select(x => new AbsencePupilViewModel(x)).ToList();
-            _timeAbsence = pupils.Where(x => x.AbsenceType == Core.Enums.enumAbsenceType.TimeAbsence).Select(x => new AbsencePupilViewModel(x)).ToList();
-            _present = pupils.Where(x => x.AbsenceType == Core.Enums.enumAbsenceType.Present).Select(x => new AbsencePupilViewModel(x)).ToList();
+            _dayAbsence = pupils.Where(x => x.AbsenceType == Core.Enums.enumAbsenceType.Day).Select(x => new AbsencePupilViewModel(x)).ToList();
+            _timeAbsence = pupils.Where(x => x.AbsenceType == Core.Enums.enumAbsenceType.Hour).Select(x => new AbsencePupilViewModel(x)).ToList();
+            _present = pupils.Where(x => x.AbsenceType == Core.Enums.enumAbsenceType.None).Select(x => new AbsencePupilViewModel(x)).ToList();
             _listAdapter.Pupils = _all;
             _selectListAdapter.Pupils = _all;
             UpdateTabsText(true);
@@ -247,7 +247,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         private void OnClickRow(AbsencePupilViewModel pupil)
         {
             var intentClassType =
-                pupil.AbsenceType == Core.Enums.enumAbsenceType.Present ? typeof(AbsenceRegistrationActivity) : typeof(AbsenceEditActivity);
+                pupil.AbsenceType == Core.Enums.enumAbsenceType.None ? typeof(AbsenceRegistrationActivity) : typeof(AbsenceEditActivity);
 
             var intent = new Intent(Activity, intentClassType);
             intent.PutExtra("selectedPupils", JsonConvert.SerializeObject(new List<AbsencePupilViewModel>(){pupil}));

@@ -11,7 +11,7 @@ namespace SybeDor.EmployeeApp.Droid.Models
 {
     public class AbsenceItemViewModel
     {
-        public enumAbsenceDocumentation Documentation { get; set; } = enumAbsenceDocumentation.Individual;
+        public enumAbsenceDocumentation Documentation { get; set; } = enumAbsenceDocumentation.None;
         public AbsenceCodeDto AbsenceCode { get; set; }
         public string Comment { get; set; } = string.Empty;
         public int? Minutes { get; set; }
