@@ -86,6 +86,36 @@ namespace SybeDor.EmployeeApp.Droid
 			// aapt resource value: 0x7F020002
 			public const int ic_tab_settings = 2130837506;
 			
+			// aapt resource value: 0x7F020100
+			public const int picker_group_middle = 2130837760;
+			
+			// aapt resource value: 0x7F020101
+			public const int picker_group_corner_left = 2130837761;
+			
+			// aapt resource value: 0x7F020102
+			public const int picker_group_corner_right = 2130837762;
+			
+			// aapt resource value: 0x7F020103
+			public const int pupil_absence_background = 2130837763;
+			
+			// aapt resource value: 0x7F020104
+			public const int pupil_earlyLeave_background = 2130837764;
+			
+			// aapt resource value: 0x7F020105
+			public const int session_indicator = 2130837765;
+			
+			// aapt resource value: 0x7F020106
+			public const int ic_arrow_left = 2130837766;
+			
+			// aapt resource value: 0x7F020107
+			public const int ic_info = 2130837767;
+			
+			// aapt resource value: 0x7F020108
+			public const int ic_tab_absence = 2130837768;
+			
+			// aapt resource value: 0x7F020109
+			public const int ic_tab_timetable = 2130837769;
+			
 			private Drawable()
 			{
 			}
@@ -202,6 +232,189 @@ namespace SybeDor.EmployeeApp.Droid
 			// aapt resource value: 0x7F080023
 			public const int value = 2131230755;
 			
+			// aapt resource value: 0x7F080100
+			public const int ActiveSessionLayout = 2131230976;
+			
+			// aapt resource value: 0x7F080101
+			public const int CheckBox = 2131230977;
+			
+			// aapt resource value: 0x7F080102
+			public const int Date = 2131230978;
+			
+			// aapt resource value: 0x7F080103
+			public const int EventDescription = 2131230979;
+			
+			// aapt resource value: 0x7F080104
+			public const int EventName = 2131230980;
+			
+			// aapt resource value: 0x7F080105
+			public const int Indicator = 2131230981;
+			
+			// aapt resource value: 0x7F080106
+			public const int InfoIcon = 2131230982;
+			
+			// aapt resource value: 0x7F080107
+			public const int Name = 2131230983;
+			
+			// aapt resource value: 0x7F080108
+			public const int RoomLabel = 2131230984;
+			
+			// aapt resource value: 0x7F080109
+			public const int RoomNameValue = 2131230985;
+			
+			// aapt resource value: 0x7F08010A
+			public const int SchoolDayPupilsLabel = 2131230986;
+			
+			// aapt resource value: 0x7F08010B
+			public const int SessionTime = 2131230987;
+			
+			// aapt resource value: 0x7F08010C
+			public const int SfoOpenLabel = 2131230988;
+			
+			// aapt resource value: 0x7F08010D
+			public const int SubjectGroupName = 2131230989;
+			
+			// aapt resource value: 0x7F08010E
+			public const int SubjectTeachersLayout = 2131230990;
+			
+			// aapt resource value: 0x7F08010F
+			public const int Title = 2131230991;
+			
+			// aapt resource value: 0x7F080110
+			public const int absencePupilsListRecyclerView = 2131230992;
+			
+			// aapt resource value: 0x7F080111
+			public const int absenceStatusTabLayout = 2131230993;
+			
+			// aapt resource value: 0x7F080112
+			public const int absence_code_spinner = 2131230994;
+			
+			// aapt resource value: 0x7F080113
+			public const int absence_comment = 2131230995;
+			
+			// aapt resource value: 0x7F080114
+			public const int absence_date = 2131230996;
+			
+			// aapt resource value: 0x7F080115
+			public const int absence_documentation_type_layout = 2131230997;
+			
+			// aapt resource value: 0x7F080116
+			public const int absence_pupils = 2131230998;
+			
+			// aapt resource value: 0x7F080117
+			public const int absence_type_layout = 2131230999;
+			
+			// aapt resource value: 0x7F080118
+			public const int absence_type_title = 2131231000;
+			
+			// aapt resource value: 0x7F080119
+			public const int bottomBar = 2131231001;
+			
+			// aapt resource value: 0x7F08011A
+			public const int btnDeleteAbsence = 2131231002;
+			
+			// aapt resource value: 0x7F08011B
+			public const int btnDeleteAllAbsence = 2131231003;
+			
+			// aapt resource value: 0x7F08011C
+			public const int cancelSelect = 2131231004;
+			
+			// aapt resource value: 0x7F08011D
+			public const int colorView = 2131231005;
+			
+			// aapt resource value: 0x7F08011E
+			public const int comment_title = 2131231006;
+			
+			// aapt resource value: 0x7F08011F
+			public const int coordinator_spinner = 2131231007;
+			
+			// aapt resource value: 0x7F080120
+			public const int dayPickerFragment = 2131231008;
+			
+			// aapt resource value: 0x7F080121
+			public const int enableSelect = 2131231009;
+			
+			// aapt resource value: 0x7F080122
+			public const int gridOfDays = 2131231010;
+			
+			// aapt resource value: 0x7F080123
+			public const int groupsListView = 2131231011;
+			
+			// aapt resource value: 0x7F080124
+			public const int headerEmployeeName = 2131231012;
+			
+			// aapt resource value: 0x7F080125
+			public const int headerInfo = 2131231013;
+			
+			// aapt resource value: 0x7F080126
+			public const int imgBtnNext = 2131231014;
+			
+			// aapt resource value: 0x7F080127
+			public const int imgBtnPrevious = 2131231015;
+			
+			// aapt resource value: 0x7F080128
+			public const int ivAbsenceIndicatorMain = 2131231016;
+			
+			// aapt resource value: 0x7F080129
+			public const int ivAbsenceIndicatorSecond = 2131231017;
+			
+			// aapt resource value: 0x7F08012A
+			public const int lblListHeader = 2131231018;
+			
+			// aapt resource value: 0x7F08012B
+			public const int listview = 2131231019;
+			
+			// aapt resource value: 0x7F08012C
+			public const int markAsAbsentButton = 2131231020;
+			
+			// aapt resource value: 0x7F08012D
+			public const int minutes_absent = 2131231021;
+			
+			// aapt resource value: 0x7F08012E
+			public const int minutes_absent_layout = 2131231022;
+			
+			// aapt resource value: 0x7F08012F
+			public const int minutes_absent_text = 2131231023;
+			
+			// aapt resource value: 0x7F080130
+			public const int minutes_slider = 2131231024;
+			
+			// aapt resource value: 0x7F080131
+			public const int progress_bar = 2131231025;
+			
+			// aapt resource value: 0x7F080132
+			public const int rootLayout = 2131231026;
+			
+			// aapt resource value: 0x7F080133
+			public const int send_absence = 2131231027;
+			
+			// aapt resource value: 0x7F080134
+			public const int session_layout = 2131231028;
+			
+			// aapt resource value: 0x7F080135
+			public const int session_title = 2131231029;
+			
+			// aapt resource value: 0x7F080136
+			public const int tvMonthYears = 2131231030;
+			
+			// aapt resource value: 0x7F080137
+			public const int tvParticipantName = 2131231031;
+			
+			// aapt resource value: 0x7F080138
+			public const int tvPupilName = 2131231032;
+			
+			// aapt resource value: 0x7F080139
+			public const int tvSchoolName = 2131231033;
+			
+			// aapt resource value: 0x7F08013A
+			public const int tvWeekNum = 2131231034;
+			
+			// aapt resource value: 0x7F08013B
+			public const int txtview_screen_title = 2131231035;
+			
+			// aapt resource value: 0x7F08013C
+			public const int viewForeground = 2131231036;
+			
 			private Id()
 			{
 			}
@@ -248,6 +461,57 @@ namespace SybeDor.EmployeeApp.Droid
 			
 			// aapt resource value: 0x7F0A000C
 			public const int view_settings = 2131361804;
+			
+			// aapt resource value: 0x7F0A0100
+			public const int AbsencePupilSelectItem = 2131362048;
+			
+			// aapt resource value: 0x7F0A0101
+			public const int AbsenceType = 2131362049;
+			
+			// aapt resource value: 0x7F0A0102
+			public const int AbsenceTypeSelected = 2131362050;
+			
+			// aapt resource value: 0x7F0A0103
+			public const int EmployeeAbsenceEditLayout = 2131362051;
+			
+			// aapt resource value: 0x7F0A0104
+			public const int EmployeeAbsenceMultiRegistrationLayout = 2131362052;
+			
+			// aapt resource value: 0x7F0A0105
+			public const int EmployeeAbsenceRegistrationLayout = 2131362053;
+			
+			// aapt resource value: 0x7F0A0106
+			public const int fragment_absence_group = 2131362054;
+			
+			// aapt resource value: 0x7F0A0107
+			public const int fragment_day_picker = 2131362055;
+			
+			// aapt resource value: 0x7F0A0108
+			public const int fragment_group_list = 2131362056;
+			
+			// aapt resource value: 0x7F0A0109
+			public const int gridview_item = 2131362057;
+			
+			// aapt resource value: 0x7F0A010A
+			public const int item_read_message_index = 2131362058;
+			
+			// aapt resource value: 0x7F0A010B
+			public const int item_session = 2131362059;
+			
+			// aapt resource value: 0x7F0A010C
+			public const int item_session_picker = 2131362060;
+			
+			// aapt resource value: 0x7F0A010D
+			public const int row_pupil = 2131362061;
+			
+			// aapt resource value: 0x7F0A010E
+			public const int timetable_event_layout = 2131362062;
+			
+			// aapt resource value: 0x7F0A010F
+			public const int timetable_session_layout = 2131362063;
+			
+			// aapt resource value: 0x7F0A0110
+			public const int view_timetable = 2131362064;
 			
 			private Layout()
 			{
