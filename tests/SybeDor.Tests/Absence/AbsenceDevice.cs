@@ -1,0 +1,85 @@
+/*
+ * The device of the absence and timetable tests: the school API stand-in in this process on a free
+ * loopback port, the stand-in device running the app against it with its data in a temp folder.
+ * Signs in once (Bergen, PIN 111111); Open starts the app again, enters the PIN and opens a school's
+ * main tabs. The collection runs alone: the device and the two settings belong to the process.
+ */
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.Device;
+using Microsoft.AspNetCore.Builder;
+using SybeDor.Core.Helper;
+using Xunit;
+
+namespace SybeDor.Tests.Absence
+{
+    [CollectionDefinition("Absence", DisableParallelization = true)]
+    public class AbsenceCollection : ICollectionFixture<AbsenceDevice>
+    {
+    }
+
+    public class AbsenceDevice : IAsyncLifetime
+    {
+        private static readonly System.Reflection.Assembly App = typeof(SybeDor.EmployeeApp.Droid.Resource).Assembly;
+        private WebApplication _server;
+        private string _dir, _oldServer, _oldDir;
+
+        public string Screen { get; private set; }
+
+        public async Task InitializeAsync()
+        {
+            _oldServer = Environment.GetEnvironmentVariable(ServerAddressHandler.ServerSetting);
+            _oldDir = Environment.GetEnvironmentVariable("SYBEDOR_DEVICE_DIR");
+            _dir = Directory.CreateTempSubdirectory("sybedor-absence-tests").FullName;
+            Environment.SetEnvironmentVariable("SYBEDOR_DEVICE_DIR", _dir);
+            _server = SchoolApi.Server.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            await _server.StartAsync();
+            Environment.SetEnvironmentVariable(ServerAddressHandler.ServerSetting, _server.Urls.First());
+
+            Screen = DeviceHost.Start(App);
+            Do("tap login_button");
+            for (var i = 0; i < 12; i++)
+                Do("pick passcode_gridview 0");
+        }
+
+        public async Task DisposeAsync()
+        {
+            DeviceHost.Quit();
+            await _server.DisposeAsync();
+            Environment.SetEnvironmentVariable(ServerAddressHandler.ServerSetting, _oldServer);
+            Environment.SetEnvironmentVariable("SYBEDOR_DEVICE_DIR", _oldDir);
+            Directory.Delete(_dir, true);
+        }
+
+        /// <summary>Runs a device command; a crash or a command that finds nothing fails the test.</summary>
+        public string Do(string command)
+        {
+            Screen = DeviceHost.Execute(command); System.IO.File.AppendAllText("/tmp/abs-debug.txt", "> " + command + "\n" + Screen + "\n");
+            Assert.False(Screen.StartsWith("!") || Screen.Contains("! crash"), command + "\n" + Screen);
+            return Screen;
+        }
+
+        /// <summary>Starts the app, enters the PIN and opens the main tabs of a school (0: Fjellheim).</summary>
+        public string Open(int school = 0)
+        {
+            Screen = DeviceHost.Start(App);
+            for (var i = 0; i < 6; i++)
+                Do("pick passcode_gridview 0");
+            return Do($"pick schools_listview {school}");
+        }
+
+        /// <summary>Moves the day picker, which starts on DayPickerHelper's current day, to a school day.</summary>
+        public string PickDay(DateTime day)
+        {
+            var weeks = (DayPickerHelper.GetMonday(day.Date) - DayPickerHelper.GetMonday(DayPickerHelper.GetCurrentDay().Date)).Days / 7;
+            for (var i = 0; i < Math.Abs(weeks); i++)
+                Do(weeks > 0 ? "tap imgBtnNext" : "tap imgBtnPrevious");
+            return Do($"pick gridOfDays {(int)day.DayOfWeek - 1}");
+        }
+
+        /// <summary>The lines of the screen from the first that contains the text (the screen itself when none does).</summary>
+        public string From(string text) => Screen.Contains(text) ? Screen.Substring(Screen.IndexOf(text)) : Screen;
+    }
+}
