@@ -1,8 +1,7 @@
 /*
  * The device of the absence and timetable tests: the school API stand-in in this process on a free
  * loopback port, the stand-in device running the app against it with its data in a temp folder.
- * Signs in once (Bergen, PIN 111111); Open starts the app again, enters the PIN and opens a school's
- * main tabs. The collection runs alone: the device and the two settings belong to the process.
+ * Signs in once (Bergen, PIN 111111) and opens Fjellheim's main tabs. The collection runs alone: the device and the two settings belong to the process.
  */
 using System;
 using System.IO;
@@ -40,8 +39,14 @@ namespace SybeDor.Tests.Absence
 
             Screen = DeviceHost.Start(App);
             Do("tap login_button");
+            for (var i = 0; i < 100 && !Screen.Contains("== PassCodeActivity"); i++)
+            {
+                await Task.Delay(200);
+                Screen = DeviceHost.Screen();
+            }
             for (var i = 0; i < 12; i++)
                 Do("pick passcode_gridview 0");
+            Do("pick schools_listview 0");
         }
 
         public async Task DisposeAsync()
@@ -56,18 +61,23 @@ namespace SybeDor.Tests.Absence
         /// <summary>Runs a device command; a crash or a command that finds nothing fails the test.</summary>
         public string Do(string command)
         {
-            Screen = DeviceHost.Execute(command); System.IO.File.AppendAllText("/tmp/abs-debug.txt", "> " + command + "\n" + Screen + "\n");
+            Screen = DeviceHost.Execute(command);
             Assert.False(Screen.StartsWith("!") || Screen.Contains("! crash"), command + "\n" + Screen);
             return Screen;
         }
 
-        /// <summary>Starts the app, enters the PIN and opens the main tabs of a school (0: Fjellheim).</summary>
-        public string Open(int school = 0)
+        /// <summary>
+        /// Goes back to the main tabs of Fjellheim and opens tab n afresh (0: absence, 1: timetable).
+        /// The app runs on between tests: a second start in the same process finds its services disposed.
+        /// </summary>
+        public string Tab(int n)
         {
-            Screen = DeviceHost.Start(App);
-            for (var i = 0; i < 6; i++)
-                Do("pick passcode_gridview 0");
-            return Do($"pick schools_listview {school}");
+            while (!Screen.StartsWith("== BottomNavigationActivity"))
+                Do("back");
+            if (Screen.Contains("cancelSelect"))
+                Do("tap cancelSelect");
+            Do($"pick navigation {1 - n}");
+            return Do($"pick navigation {n}");
         }
 
         /// <summary>Moves the day picker, which starts on DayPickerHelper's current day, to a school day.</summary>

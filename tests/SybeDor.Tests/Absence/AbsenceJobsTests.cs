@@ -24,7 +24,7 @@ namespace SybeDor.Tests.Absence
 
         private void OpenGroup5A(DateTime day)
         {
-            _d.Open();
+            _d.Tab(0);
             _d.Do("pick groupsListView 0");
             _d.PickDay(day);
         }
@@ -32,7 +32,7 @@ namespace SybeDor.Tests.Absence
         [Fact]
         public void OverviewListsGroupsThenPupilsOfTheChosenDayInTabs()
         {
-            _d.Open();
+            _d.Tab(0);
             Assert.Contains("\"5A\"", _d.Screen);
             Assert.Contains("\"Matematikk 5\"", _d.Screen);
             Assert.DoesNotContain("\"SFO\"", _d.Screen);
@@ -134,9 +134,7 @@ namespace SybeDor.Tests.Absence
             _d.Do("tap btnDeleteAbsence");
             _d.Do("tap " + Text("Common_Delete"));
             Assert.Contains("== AbsenceEditActivity", _d.Screen);
-            _d.Do("tap 2");
-            Assert.Contains("btnDeleteAbsence", _d.Screen);
-            _d.Do("tap 2");
+            Assert.Single(_d.Screen.Split('\n'), l => l.Contains("Indicator ImageView"));
             _d.Do("tap btnDeleteAllAbsence");
             _d.Do("tap " + Text("Common_DeleteAll"));
             Assert.Matches(@"\(3\).*\(0\).*\(0\).*\(3\)", Line("absenceStatusTabLayout"));
@@ -145,8 +143,7 @@ namespace SybeDor.Tests.Absence
         [Fact]
         public void TimetableShowsTheDaysSessionsAndEvents()
         {
-            _d.Open();
-            _d.Do("pick navigation 1");
+            _d.Tab(1);
             Assert.Contains("tvSchoolName TextView \"Fjellheim skole\"", _d.Screen);
             var now = DateTime.Now;
             var session = new[] { (DayOfWeek.Monday, "08:15", "09:00"), (DayOfWeek.Monday, "09:10", "09:55"), (DayOfWeek.Wednesday, "08:15", "09:00"),
