@@ -10,6 +10,8 @@ namespace SybeDor.EmployeeApp.Core.Model
         SubjectGroup = 2,
         ContactTeacherGroup = 3,
         MixedGroup = 4,
-        SfoGroup = 5
+        SfoGroup = 5,
+        // A pupil's own free-time group: it has its own colour in the group list.
+        PupilFreeTimeGroup = 6
     }
 }

@@ -44,6 +44,8 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.schoolFreeTimeGroupColor));
                 case enumGroupType.SubjectGroup:
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.schoolCourseGroupColor));
+                case enumGroupType.PupilFreeTimeGroup:
+                    return new Color(ContextCompat.GetColor(Context, Resource.Color.pupilFreeTimeGroupColor));
                 default:
                     return new Color(ContextCompat.GetColor(Context, Resource.Color.customGroupColor));
             }
