@@ -86,6 +86,21 @@ namespace SybeDor.EmployeeApp.Droid
 			// aapt resource value: 0x7F020002
 			public const int ic_tab_settings = 2130837506;
 			
+			// aapt resource value: 0x7F020200
+			public const int ic_tab_messages = 2130838016;
+			
+			// aapt resource value: 0x7F020201
+			public const int ic_arrow_down = 2130838017;
+			
+			// aapt resource value: 0x7F020202
+			public const int icon_closed = 2130838018;
+			
+			// aapt resource value: 0x7F020203
+			public const int status_circle_selected = 2130838019;
+			
+			// aapt resource value: 0x7F020204
+			public const int status_circle_unselected = 2130838020;
+			
 			private Drawable()
 			{
 			}
@@ -202,6 +217,204 @@ namespace SybeDor.EmployeeApp.Droid
 			// aapt resource value: 0x7F080023
 			public const int value = 2131230755;
 			
+			// aapt resource value: 0x7F080200
+			public const int tab_layout = 2131231232;
+			
+			// aapt resource value: 0x7F080201
+			public const int messagesListView = 2131231233;
+			
+			// aapt resource value: 0x7F080202
+			public const int participantName = 2131231234;
+			
+			// aapt resource value: 0x7F080203
+			public const int participantSchoolName = 2131231235;
+			
+			// aapt resource value: 0x7F080204
+			public const int receiversLayout = 2131231236;
+			
+			// aapt resource value: 0x7F080205
+			public const int sendToTextView = 2131231237;
+			
+			// aapt resource value: 0x7F080206
+			public const int selectGroupTxtView = 2131231238;
+			
+			// aapt resource value: 0x7F080207
+			public const int btnAddGroup = 2131231239;
+			
+			// aapt resource value: 0x7F080208
+			public const int selectedGroupsListView = 2131231240;
+			
+			// aapt resource value: 0x7F080209
+			public const int alternativesLayout = 2131231241;
+			
+			// aapt resource value: 0x7F08020A
+			public const int withoutAppTxtView = 2131231242;
+			
+			// aapt resource value: 0x7F08020B
+			public const int MessageTypeLayout = 2131231243;
+			
+			// aapt resource value: 0x7F08020C
+			public const int tvSendGroupMessagePerPupil = 2131231244;
+			
+			// aapt resource value: 0x7F08020D
+			public const int SwitchGroupMessage = 2131231245;
+			
+			// aapt resource value: 0x7F08020E
+			public const int ConversationMessagesListView = 2131231246;
+			
+			// aapt resource value: 0x7F08020F
+			public const int sendMessageLayout = 2131231247;
+			
+			// aapt resource value: 0x7F080210
+			public const int sendMessageInputTxtView = 2131231248;
+			
+			// aapt resource value: 0x7F080211
+			public const int sendMessageBtn = 2131231249;
+			
+			// aapt resource value: 0x7F080212
+			public const int SentDateLayout = 2131231250;
+			
+			// aapt resource value: 0x7F080213
+			public const int SentDateTextView = 2131231251;
+			
+			// aapt resource value: 0x7F080214
+			public const int Message = 2131231252;
+			
+			// aapt resource value: 0x7F080215
+			public const int AttachmentsList = 2131231253;
+			
+			// aapt resource value: 0x7F080216
+			public const int Time = 2131231254;
+			
+			// aapt resource value: 0x7F080217
+			public const int DateTextView = 2131231255;
+			
+			// aapt resource value: 0x7F080218
+			public const int ReceiversInfo = 2131231256;
+			
+			// aapt resource value: 0x7F080219
+			public const int ReceiversCount = 2131231257;
+			
+			// aapt resource value: 0x7F08021A
+			public const int AttachmentFileName = 2131231258;
+			
+			// aapt resource value: 0x7F08021B
+			public const int conversation_sent_date_layout = 2131231259;
+			
+			// aapt resource value: 0x7F08021C
+			public const int conversation_sent_date_tv = 2131231260;
+			
+			// aapt resource value: 0x7F08021D
+			public const int conversation_sender_initials = 2131231261;
+			
+			// aapt resource value: 0x7F08021E
+			public const int conversationMessageTextView = 2131231262;
+			
+			// aapt resource value: 0x7F08021F
+			public const int conversationSentTime = 2131231263;
+			
+			// aapt resource value: 0x7F080220
+			public const int conversationReadTextView = 2131231264;
+			
+			// aapt resource value: 0x7F080221
+			public const int conversation_recipients_initials = 2131231265;
+			
+			// aapt resource value: 0x7F080222
+			public const int conversationDeliveredTextView = 2131231266;
+			
+			// aapt resource value: 0x7F080223
+			public const int initials = 2131231267;
+			
+			// aapt resource value: 0x7F080224
+			public const int tvArticleTitle = 2131231268;
+			
+			// aapt resource value: 0x7F080225
+			public const int tvArticleDate = 2131231269;
+			
+			// aapt resource value: 0x7F080226
+			public const int tvArticleCounter = 2131231270;
+			
+			// aapt resource value: 0x7F080227
+			public const int tvPupil = 2131231271;
+			
+			// aapt resource value: 0x7F080228
+			public const int tvPupilName = 2131231272;
+			
+			// aapt resource value: 0x7F080229
+			public const int tvArticleContent = 2131231273;
+			
+			// aapt resource value: 0x7F08022A
+			public const int txv_receivers = 2131231274;
+			
+			// aapt resource value: 0x7F08022B
+			public const int btnDone = 2131231275;
+			
+			// aapt resource value: 0x7F08022C
+			public const int tvReadDate = 2131231276;
+			
+			// aapt resource value: 0x7F08022D
+			public const int receiversList = 2131231277;
+			
+			// aapt resource value: 0x7F08022E
+			public const int Name = 2131231278;
+			
+			// aapt resource value: 0x7F08022F
+			public const int ReadDate = 2131231279;
+			
+			// aapt resource value: 0x7F080230
+			public const int textView_headerGroupName = 2131231280;
+			
+			// aapt resource value: 0x7F080231
+			public const int textView_headerText = 2131231281;
+			
+			// aapt resource value: 0x7F080232
+			public const int textView_wholeGroup = 2131231282;
+			
+			// aapt resource value: 0x7F080233
+			public const int wholeGroupSwitch = 2131231283;
+			
+			// aapt resource value: 0x7F080234
+			public const int textView_totalPupils = 2131231284;
+			
+			// aapt resource value: 0x7F080235
+			public const int textView_totalReceivers = 2131231285;
+			
+			// aapt resource value: 0x7F080236
+			public const int group_receivers_listview = 2131231286;
+			
+			// aapt resource value: 0x7F080237
+			public const int group_receivers_layout_progressbar = 2131231287;
+			
+			// aapt resource value: 0x7F080238
+			public const int button_done = 2131231288;
+			
+			// aapt resource value: 0x7F080239
+			public const int tvStatusCircle = 2131231289;
+			
+			// aapt resource value: 0x7F08023A
+			public const int lblListHeader = 2131231290;
+			
+			// aapt resource value: 0x7F08023B
+			public const int tvMemberRoleString = 2131231291;
+			
+			// aapt resource value: 0x7F08023C
+			public const int tvPupilParentCount = 2131231292;
+			
+			// aapt resource value: 0x7F08023D
+			public const int ivPushNotification = 2131231293;
+			
+			// aapt resource value: 0x7F08023E
+			public const int ivExpandGroupArrow = 2131231294;
+			
+			// aapt resource value: 0x7F08023F
+			public const int chbSelectAll = 2131231295;
+			
+			// aapt resource value: 0x7F080240
+			public const int tvFullName = 2131231296;
+			
+			// aapt resource value: 0x7F080241
+			public const int chbSelectMember = 2131231297;
+			
 			private Id()
 			{
 			}
@@ -248,6 +461,60 @@ namespace SybeDor.EmployeeApp.Droid
 			
 			// aapt resource value: 0x7F0A000C
 			public const int view_settings = 2131361804;
+			
+			// aapt resource value: 0x7F0A0200
+			public const int fragment_messages = 2131362304;
+			
+			// aapt resource value: 0x7F0A0201
+			public const int conversation = 2131362305;
+			
+			// aapt resource value: 0x7F0A0202
+			public const int message_item_layout_left = 2131362306;
+			
+			// aapt resource value: 0x7F0A0203
+			public const int message_item_layout_right = 2131362307;
+			
+			// aapt resource value: 0x7F0A0204
+			public const int item_chatmessage_attachment_me = 2131362308;
+			
+			// aapt resource value: 0x7F0A0205
+			public const int item_chatmessage_attachment_other = 2131362309;
+			
+			// aapt resource value: 0x7F0A0206
+			public const int conversation_message_left = 2131362310;
+			
+			// aapt resource value: 0x7F0A0207
+			public const int conversation_message_right = 2131362311;
+			
+			// aapt resource value: 0x7F0A0208
+			public const int conversation_initials = 2131362312;
+			
+			// aapt resource value: 0x7F0A0209
+			public const int item_message = 2131362313;
+			
+			// aapt resource value: 0x7F0A020A
+			public const int item_article = 2131362314;
+			
+			// aapt resource value: 0x7F0A020B
+			public const int fragment_receivers_list = 2131362315;
+			
+			// aapt resource value: 0x7F0A020C
+			public const int card_seen_message = 2131362316;
+			
+			// aapt resource value: 0x7F0A020D
+			public const int activity_group_info = 2131362317;
+			
+			// aapt resource value: 0x7F0A020E
+			public const int activity_group_receivers = 2131362318;
+			
+			// aapt resource value: 0x7F0A020F
+			public const int item_send_to_selection = 2131362319;
+			
+			// aapt resource value: 0x7F0A0210
+			public const int item_send_to_selection_child = 2131362320;
+			
+			// aapt resource value: 0x7F0A0211
+			public const int item_send_to_group_container = 2131362321;
 			
 			private Layout()
 			{

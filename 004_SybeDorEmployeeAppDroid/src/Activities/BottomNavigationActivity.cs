@@ -2,10 +2,13 @@
  * The main tabs for the selected school. The tabs are built through BottomNavigationService from
  * BottomMenuItem entries whose ids are MenuItems' ids; each tab puts its fragment into the
  * container with the school (SchoolViewModel as JSON) as the selectedSchool argument. The first tab
- * opens at start. Menu is the navigation's menu, which the settings tab relabels.
+ * opens at start. Menu is the navigation's menu, which the settings tab relabels. A tab with a
+ * BadgeAction shows its count as a badge, counted again on every resume: the messages tab shows the
+ * school's unread messages, notifications and group messages, as the school list adds them up.
  */
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content.PM;
 using Android.OS;
@@ -13,7 +16,9 @@ using Android.Views;
 using Google.Android.Material.BottomNavigation;
 using SybeDor.Common.Android.Common;
 using SybeDor.Common.Android.Services;
+using SybeDor.Core.Data.AppData;
 using SybeDor.EmployeeApp.Core.Enums;
+using SybeDor.EmployeeApp.Core.Interfaces;
 using SybeDor.EmployeeApp.Droid.Fragments;
 using SybeDor.Translations;
 
@@ -26,6 +31,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         Bundle _fragmentArguments;
 
         public IMenu Menu => _navigation.Menu;
+
+        public ISchoolService SchoolService { get; set; }
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -40,6 +47,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
             var menuItems = new List<BottomMenuItem>
             {
+                new BottomMenuItem(AppResources.Common_Messages, MenuItems.MessageTabId, Resource.Drawable.ic_tab_messages, Resource.Drawable.ic_tab_messages,
+                    () => SetFragment<MessagesFragment>(Resource.Id.container, _fragmentArguments), GetUnreadMessagesCount),
                 new BottomMenuItem(AppResources.Common_Settings, MenuItems.ProfilleTabId, Resource.Drawable.ic_tab_settings, Resource.Drawable.ic_tab_settings,
                     () => SetFragment<SettingsFragment>(Resource.Id.container, _fragmentArguments))
             };
@@ -50,6 +59,28 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                 Menu.Add(0, item.ItemId, navigationService.MainNavigationItems.IndexOf(item), item.Title).SetIcon(item.Icon);
 
             _navigation.SelectedItemId = navigationService.MainNavigationItems.First().ItemId;
+        }
+
+        protected override async void OnResume()
+        {
+            base.OnResume();
+
+            foreach (var item in BottomNavigationService.Instance.MainNavigationItems.Where(x => x.BadgeAction != null))
+            {
+                item.BadgeNumber = await item.BadgeAction();
+                var badge = _navigation.GetOrCreateBadge(item.ItemId);
+                badge.Number = item.BadgeNumber;
+                badge.Visible = item.BadgeNumber > 0;
+                badge.HorizontalOffset = AndroidGlobals.BadgeHorizontalOffset;
+                badge.VerticalOffset = AndroidGlobals.BadgeVerticalOffset;
+            }
+        }
+
+        async Task<int> GetUnreadMessagesCount()
+        {
+            var schools = await ExecuteWithExceptionHandlingAsync(() => SchoolService.GetSchools());
+            var school = schools?.FirstOrDefault(x => x.Id.ToString() == StorageService.GetStorageValue(Globals.SelectedSchoolId));
+            return school == null ? 0 : school.UnreadMessagesCount + school.UnreadNotificationsCount + school.UnreadGroupMessagesCount;
         }
 
         void NavigationOnItemSelected(object sender, BottomNavigationView.NavigationItemSelectedEventArgs e)

@@ -2,7 +2,6 @@ using Android.Content;
 using Android.OS;
 using AndroidX.AppCompat.App;
 using Newtonsoft.Json;
-using SybeDor.CommonAndroid;
 using SybeDor.EmployeeApp.Core.Model;
 using SybeDor.EmployeeApp.Droid.Fragments;
 using SybeDor.EmployeeApp.Droid.Interfaces;

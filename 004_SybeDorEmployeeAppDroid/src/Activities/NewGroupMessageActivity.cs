@@ -16,7 +16,6 @@ using Android.OS;
 using Android.Provider;
 using Android.Webkit;
 using SybeDor.Core.Data.Dto;
-using SybeDor.Core.Serialization.Interface;
 using SybeDor.EmployeeApp.Core.Model;
 using SybeDor.Core.Models.GroupMessages;
 using SybeDor.Common.Android.Helper;
@@ -31,7 +30,6 @@ using Google.Android.Material.Tabs;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Android.Views;
-using EDMTDevBubbleViewBinding;
 using SybeDor.EmployeeApp.Core.Data.Dto;
 using SybeDor.EmployeeApp.Core.Helpers;
 using SybeDor.EmployeeApp.Droid.Adapter;
@@ -206,10 +204,10 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             
             if (_selectedGroups.Count > 0)
             {
-                if (_selectedGroups.Any(x => x.GroupType == enumGroupType.Mixed))
+                if (_selectedGroups.Any(x => x.GroupType == enumGroupType.MixedGroup))
                 {
                     var mixedGroupsIds = _selectedGroups
-                        .Where(x => x.GroupType == enumGroupType.Mixed)
+                        .Where(x => x.GroupType == enumGroupType.MixedGroup)
                         .Select(x => x.GroupId)
                         .ToList();
                     
@@ -346,7 +344,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
                 var conversationAdapter =
                     new ConversationAdapter(_messageViewModels.OrderByDescending(x => x.SentDate).ToList(),
-                        StorageService)
+                        StorageService, null)
                     {
                         OnClickAttachmentHandler = DownloadAndOpenAttachment
                     };

@@ -22,7 +22,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
             _context = context;
             _groupReceivers = groupReceivers;
             _updateNumbers = updateNumbers;
-            _onlyPupils = _groupReceivers.All(x => x.MemberRole == enumGroupMemberRole.GroupPupil);
+            _onlyPupils = _groupReceivers.All(x => x.MemberRole == enumGroupMemberRole.Pupil);
         }
 
         public override Java.Lang.Object GetChild(int groupPosition, int childPosition)
@@ -90,7 +90,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
             var member = _groupReceivers[groupPosition];
             tvGroupName.Text = $"{member.LastName}, {member.FirstName}";
             tvMemberRoleString.Text = _onlyPupils ? "" : "(" + member.MemberRoleString + ")";
-            if (member.MemberRole == enumGroupMemberRole.GroupPupil && member.Parents.Any())
+            if (member.MemberRole == enumGroupMemberRole.Pupil && member.Parents.Any())
             {
                 var parentsSelectedCount = member.Parents.Count(x => x.IsSelected);
                 tvPupilParentCount.Text = GetPupilParentsCount(parentsSelectedCount);
