@@ -50,7 +50,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 
             _tabLayout = view.FindViewById<TabLayout>(Resource.Id.tab_layout);
             _tabLayout.AddTab(_tabLayout.NewTab().SetText(AppResources.Common_Messages));
-            _tabLayout.AddTab(_tabLayout.NewTab().SetText(AppResources.Common_Notifications));
+            _tabLayout.AddTab(_tabLayout.NewTab().SetText(AppResources.EmployeeApp_Notifications));
             _tabLayout.TabSelected += async (sender, args) => await LoadMessages();
 
             _messagesListView = view.FindViewById<ListView>(Resource.Id.messagesListView);
