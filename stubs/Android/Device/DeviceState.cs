@@ -111,7 +111,7 @@ namespace Android.Device
         /// <summary>The names of the app's Resource.&lt;kind&gt; class by value.</summary>
         private static Dictionary<int, string> Table(string kind) => Names.GetOrAdd(kind, k =>
         {
-            var resource = App?.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Id") != null);
+            var resource = App?.GetTypes().FirstOrDefault(t => t.Name == "Resource" && t.GetNestedTypes().Length > 0);
             var nested = resource?.GetNestedType(k);
             var table = new Dictionary<int, string>();
             foreach (var field in nested?.GetFields(BindingFlags.Public | BindingFlags.Static) ?? Array.Empty<FieldInfo>())
@@ -151,6 +151,12 @@ namespace Android.Device
 
         internal static int Color(int id)
         {
+            switch (id)
+            {
+                case Android.Resource.Color.White: return unchecked((int)0xFFFFFFFF);
+                case Android.Resource.Color.Black: return unchecked((int)0xFF000000);
+                case Android.Resource.Color.Transparent: return 0;
+            }
             if (!Table("Color").TryGetValue(id, out var name))
                 throw new Android.Content.Res.Resources.NotFoundException($"Resource ID #0x{id:x} is no colour of the app");
             return ColorValue("@color/" + name);
@@ -217,7 +223,11 @@ namespace Android.Device
 
         internal static bool OnUiThread => _loop.IsLoopThread;
 
-        /// <summary>Waits until the UI thread has been idle, with no request in flight, for a short while.</summary>
+        /// <summary>
+        /// Waits until the app has been quiet for a while: the UI thread idle, no request in flight
+        /// and no thread-pool work queued or running (work that the app hands to the pool, such as
+        /// the sign-in's token exchange, is busy before its first request).
+        /// </summary>
         internal static void WaitIdle(TimeSpan timeout)
         {
             var deadline = DateTime.UtcNow + timeout;
@@ -225,11 +235,18 @@ namespace Android.Device
             while (DateTime.UtcNow < deadline)
             {
                 Thread.Sleep(10);
-                if (!_loop.Idle || Volatile.Read(ref _work) > 0)
+                if (!_loop.Idle || Volatile.Read(ref _work) > 0 || ThreadPool.PendingWorkItemCount > 0 || BusyPoolThreads() > 0)
                     quietSince = DateTime.UtcNow;
                 else if (DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(150))
                     return;
             }
+        }
+
+        private static int BusyPoolThreads()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
         }
 
         internal static void Crash(Exception e)
