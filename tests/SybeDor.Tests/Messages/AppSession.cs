@@ -2,14 +2,19 @@
  * One run of the employee app on the stand-in device against a fresh school API stand-in: the
  * device user is signed in as the app's login leaves it (ServerFixture.SignIn, into the device's
  * storage) with the PIN 111111, then the app starts, takes the PIN and opens the school's main
- * tabs, whose first is the messages tab. The collection runs alone: the device and the settings
- * are shared by the whole process.
+ * tabs, whose first is the messages tab. Each start is a new app process on a phone, so the
+ * process-wide LocalContext (the app's HTTP client) starts empty. The collection runs alone: the
+ * device and the settings are shared by the whole process.
  */
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Android.Device;
 using SybeDor.Tests.Server;
+using SybeDor.Translations;
 using Xunit;
 
 namespace SybeDor.Tests.Messages
@@ -26,23 +31,29 @@ namespace SybeDor.Tests.Messages
         /// <summary>The screen after the last command.</summary>
         public string Screen { get; private set; }
 
-        public static async Task<AppSession> Start(string school = "Fjellheim skole")
+        public static async Task<AppSession> Start()
         {
             var session = new AppSession();
             await session.Server.InitializeAsync();
             await session.Server.SignIn();
             session.Server.Storage.SetStorageValue(AppData.Globals.UserPassCode, "111111");
-            System.IO.File.AppendAllText("/tmp/msg-debug.log", "signed in\n" + DeviceHost.Start(typeof(SybeDor.EmployeeApp.Droid.Resource).Assembly) + "\n");
-            session.Do(Enumerable.Repeat("pick passcode_gridview 0", 6).Append("tap " + school).ToArray());
+            typeof(AppData.LocalContext).GetField("_storage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<object>());
+            DeviceHost.Start(typeof(SybeDor.EmployeeApp.Droid.Resource).Assembly);
+            session.Do(Enumerable.Repeat("pick passcode_gridview 0", 6).Append("tap Fjellheim skole").ToArray());
             return session;
         }
+
+        /// <summary>A text of the app in its language at start, Norwegian.</summary>
+        public static string Text(string name) => AppResources.ResourceManager.GetString(name, new CultureInfo(AppData.Globals.LanguageNorwegian));
 
         /// <summary>Runs the commands in turn and returns the screen after the last.</summary>
         public string Do(params string[] commands)
         {
             foreach (var command in commands)
-                { Screen = DeviceHost.Execute(command); System.IO.File.AppendAllText("/tmp/msg-debug.log", "> " + command + "\n" + Screen + "\n"); }
-            Assert.DoesNotContain(Screen.Split('\n'), line => line.StartsWith("!"));
+            {
+                Screen = DeviceHost.Execute(command);
+                Assert.DoesNotContain(Screen.Split('\n'), line => line.StartsWith("!"));
+            }
             return Screen;
         }
 

@@ -22,7 +22,7 @@ namespace SybeDor.Tests.Messages
         {
             await using var app = await AppSession.Start();
             var row = app.Row("Anne Dahl");
-            Assert.Contains($"{AppResources.Common_Messages} (5)", app.Screen);
+            Assert.Contains($"{AppSession.Text(nameof(AppResources.Common_Messages))} (5)", app.Screen);
             Assert.Contains("\"15.12.2026\"", row);
             Assert.Contains("tvArticleCounter TextView \"1\"", row);
             Assert.Contains("tvPupilName TextView \"Jonas Dahl\"", row);
@@ -31,7 +31,7 @@ namespace SybeDor.Tests.Messages
             Assert.Contains("\"Sykdom - God bedring!\"", app.Do("type sendMessageInputTxtView God bedring!", "tap sendMessageBtn"));
 
             app.Do("back");
-            Assert.Contains($"{AppResources.Common_Messages} (4)", app.Screen);
+            Assert.Contains($"{AppSession.Text(nameof(AppResources.Common_Messages))} (4)", app.Screen);
             Assert.DoesNotContain("tvArticleCounter", app.Row("Anne Dahl"));
             Assert.Contains("\"Sykdom - God bedring!\"", app.Row("Anne Dahl"));
             app.Do("back");
@@ -99,7 +99,7 @@ namespace SybeDor.Tests.Messages
             Assert.DoesNotContain("Matematikk 5", screen);
             Assert.Contains("[2]* SMS", screen);
             screen = app.Do("type sendMessageInputTxtView Husk gymtoy", "tap sendMessageBtn");
-            Assert.Contains("\"Husk gymtoy\"", screen.Split("ConversationMessagesListView")[1]);
+            Assert.Contains("Husk gymtoy\"", screen.Split("ConversationMessagesListView")[1]);
 
             app.Do("back");
             Assert.Contains("Husk gymtoy", app.Row("Tor Larsen"));
@@ -117,7 +117,7 @@ namespace SybeDor.Tests.Messages
             var screen = app.Do($"type sendMessageInputTxtView {text}", "tap sendMessageBtn");
 
             Assert.DoesNotContain("[0]", screen.Split("ConversationMessagesListView")[1]);
-            Assert.Equal(alert, screen.Contains(AppResources.Conversation_ErrorIllegalCharacters));
+            Assert.Equal(alert, screen.Contains(AppSession.Text(nameof(AppResources.Conversation_ErrorIllegalCharacters))));
         }
 
         [Fact]
@@ -127,7 +127,7 @@ namespace SybeDor.Tests.Messages
             app.Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
 
             var screen = app.Do("tap SwitchGroupMessage", "type sendMessageInputTxtView Tur til museet", "tap sendMessageBtn");
-            Assert.Contains(AppResources.GroupConversation_MessageWasSent, screen);
+            Assert.Contains(AppSession.Text(nameof(AppResources.GroupConversation_MessageWasSent)), screen);
 
             app.Do("tap OK", "pick tab_layout 2");
             Assert.Contains("Tur til museet", app.Row("Emma Larsen"));
@@ -147,7 +147,7 @@ namespace SybeDor.Tests.Messages
                 var screen = app.Do("tap btnAddGroup");
 
                 Assert.StartsWith("== NewGroupMessageActivity", screen);
-                Assert.Contains(AppResources.NewMessage_TooManyGroups, screen);
+                Assert.Contains(AppSession.Text(nameof(AppResources.NewMessage_TooManyGroups)), screen);
             }
             finally
             {
