@@ -18,7 +18,7 @@ namespace SybeDor.Tests.Messages
     public class MessagesTabTests
     {
         [Fact]
-        public async Task Conversation_with_a_parent_is_read_and_answered()
+        public async Task Conversation_with_a_parent_is_read_answered_and_shows_who_read_it()
         {
             await using var app = await AppSession.Start();
             var row = app.Row("Anne Dahl");
@@ -28,6 +28,11 @@ namespace SybeDor.Tests.Messages
             Assert.Contains("tvPupilName TextView \"Jonas Dahl\"", row);
 
             Assert.Contains("\"Sykdom - Jonas er syk i dag.\"", app.Do("tap Anne Dahl"));
+            Assert.Contains("ReceiversCount TextView \"2 ", app.Screen);
+            app.Do("tap ReceiversCount");
+            Assert.Contains(AppSession.Text(nameof(AppResources.Message_Unseen)), app.Row("Ingrid Berg"));
+            Assert.DoesNotContain(AppSession.Text(nameof(AppResources.Message_Unseen)), app.Row("Kari Nordmann"));
+            Assert.DoesNotContain("-- dialog", app.Do("tap btnDone"));
             Assert.Contains("\"Sykdom - God bedring!\"", app.Do("type sendMessageInputTxtView God bedring!", "tap sendMessageBtn"));
 
             app.Do("back");
