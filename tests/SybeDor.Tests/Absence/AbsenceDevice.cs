@@ -67,7 +67,8 @@ namespace SybeDor.Tests.Absence
         }
 
         /// <summary>
-        /// Goes back to the main tabs of Fjellheim and opens tab n afresh (0: absence, 1: timetable).
+        /// Goes back to the main tabs of Fjellheim and opens tab n afresh (0: absence, 1: timetable,
+        /// after the messages tab).
         /// The app runs on between tests: a second start in the same process finds its services disposed.
         /// </summary>
         public string Tab(int n)
@@ -76,8 +77,8 @@ namespace SybeDor.Tests.Absence
                 Do("back");
             if (Screen.Contains("cancelSelect"))
                 Do("tap cancelSelect");
-            Do($"pick navigation {1 - n}");
-            return Do($"pick navigation {n}");
+            Do($"pick navigation {2 - n}");
+            return Do($"pick navigation {n + 1}");
         }
 
         /// <summary>Moves the day picker, which starts on DayPickerHelper's current day, to a school day.</summary>

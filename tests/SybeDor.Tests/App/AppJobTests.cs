@@ -80,8 +80,8 @@ namespace SybeDor.Tests.App
 
             var tabs = _app.Do("tap Sjoside skole");
 
-            Assert.StartsWith("== BottomNavigationActivity \"Innstillinger\"", tabs);
-            Assert.Contains("navigation BottomNavigationView [0]* Innstillinger", tabs);
+            Assert.StartsWith("== BottomNavigationActivity \"Meldinger\"", tabs);
+            Assert.Contains("navigation BottomNavigationView [0]* Meldinger", tabs);
             Assert.Contains("\"SelectedSchool\": \"5a1e0000-0000-4000-8000-000000000002\"", _app.Storage());
         }
 
@@ -89,7 +89,7 @@ namespace SybeDor.Tests.App
         public async Task Settings_ShowsTheEmployee_ChangesThePin_TurnsOnTheFingerprint_AndLogsOut()
         {
             _app.SignIn();
-            var settings = _app.Do("tap Fjellheim skole");
+            var settings = _app.Do("tap Fjellheim skole", "tap Innstillinger");
             Assert.Contains("\"kari.nordmann@fjellheim.example\"", settings);
             Assert.Contains("\"+4791234567\"", settings);
 
@@ -106,7 +106,7 @@ namespace SybeDor.Tests.App
             Assert.StartsWith("== SchoolsActivity", _app.Do("finger ok"));
 
             var accessToken = (string)JObject.Parse(_app.Storage())["BravitixAccessToken"];
-            _app.Do("tap Fjellheim skole", "tap btnLogout");
+            _app.Do("tap Fjellheim skole", "tap Innstillinger", "tap btnLogout");
             Assert.StartsWith("== LoginActivity", _app.Until("== LoginActivity"));
             Assert.Contains("\"BravitixAccessToken\": \"\"", _app.Storage());
 

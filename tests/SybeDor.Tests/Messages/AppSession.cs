@@ -3,8 +3,8 @@
  * device user is signed in as the app's login leaves it (ServerFixture.SignIn, into the device's
  * storage) with the PIN 111111, then the app starts, takes the PIN and opens the school's main
  * tabs, whose first is the messages tab. Each start is a new app process on a phone, so the
- * process-wide LocalContext (the app's HTTP client) starts empty. The collection runs alone: the
- * device and the settings are shared by the whole process.
+ * process-wide LocalContext (the app's HTTP client) starts empty, and is left empty for the next
+ * start. The collection runs alone: the device and the settings are shared by the whole process.
  */
 using System;
 using System.Collections.Generic;
@@ -37,7 +37,7 @@ namespace SybeDor.Tests.Messages
             await session.Server.InitializeAsync();
             await session.Server.SignIn();
             session.Server.Storage.SetStorageValue(AppData.Globals.UserPassCode, "111111");
-            typeof(AppData.LocalContext).GetField("_storage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<object>());
+            NewProcess();
             DeviceHost.Start(typeof(SybeDor.EmployeeApp.Droid.Resource).Assembly);
             session.Do(Enumerable.Repeat("pick passcode_gridview 0", 6).Append("tap Fjellheim skole").ToArray());
             return session;
@@ -69,9 +69,13 @@ namespace SybeDor.Tests.Messages
             return string.Join("\n", lines[start..(end < 0 ? lines.Length : end)]);
         }
 
+        private static void NewProcess() =>
+            typeof(AppData.LocalContext).GetField("_storage", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<object>());
+
         public async ValueTask DisposeAsync()
         {
             DeviceHost.Quit();
+            NewProcess();
             await Server.DisposeAsync();
         }
     }
