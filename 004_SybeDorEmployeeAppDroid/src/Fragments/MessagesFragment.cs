@@ -65,7 +65,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
             base.OnResume();
 
             _groupMessagesActivated = await ExecuteWithExceptionHandlingAsync(() => ConversationService.AreGroupMessagesActivatedInEmployeeApp());
-            if (_groupMessagesActivated && _tabLayout.TabCount == MessageTabs.GroupConversationsTabId)
+            if (_groupMessagesActivated && _tabLayout.GetTabAt(MessageTabs.GroupConversationsTabId) == null)
             {
                 _tabLayout.AddTab(_tabLayout.NewTab().SetText(AppResources.Messages_GroupMessages));
             }
