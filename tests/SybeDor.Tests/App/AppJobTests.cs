@@ -80,8 +80,8 @@ namespace SybeDor.Tests.App
 
             var tabs = _app.Do("tap Sjoside skole");
 
-            Assert.StartsWith("== BottomNavigationActivity", tabs);
-            Assert.Contains("navigation BottomNavigationView [0]* Absence | [1] Innstillinger", tabs);
+            Assert.StartsWith("== BottomNavigationActivity \"Meldinger\"", tabs);
+            Assert.Contains("navigation BottomNavigationView [0]* Meldinger | [1] Absence | [2] Innstillinger", tabs);
             Assert.Contains("\"SelectedSchool\": \"5a1e0000-0000-4000-8000-000000000002\"", _app.Storage());
         }
 
