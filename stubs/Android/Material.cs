@@ -1,5 +1,5 @@
 /*
- * Stand-in for Xamarin.Google.Android.Material (tabs, bottom navigation, bottom sheet)
+ * Stand-in for Xamarin.Google.Android.Material (tabs, bottom navigation with badges, bottom sheet)
  * and the bubble-view binding (Com.Github.Library.Bubbleview). Selection raises the same events
  * the real widgets raise.
  */
@@ -23,6 +23,8 @@ namespace Google.Android.Material.Tabs
         public int SelectedTabPosition => _selected == null ? -1 : Tabs.IndexOf(_selected);
 
         public event EventHandler<TabSelectedEventArgs> TabSelected;
+        public event EventHandler<TabUnselectedEventArgs> TabUnselected;
+        public event EventHandler<TabReselectedEventArgs> TabReselected;
 
         public Tab NewTab() => new Tab(this);
 
@@ -44,8 +46,15 @@ namespace Google.Android.Material.Tabs
 
         internal void Select(Tab tab)
         {
-            if (tab == _selected) return;
+            if (tab == _selected)
+            {
+                TabReselected?.Invoke(this, new TabReselectedEventArgs(tab));
+                return;
+            }
+            var old = _selected;
             _selected = tab;
+            if (old != null)
+                TabUnselected?.Invoke(this, new TabUnselectedEventArgs(old));
             TabSelected?.Invoke(this, new TabSelectedEventArgs(tab));
         }
 
@@ -70,6 +79,27 @@ namespace Google.Android.Material.Tabs
             public TabSelectedEventArgs(Tab tab) { Tab = tab; }
             public Tab Tab { get; }
         }
+
+        public class TabUnselectedEventArgs : TabSelectedEventArgs
+        {
+            public TabUnselectedEventArgs(Tab tab) : base(tab) { }
+        }
+
+        public class TabReselectedEventArgs : TabSelectedEventArgs
+        {
+            public TabReselectedEventArgs(Tab tab) : base(tab) { }
+        }
+    }
+}
+
+namespace Google.Android.Material.Badge
+{
+    public class BadgeDrawable : global::Android.Graphics.Drawables.Drawable
+    {
+        public int Number { get; set; }
+        public bool Visible { get; set; } = true;
+        public int HorizontalOffset { get; set; }
+        public int VerticalOffset { get; set; }
     }
 }
 
@@ -78,6 +108,7 @@ namespace Google.Android.Material.BottomNavigation
     public class BottomNavigationView : FrameLayout
     {
         internal readonly Menu Items = new Menu();
+        internal readonly Dictionary<int, Badge.BadgeDrawable> Badges = new Dictionary<int, Badge.BadgeDrawable>();
 
         public BottomNavigationView(Context context) : base(context) { }
 
@@ -90,6 +121,11 @@ namespace Google.Android.Material.BottomNavigation
             get => Items.Items.FirstOrDefault(i => i.IsChecked)?.ItemId ?? 0;
             set { if (Items.FindItem(value) is IMenuItem item) Select(item); }
         }
+
+        public Badge.BadgeDrawable GetOrCreateBadge(int menuItemId) =>
+            Badges.TryGetValue(menuItemId, out var badge) ? badge : Badges[menuItemId] = new Badge.BadgeDrawable();
+
+        public void RemoveBadge(int menuItemId) => Badges.Remove(menuItemId);
 
         /// <summary>The item is shown selected when the listener handles it.</summary>
         internal void Select(IMenuItem item)

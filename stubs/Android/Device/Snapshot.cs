@@ -150,7 +150,7 @@ namespace Android.Device
                     foreach (var item in navigation.Items.Items.ToList())
                         Entries.Add(new Entry { Text = item.Title, Tap = () => navigation.Select(item) });
                     parts.Add(string.Join(" | ", navigation.Items.Items.Select((item, i) =>
-                        $"[{i}]{(item.IsChecked ? "*" : "")} {item.Title}")));
+                        $"[{i}]{(item.IsChecked ? "*" : "")} {item.Title}" + (navigation.Badges.TryGetValue(item.ItemId, out var badge) && badge.Visible ? $" ({badge.Number})" : ""))));
                     break;
                 case AndroidX.AppCompat.Widget.Toolbar toolbar when !string.IsNullOrEmpty(toolbar.Title):
                     parts.Add(Quote(toolbar.Title));
