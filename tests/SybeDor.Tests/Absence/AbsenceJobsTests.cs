@@ -40,8 +40,7 @@ namespace SybeDor.Tests.Absence
             _app.SignIn("111111");
             Do("pick schools_listview 0");
             _week = DayPickerHelper.GetMonday(DayPickerHelper.GetCurrentDay().Date);
-            if (tab > 0)
-                Do($"pick navigation {tab}");
+            Do($"pick navigation {tab + 1}");
         }
 
         /// <summary>Moves the day picker, which starts on DayPickerHelper's current day, to a school day.</summary>

@@ -81,7 +81,7 @@ namespace SybeDor.Tests.App
             var tabs = _app.Do("tap Sjoside skole");
 
             Assert.StartsWith("== BottomNavigationActivity \"Meldinger\"", tabs);
-            Assert.Contains("navigation BottomNavigationView [0]* Meldinger | [1] Absence | [2] Innstillinger", tabs);
+            Assert.Contains("navigation BottomNavigationView [0]* Meldinger (2) | [1] Absence | [2] Innstillinger", tabs);
             Assert.Contains("\"SelectedSchool\": \"5a1e0000-0000-4000-8000-000000000002\"", _app.Storage());
         }
 
@@ -106,7 +106,10 @@ namespace SybeDor.Tests.App
             Assert.StartsWith("== SchoolsActivity", _app.Do("finger ok"));
 
             var accessToken = (string)JObject.Parse(_app.Storage())["BravitixAccessToken"];
-            _app.Do("tap Fjellheim skole", "tap Innstillinger", "tap btnLogout");
+            var english = _app.Do("tap Fjellheim skole", "tap Innstillinger", "tap Språk", "tap Engelsk");
+            Assert.Contains("Toolbar Toolbar \"Settings\"", english);
+            Assert.Matches(@"navigation BottomNavigationView \[0\] Messages.*\[3\]\* Settings", english);
+            _app.Do("tap btnLogout");
             Assert.StartsWith("== LoginActivity", _app.Until("== LoginActivity"));
             Assert.Contains("\"BravitixAccessToken\": \"\"", _app.Storage());
 

@@ -143,8 +143,11 @@ namespace SybeDor.Tests.Messages
         public async Task More_groups_than_the_maximum_are_refused()
         {
             await using var app = await AppSession.Start();
-            var max = MessageHelper.MaxGroupsCount;
-            MessageHelper.MaxGroupsCount = 1;
+            // The device runs the app in a load context of its own: its MessageHelper is set.
+            var maxGroups = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(DeviceHost.TopActivity.GetType().Assembly).Assemblies
+                .First(a => a.GetName().Name == "SybeDor.EmployeeApp.Core").GetType(typeof(MessageHelper).FullName).GetField(nameof(MessageHelper.MaxGroupsCount));
+            var max = maxGroups.GetValue(null);
+            maxGroups.SetValue(null, 1);
             try
             {
                 app.Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
@@ -156,7 +159,7 @@ namespace SybeDor.Tests.Messages
             }
             finally
             {
-                MessageHelper.MaxGroupsCount = max;
+                maxGroups.SetValue(null, max);
             }
         }
     }
