@@ -109,8 +109,6 @@ namespace AndroidX.Fragment.App
         public void StartActivity(Intent intent) => Activity.StartActivity(intent);
 
         public void StartActivityForResult(Intent intent, int requestCode) => DeviceState.StartActivity(intent, Activity, this, requestCode);
-
-        public FragmentActivity RequireActivity() => Activity ?? throw new InvalidOperationException($"Fragment {GetType().Name} not attached to an activity.");
     }
 
     public class DialogFragment : Fragment
@@ -151,15 +149,11 @@ namespace AndroidX.Fragment.App
 
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
-        public Fragment FindFragmentByTag(string tag) => Added.LastOrDefault(f => f.Tag == tag);
-
-        public Fragment FindFragmentById(int id) => Added.LastOrDefault(f => f.Id == id);
-
         public void PopBackStack() => DeviceState.Post(() => Pop(null, 0));
 
         public void PopBackStack(string name, int flags) => DeviceState.Post(() => Pop(name, flags));
 
-        private int TargetState => _parent?.State ?? (_host.Resumed ? StateResumed : _host.Content.ChildCount > 0 || Added.Count > 0 ? StateStarted : StateNone);
+        private int TargetState => _parent?.State ?? (_host.Resumed ? StateResumed : StateStarted);
 
         private void Pop(string name, int flags)
         {
@@ -323,7 +317,6 @@ namespace AndroidX.Fragment.App
             return _addToBackStack ? _manager.BackStackEntryCount : -1;
         }
 
-        public int CommitAllowingStateLoss() => Commit();
     }
 }
 
@@ -409,8 +402,6 @@ namespace AndroidX.RecyclerView.Widget
             /// <summary>The list binds its rows each time the screen is printed, so a change shows at the next print.</summary>
             public void NotifyDataSetChanged() => Changes++;
             public void NotifyItemChanged(int position) => Changes++;
-            public void NotifyItemRemoved(int position) => Changes++;
-            public void NotifyItemInserted(int position) => Changes++;
 
             internal int Changes;
         }

@@ -225,7 +225,6 @@ namespace Android.App
             public Builder SetCancelable(bool cancelable) { _dialog.SetCancelable(cancelable); return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(-1, text, handler);
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(-2, text, handler);
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(-3, text, handler);
 
             public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
             {

@@ -118,7 +118,6 @@ namespace Android.Content
         public Intent PutExtra(string name, string value) { Bundle().PutString(name, value); return this; }
         public Intent PutExtra(string name, int value) { Bundle().PutInt(name, value); return this; }
         public Intent PutExtra(string name, bool value) { Bundle().PutBoolean(name, value); return this; }
-        public Intent PutExtras(Android.OS.Bundle extras) { Bundle().PutAll(extras); return this; }
 
         public int GetIntExtra(string name, int defaultValue) => _extras?.GetInt(name, defaultValue) ?? defaultValue;
         public string GetStringExtra(string name) => _extras?.GetString(name);
@@ -214,11 +213,8 @@ namespace Android.Util
     /// <summary>The screen of the device: 1080 x 2160 pixels at 320 dpi.</summary>
     public class DisplayMetrics : Java.Lang.Object
     {
-        public float Density => Xdpi / (int)DisplayMetricsDensity.Default;
         public float Xdpi => 320f;
-        public float Ydpi => 320f;
         public int WidthPixels => 1080;
-        public int HeightPixels => 2160;
     }
 }
 
@@ -265,7 +261,6 @@ namespace Android.OS
         public void PutString(string key, string value) => _values[key] = value;
         public void PutInt(string key, int value) => _values[key] = value;
         public void PutBoolean(string key, bool value) => _values[key] = value;
-        public void PutAll(Bundle bundle) { foreach (var pair in bundle._values) _values[pair.Key] = pair.Value; }
 
         public string GetString(string key) => _values.TryGetValue(key, out var value) ? value as string : null;
         public int GetInt(string key, int defaultValue = 0) => _values.TryGetValue(key, out var value) && value is int i ? i : defaultValue;
@@ -288,18 +283,7 @@ namespace Android.OS
         }
     }
 
-    public class Handler : Java.Lang.Object
-    {
-        public Handler() { }
-        public Handler(Looper looper) { }
-
-        public bool Post(Action action) { DeviceState.Post(action); return true; }
-    }
-
-    public class Looper : Java.Lang.Object
-    {
-        public static Looper MainLooper { get; } = new Looper();
-    }
+    public class Handler : Java.Lang.Object { }
 
     public class CancellationSignal : Java.Lang.Object
     {

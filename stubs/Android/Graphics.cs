@@ -180,8 +180,6 @@ namespace Android.Text
             Spans.Add((what, start, end));
         }
 
-        public char CharAt(int index) => _text[index];
-        public int Length() => _text.Length;
         public override string ToString() => _text;
         public IEnumerator<char> GetEnumerator() => _text.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -50,8 +50,6 @@ namespace Java.Lang
 
     public interface ICharSequence : IEnumerable<char>
     {
-        char CharAt(int index);
-        int Length();
         string ToString();
     }
 
@@ -61,8 +59,6 @@ namespace Java.Lang
 
         public String(string text) { _text = text ?? string.Empty; }
 
-        public char CharAt(int index) => _text[index];
-        public int Length() => _text.Length;
         public override string ToString() => _text;
         public IEnumerator<char> GetEnumerator() => _text.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -82,14 +78,9 @@ namespace Java.IO
         public File(string path) { Path = path; }
 
         public string Path { get; }
-        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
-        public bool Readable { get; private set; } = true;
 
-        public bool SetReadable(bool readable)
-        {
-            Readable = readable;
-            return System.IO.File.Exists(Path);
-        }
+        /// <summary>Files of the device's data folder are readable as they are.</summary>
+        public bool SetReadable(bool readable) => System.IO.File.Exists(Path);
 
         public override string ToString() => Path;
     }
@@ -153,8 +144,6 @@ namespace Javax.Crypto
         public static Cipher GetInstance(string transformation) =>
             transformation.StartsWith("AES", StringComparison.OrdinalIgnoreCase) ? new Cipher()
                 : throw new Java.Lang.Exception($"Cannot find any provider supporting {transformation}");
-
-        public byte[] IV => _aes?.IV;
 
         public void Init(CipherMode opmode, Java.Security.IKey key)
         {

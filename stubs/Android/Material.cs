@@ -23,8 +23,6 @@ namespace Google.Android.Material.Tabs
         public int SelectedTabPosition => _selected == null ? -1 : Tabs.IndexOf(_selected);
 
         public event EventHandler<TabSelectedEventArgs> TabSelected;
-        public event EventHandler<TabUnselectedEventArgs> TabUnselected;
-        public event EventHandler<TabReselectedEventArgs> TabReselected;
 
         public Tab NewTab() => new Tab(this);
 
@@ -46,15 +44,8 @@ namespace Google.Android.Material.Tabs
 
         internal void Select(Tab tab)
         {
-            if (tab == _selected)
-            {
-                TabReselected?.Invoke(this, new TabReselectedEventArgs(tab));
-                return;
-            }
-            var old = _selected;
+            if (tab == _selected) return;
             _selected = tab;
-            if (old != null)
-                TabUnselected?.Invoke(this, new TabUnselectedEventArgs(old));
             TabSelected?.Invoke(this, new TabSelectedEventArgs(tab));
         }
 
@@ -78,16 +69,6 @@ namespace Google.Android.Material.Tabs
         {
             public TabSelectedEventArgs(Tab tab) { Tab = tab; }
             public Tab Tab { get; }
-        }
-
-        public class TabUnselectedEventArgs : TabSelectedEventArgs
-        {
-            public TabUnselectedEventArgs(Tab tab) : base(tab) { }
-        }
-
-        public class TabReselectedEventArgs : TabSelectedEventArgs
-        {
-            public TabReselectedEventArgs(Tab tab) : base(tab) { }
         }
     }
 }
@@ -124,8 +105,6 @@ namespace Google.Android.Material.BottomNavigation
 
         public Badge.BadgeDrawable GetOrCreateBadge(int menuItemId) =>
             Badges.TryGetValue(menuItemId, out var badge) ? badge : Badges[menuItemId] = new Badge.BadgeDrawable();
-
-        public void RemoveBadge(int menuItemId) => Badges.Remove(menuItemId);
 
         /// <summary>The item is shown selected when the listener handles it.</summary>
         internal void Select(IMenuItem item)

@@ -114,8 +114,6 @@ namespace Android.Views
 
         public int ChildCount => _children.Count;
 
-        public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
-
         public void AddView(View child)
         {
             (child.Parent as ViewGroup)?.RemoveView(child);

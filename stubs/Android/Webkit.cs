@@ -22,32 +22,20 @@ namespace Android.Webkit
     public interface IWebResourceRequest
     {
         Android.Net.Uri Url { get; }
-        bool IsForMainFrame { get; }
-        string Method { get; }
     }
 
     public class WebResourceError : Java.Lang.Object
     {
-        internal WebResourceError(int errorCode, string description)
-        {
-            ErrorCode = errorCode;
-            Description = description;
-        }
+        internal WebResourceError(string description) { Description = description; }
 
-        public int ErrorCode { get; }
         public string Description { get; }
     }
 
     public class WebResourceResponse : Java.Lang.Object
     {
-        internal WebResourceResponse(int statusCode, string reasonPhrase)
-        {
-            StatusCode = statusCode;
-            ReasonPhrase = reasonPhrase;
-        }
+        internal WebResourceResponse(int statusCode) { StatusCode = statusCode; }
 
         public int StatusCode { get; }
-        public string ReasonPhrase { get; }
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -97,7 +85,7 @@ namespace Android.Webkit
                     {
                         if (load != _load) return;
                         PageText = e.Message;
-                        _client.OnReceivedError(this, request, new WebResourceError(-2, e.Message));
+                        _client.OnReceivedError(this, request, new WebResourceError(e.Message));
                         return;
                     }
                     if (load != _load) return;
@@ -115,7 +103,7 @@ namespace Android.Webkit
                     Title = Regex.Match(page, "<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value.Trim();
                     PageText = Android.Text.Html.FromHtml(Regex.Replace(page, "<(head|script|style)[^>]*>.*?</\\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase)).ToString().Trim();
                     if (status >= 400)
-                        _client.OnReceivedHttpError(this, request, new WebResourceResponse(status, response.ReasonPhrase));
+                        _client.OnReceivedHttpError(this, request, new WebResourceResponse(status));
                     _client.OnPageFinished(this, current);
                     current = null;
                 }
@@ -130,8 +118,6 @@ namespace Android.Webkit
         {
             public Request(Android.Net.Uri url) { Url = url; }
             public Android.Net.Uri Url { get; }
-            public bool IsForMainFrame => true;
-            public string Method => "GET";
         }
     }
 }

@@ -354,13 +354,6 @@ namespace Android.Widget
             adapter.Changed += () => _expanded.RemoveWhere(g => g >= adapter.GroupCount);
         }
 
-        public BaseExpandableListAdapter ExpandableListAdapter => _adapter;
-
-        public bool ExpandGroup(int groupPos) => _expanded.Add(groupPos);
-        public bool CollapseGroup(int groupPos) => _expanded.Remove(groupPos);
-        public bool IsGroupExpanded(int groupPosition) => _expanded.Contains(groupPosition);
-
-        public event EventHandler<GroupClickEventArgs> GroupClick;
 
         internal override List<Row> Rows()
         {
@@ -368,7 +361,7 @@ namespace Android.Widget
             for (var g = 0; _adapter != null && g < _adapter.GroupCount; g++)
             {
                 var group = g;
-                var expanded = IsGroupExpanded(g);
+                var expanded = _expanded.Contains(g);
                 var view = _adapter.GetGroupView(g, expanded, null, this);
                 view.Parent = this;
                 rows.Add(new Row($"[{g}]", view, () => ClickGroup(group)));
@@ -382,20 +375,11 @@ namespace Android.Widget
             return rows;
         }
 
+        /// <summary>A touch on a group row opens it, or closes it when open.</summary>
         private void ClickGroup(int group)
         {
-            var args = new GroupClickEventArgs(group);
-            GroupClick?.Invoke(this, args);
-            if (args.Handled) return;
-            if (!CollapseGroup(group))
-                ExpandGroup(group);
-        }
-
-        public class GroupClickEventArgs : EventArgs
-        {
-            public GroupClickEventArgs(int groupPosition) { GroupPosition = groupPosition; }
-            public int GroupPosition { get; }
-            public bool Handled { get; set; }
+            if (!_expanded.Remove(group))
+                _expanded.Add(group);
         }
     }
 
