@@ -352,7 +352,7 @@ namespace AndroidX.RecyclerView.Widget
         public const int Horizontal = 0;
         public const int Vertical = 1;
 
-        /// <summary>The device shows every row at once, so a list never scrolls.</summary>
+        /// <summary>The device shows every row at once, so a list is always at its end.</summary>
         public bool CanScrollVertically(int direction) => false;
 
         private LayoutManager _layout;

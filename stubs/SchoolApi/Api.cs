@@ -78,7 +78,7 @@ namespace SchoolApi
             // Schools and groups
 
             int Unread(School s, int me, bool notification) =>
-                db.Messages.Count(m => m.School == s.Id && m.Notification == notification && m.To.Contains(me) && !m.ReadBy.ContainsKey(me));
+                db.Messages.Count(m => m.School == s.Id && m.Notification == notification && UnreadBy(m, me));
             Get("EmployeeSchool/GetAllSchools", (c, me) => db.SchoolsIn(me.Municipality).Where(s => s.Employees.Contains(Id(me))).Select(s => new
             {
                 s.Name,
@@ -154,7 +154,7 @@ namespace SchoolApi
                 var pupils = (body["PupilIds"] ?? new JArray()).Select(x => MyPupil(s, me, (int)x).Id).Distinct().ToList();
                 var hours = wholeDay ? null : (body["HourAbsences"] as JArray)?.ToList();
                 var dayAbsence = body["DayAbsence"];
-                if (pupils.Count == 0 || (wholeDay ? dayAbsence?.Type != JTokenType.Object : hours == null || hours.Count == 0 || !s.HourAbsence))
+                if (pupils.Count == 0 || (wholeDay ? dayAbsence?.Type != JTokenType.Object : hours == null || hours.Count == 0))
                     throw new Fail(400);
                 if (!s.InYear(day))
                     return OutsideSchoolYear;
@@ -404,7 +404,7 @@ namespace SchoolApi
                 var text = (string)body["Message"];
                 if (string.IsNullOrWhiteSpace(text) || body["CreateConversationWithConcerningPupilModels"] is not JArray models || models.Count == 0)
                     throw new Fail(400);
-                if (!s.GroupMessages || !db.MunicipalityNamed(me.Municipality).GroupMessages)
+                if (!db.MunicipalityNamed(me.Municipality).GroupMessages)
                     return false;
                 var made = models.Select(x =>
                 {

@@ -1,7 +1,8 @@
 /*
  * Sends each request on to the address given by the setting SYBEDOR_SERVER, when it is set, in
  * place of the school web API's and ID-porten's hosts; the path and query stay. Unset, requests go
- * to the hosts they name.
+ * to the hosts they name. A redirect is not followed: ID-porten's logout redirects to the app's own
+ * scheme, which is the app's to handle.
  */
 using System;
 using System.Net.Http;
@@ -15,7 +16,7 @@ namespace SybeDor.Core.Helper
         public const string ServerSetting = "SYBEDOR_SERVER";
         private static readonly string[] ReplacedHosts = { "school-api.example", "oidc.difi.no" };
 
-        public ServerAddressHandler() : base(new HttpClientHandler())
+        public ServerAddressHandler() : base(new HttpClientHandler { AllowAutoRedirect = false })
         {
         }
 

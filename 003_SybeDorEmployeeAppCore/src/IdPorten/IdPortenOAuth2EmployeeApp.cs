@@ -69,7 +69,7 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
             var text = IdPortenEmployeeAppCredentials.ClientId + ":" + IdPortenEmployeeAppCredentials.Secret;
             var base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(text));
 
-            using (var httpClient = new HttpClient(_handler))
+            using (var httpClient = new HttpClient(_handler, false))
             {
                 var response = await GetAccessToken(httpClient, "https://oidc.difi.no/idporten-oidc-provider/token", code,
                     "authorization_code", IdPortenCredentials.FullReturnUri(IdPortenEmployeeAppCredentials.ReturnUri), IdPortenEmployeeAppCredentials.ClientId, base64);

@@ -69,7 +69,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             //Remove old data and redirect to the login page
             authService.RemoveAuthenticationData();
             var intent = new Intent(this, typeof(LoginActivity));
-            intent.AddFlags(ActivityFlags.NewTask);
+            intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
             Application.Context.StartActivity(intent);
         }
 

@@ -155,7 +155,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             var mobileAppData = await ExecuteWithExceptionHandlingAsync(() => MobileUserService.GetMobileAppVersion(SybeDor.Core.Enums.enumMobileAppVersion.EmployeeAndroid));
             if (mobileAppData != null)
             {
-                if (mobileAppData.Item1 > AppInfo.Version.Major || mobileAppData.Item2 > AppInfo.Version.Minor)
+                if (new Version(mobileAppData.Item1, mobileAppData.Item2) > new Version(AppInfo.Version.Major, AppInfo.Version.Minor))
                 {
                     try
                     {

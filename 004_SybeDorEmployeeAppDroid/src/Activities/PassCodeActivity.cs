@@ -205,7 +205,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             if (version == null)
                 return;
 
-            StartActivity(version.Item1 > AppInfo.Version.Major || version.Item2 > AppInfo.Version.Minor
+            StartActivity(new Version(version.Item1, version.Item2) > new Version(AppInfo.Version.Major, AppInfo.Version.Minor)
                 ? InformationViewHelper.GetInformationViewIntentByType(this, enumInformationViewActivityType.ForceUpdate)
                 : new Intent(this, typeof(SchoolsActivity)));
             Finish();

@@ -42,8 +42,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 
             var pupil = Pupils[position];
             viewHolder.PupilName.Text = pupil.FullName;
-            if (!pupil.AbsenceDocumentationTypes.Any())
-                viewHolder.AbsenceIndicators?.ForEach(x => x.Visibility = ViewStates.Gone);
+            viewHolder.AbsenceIndicators?.ForEach(x => x.Visibility = ViewStates.Gone);
 
             for (var i = 0; i < pupil.AbsenceDocumentationTypes.Count; i++)
                 SetAbsenceIndicator(viewHolder.AbsenceIndicators?[i], pupil.AbsenceDocumentationTypes[i], pupil.AbsenceType);

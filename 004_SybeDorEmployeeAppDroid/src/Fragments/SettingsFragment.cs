@@ -146,6 +146,8 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
                 var activity = (BottomNavigationActivity)Activity;
                 activity.Menu.FindItem(1).SetTitle(Translations.AppResources.Common_Messages);
                 activity.Menu.FindItem(2).SetTitle(Translations.AppResources.Common_Settings);
+                activity.Menu.FindItem(3)?.SetTitle(Translations.AppResources.Common_Absence);
+                activity.Menu.FindItem(4)?.SetTitle(Translations.AppResources.Common_Timetable);
             });
 
             dialog.SetTitle(Translations.AppResources.Settings_SelectLanguage);

@@ -75,7 +75,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             await GetServerDateTime();
 
-            _selectedDate = _serverDateTime.Date;
+            _selectedDate = DayPickerHelper.GetCurrentDay(_serverDateTime).Date;
 
             if (DayPickerHelper.IsWeekend(_selectedDate))
             {

@@ -1,7 +1,7 @@
 /*
  * The stand-in device's public face, in place of a phone and its user: starts the app's
  * [Application] class and its MainLauncher activity, runs the commands of the start program
- * (screen, tap, type, pick, swipe, seek, back, finger, network, home, quit) on the UI thread,
+ * (screen, tap, type, pick, swipe, scroll, seek, back, finger, network, home, quit) on the UI thread,
  * waits until the app is idle and prints the screen: the top activity, its toolbar title, each
  * visible view with its id name, type and state, list rows expanded, a dialog last.
  */
@@ -86,13 +86,14 @@ namespace Android.Device
                     "type" when parts.Length >= 2 => OnUi(() => Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty)),
                     "pick" when parts.Length == 3 && int.TryParse(parts[2], out var n) => OnUi(() => Pick(parts[1], n)),
                     "swipe" when parts.Length == 3 && int.TryParse(parts[2], out var n) => OnUi(() => Swipe(parts[1], n)),
+                    "scroll" when parts.Length == 2 => OnUi(() => Scroll(parts[1])),
                     "seek" when parts.Length == 3 && int.TryParse(parts[2], out var n) => OnUi(() => Seek(parts[1], n)),
                     "back" => OnUi(Back),
                     "finger" when parts.Length == 2 && (parts[1] == "ok" || parts[1] == "wrong") => OnUi(() => Finger(parts[1] == "ok")),
                     "network" when parts.Length == 2 && (parts[1] == "on" || parts[1] == "off") => Network(parts[1] == "on"),
                     "home" when parts.Length == 2 && int.TryParse(parts[1], out var seconds) && seconds >= 0 => Home(seconds),
                     "quit" => Quit(),
-                    _ => "? commands: screen | tap <id or text> | type <id> <text> | pick <id> <n> | swipe <id> <n> | seek <id> <value> | back | finger ok|wrong | network on|off | home <seconds> | quit"
+                    _ => "? commands: screen | tap <id or text> | type <id> <text> | pick <id> <n> | swipe <id> <n> | scroll <id> | seek <id> <value> | back | finger ok|wrong | network on|off | home <seconds> | quit"
                 };
             }
             catch (CommandException e)
@@ -260,6 +261,17 @@ namespace Android.Device
             var directions = (callback.GetMovementFlags(list, holder) >> 8) & 0xff;
             if (directions == 0) return $"row {n} of {id} can't be swiped";
             callback.OnSwiped(holder, (directions & ItemTouchHelper.Left) != 0 ? ItemTouchHelper.Left : directions & -directions);
+            return null;
+        }
+
+        /// <summary>Scrolls the list down to its end, as its scroll listeners see it: a scroll down, then the list at rest.</summary>
+        private static string Scroll(string id)
+        {
+            var list = ById(Snapshot.Take(), id) as RecyclerView ?? throw new CommandException($"'{id}' is no RecyclerView");
+            foreach (var listener in list.ScrollListeners.ToList())
+                listener.OnScrolled(list, 0, 1);
+            foreach (var listener in list.ScrollListeners.ToList())
+                listener.OnScrollStateChanged(list, RecyclerView.ScrollStateIdle);
             return null;
         }
 

@@ -72,7 +72,7 @@ namespace SybeDor.Tests.Server
         /// </summary>
         public static async Task<HttpResponseMessage> WebViewLoad(string url)
         {
-            using var http = new HttpClient(new ServerAddressHandler { InnerHandler = new HttpClientHandler { AllowAutoRedirect = false } });
+            using var http = new HttpClient(new ServerAddressHandler());
             return await http.GetAsync(url);
         }
 

@@ -116,9 +116,8 @@ namespace SybeDor.Tests.Server
         {
             var (tokens, _, _) = await ServerFixture.PageLoading(await _f.Authorize());
 
-            // ID-porten answers with a redirect into the app's scheme, which is the web view's to
-            // follow: HttpClient's handler tries to and throws, after the session has ended.
-            await Record.ExceptionAsync(() => _f.Authentication.LogoutFromIdPorten(new IdPortenAdditionalParameters
+            // ID-porten answers with a redirect into the app's scheme, which the Core leaves to the app.
+            Assert.True(await _f.Authentication.LogoutFromIdPorten(new IdPortenAdditionalParameters
             {
                 IdPortenFullLogoutUrl = IdPortenCredentials.GetIdPortenFullLogoutUrl(tokens.IdToken, IdPortenEmployeeAppCredentials.ReturnUri)
             }));

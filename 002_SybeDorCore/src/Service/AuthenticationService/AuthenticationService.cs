@@ -100,12 +100,12 @@ namespace SybeDor.Core.Service.AuthenticationService
 
         /// <summary>
         /// Calls the prebuilt IdPorten end-session URL and reports whether it answered with a
-        /// success status. Nothing in local storage is changed.
+        /// success status or with its redirect back to the app. Nothing in local storage is changed.
         /// </summary>
         public async Task<bool> LogoutFromIdPorten(IdPortenAdditionalParameters parameters)
         {
             var idPortenRawResponse = await _clientConnection.GetRawResponse(parameters.IdPortenFullLogoutUrl);
-            return idPortenRawResponse.IsSuccessStatusCode;
+            return idPortenRawResponse.IsSuccessStatusCode || idPortenRawResponse.StatusCode == HttpStatusCode.Redirect;
         }
 
         public async Task<bool> LogoutFromBravitixApiServer(string firebaseToken)
