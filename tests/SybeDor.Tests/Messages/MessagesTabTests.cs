@@ -3,55 +3,83 @@
  * stand-in (data.json): the messages tab's conversations, notifications, group conversations and
  * attachments, and the new group message.
  */
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.Device;
+using SybeDor.Core.Data.Dto;
+using SybeDor.Core.Helper;
+using SybeDor.Core.Service.StorageService;
 using SybeDor.EmployeeApp.Core.Helpers;
 using SybeDor.EmployeeApp.Core.Services;
+using SybeDor.Tests.App;
+using SybeDor.Tests.Server;
 using SybeDor.Translations;
 using Xunit;
 
 namespace SybeDor.Tests.Messages
 {
-    [Collection("Messages")]
-    public class MessagesTabTests
+    [Collection("App")]
+    public class MessagesTabTests : AppFixture
     {
-        [Fact]
-        public async Task Conversation_with_a_parent_is_read_answered_and_shows_who_read_it()
+        /// <summary>Signs in (PIN 111111) and opens Fjellheim's main tabs, whose first is the messages tab.</summary>
+        private void Open()
         {
-            await using var app = await AppSession.Start();
-            var row = app.Row("Anne Dahl");
-            Assert.Contains($"{AppSession.Text(nameof(AppResources.Common_Messages))} (5)", app.Screen);
+            SignIn("111111");
+            Do("tap Fjellheim skole");
+        }
+
+        /// <summary>The employee's messages, as the Core on another of her phones reads them, with the tokens of the app.</summary>
+        private static EmployeeMessageService Messages()
+        {
+            var storage = new StorageService();
+            return new EmployeeMessageService(new BravitixMobileClientConnectionEmployeeApp(storage, new BravitixMobileHttpClient()), storage);
+        }
+
+        [Fact]
+        public async Task ConversationWithAParentIsReadAnsweredAndShowsWhoReadIt()
+        {
+            Open();
+            var row = Row("Anne Dahl");
+            Assert.Contains($"{Text(nameof(AppResources.Common_Messages))} (5)", Screen);
             Assert.Contains("\"15.12.2026\"", row);
             Assert.Contains("tvArticleCounter TextView \"1\"", row);
             Assert.Contains("tvPupilName TextView \"Jonas Dahl\"", row);
 
-            Assert.Contains("\"Sykdom - Jonas er syk i dag.\"", app.Do("tap Anne Dahl"));
-            Assert.Contains("ReceiversCount TextView \"2 ", app.Screen);
-            app.Do("tap ReceiversCount");
-            Assert.Contains(AppSession.Text(nameof(AppResources.Message_Unseen)), app.Row("Ingrid Berg"));
-            Assert.DoesNotContain(AppSession.Text(nameof(AppResources.Message_Unseen)), app.Row("Kari Nordmann"));
-            Assert.DoesNotContain("-- dialog", app.Do("tap btnDone"));
-            Assert.Contains("\"Sykdom - God bedring!\"", app.Do("type sendMessageInputTxtView God bedring!", "tap sendMessageBtn"));
+            Assert.Contains("\"Sykdom - Jonas er syk i dag.\"", Do("tap Anne Dahl"));
+            Assert.Contains("ReceiversCount TextView \"2 ", Screen);
+            Do("tap ReceiversCount");
+            Assert.Contains(Text(nameof(AppResources.Message_Unseen)), Row("Ingrid Berg"));
+            Assert.DoesNotContain(Text(nameof(AppResources.Message_Unseen)), Row("Kari Nordmann"));
+            Assert.DoesNotContain("-- dialog", Do("tap btnDone"));
+            Assert.Contains("\"Sykdom - God bedring!\"", Do("type sendMessageInputTxtView God bedring!", "tap sendMessageBtn"));
 
-            app.Do("back");
-            Assert.Contains($"{AppSession.Text(nameof(AppResources.Common_Messages))} (4)", app.Screen);
-            Assert.DoesNotContain("tvArticleCounter", app.Row("Anne Dahl"));
-            Assert.Contains("\"Sykdom - God bedring!\"", app.Row("Anne Dahl"));
-            app.Do("back");
-            Assert.Contains("tvMessageCounter TextView \"4\"", app.Row("Fjellheim skole"));
+            Do("back");
+            Assert.Contains($"{Text(nameof(AppResources.Common_Messages))} (4)", Screen);
+            Assert.DoesNotContain("tvArticleCounter", Row("Anne Dahl"));
+            Assert.Contains("\"Sykdom - God bedring!\"", Row("Anne Dahl"));
+
+            // A message from her other phone shows when the conversation is pulled past its end twice.
+            Do("tap Anne Dahl");
+            await Messages().SendMessage(new SendMessageDto { IdMessage = Guid.NewGuid(), Title = "Sykdom", Text = "Hilsen Kari", PupilId = 11,
+                MessageReceiverIds = new List<int> { 22 }, SentDate = DateTime.Now, SchoolId = ServerFixture.Fjellheim });
+            Assert.DoesNotContain("Hilsen Kari", Do("scroll ConversationMessagesListView"));
+            Assert.Contains("\"Sykdom - Hilsen Kari\"", Do("scroll ConversationMessagesListView"));
+            Do("back", "back");
+            Assert.Contains("tvMessageCounter TextView \"4\"", Row("Fjellheim skole"));
         }
 
         [Fact]
-        public async Task Opened_notification_is_marked_read_on_the_server()
+        public async Task OpenedNotificationIsMarkedReadOnTheServer()
         {
-            await using var app = await AppSession.Start();
-            app.Do("pick tab_layout 1");
-            Assert.Contains("tvArticleCounter", app.Row("Emma var syk i gaar."));
+            Open();
+            Do("pick tab_layout 1");
+            Assert.Contains("tvArticleCounter", Row("Emma var syk i gaar."));
 
-            var screen = app.Do("pick messagesListView 0");
-            var notifications = await new EmployeeMessageService(app.Server.Connection, app.Server.Storage).GetLatestEmployeeNotifications();
+            var screen = Do("pick messagesListView 0");
+            var notifications = await Messages().GetLatestEmployeeNotifications();
 
             Assert.Contains("participantName TextView \"Tor Larsen\"", screen);
             Assert.Contains("\"Fravaer - Emma var syk i gaar.\"", screen);
@@ -59,31 +87,31 @@ namespace SybeDor.Tests.Messages
         }
 
         [Fact]
-        public async Task Group_conversation_is_read_and_answered()
+        public void GroupConversationIsReadAndAnswered()
         {
-            await using var app = await AppSession.Start();
-            app.Do("pick tab_layout 2");
-            Assert.Contains("tvArticleCounter TextView \"1\"", app.Row("Klassetur"));
+            Open();
+            Do("pick tab_layout 2");
+            Assert.Contains("tvArticleCounter TextView \"1\"", Row("Klassetur"));
 
-            var screen = app.Do("pick messagesListView 0");
+            var screen = Do("pick messagesListView 0");
             Assert.Contains("participantName TextView \"Klassetur\"", screen);
             Assert.Contains("\"Flott, Emma gleder seg!\"", screen);
-            screen = app.Do("type sendMessageInputTxtView Vi gleder oss", "tap sendMessageBtn");
+            screen = Do("type sendMessageInputTxtView Vi gleder oss", "tap sendMessageBtn");
             Assert.Contains("\"Vi gleder oss\"", screen.Split("ConversationMessagesListView")[1].Split("[1]")[0]);
 
-            app.Do("back");
-            var row = app.Row("Klassetur");
+            Do("back");
+            var row = Row("Klassetur");
             Assert.Contains("\"Vi gleder oss\"", row);
             Assert.DoesNotContain("tvArticleCounter", row);
         }
 
         [Fact]
-        public async Task Attachment_is_saved_to_the_downloads_and_shown_in_the_viewer()
+        public void AttachmentIsSavedToTheDownloadsAndShownInTheViewer()
         {
-            await using var app = await AppSession.Start();
-            app.Do("tap Hilde Larsen");
+            Open();
+            Do("tap Hilde Larsen");
 
-            var screen = app.Do("tap timekort.txt");
+            var screen = Do("tap timekort.txt");
 
             Assert.StartsWith("== Viewer", screen);
             Assert.Contains("type: text/plain", screen);
@@ -92,57 +120,57 @@ namespace SybeDor.Tests.Messages
         }
 
         [Fact]
-        public async Task New_group_message_goes_to_the_chosen_receivers_by_sms()
+        public void NewGroupMessageGoesToTheChosenReceiversBySms()
         {
-            await using var app = await AppSession.Start();
-            app.Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
-            app.Do("tap btnAddGroup", "tap Matematikk 5", "pick group_receivers_listview 0", "tap chbSelectMember", "tap button_done");
-            Assert.Contains("\"Matematikk 5\"", app.Row("Matematikk 5"));
-            Assert.Contains("\"1 ", app.Row("Matematikk 5"));
+            Open();
+            Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
+            Do("tap btnAddGroup", "tap Matematikk 5", "pick group_receivers_listview 0", "tap chbSelectMember", "tap button_done");
+            Assert.Contains("\"Matematikk 5\"", Row("Matematikk 5"));
+            Assert.Contains("\"1 ", Row("Matematikk 5"));
 
-            var screen = app.Do("swipe selectedGroupsListView 1", "pick tab_layout 2");
+            var screen = Do("swipe selectedGroupsListView 1", "pick tab_layout 2");
             Assert.DoesNotContain("Matematikk 5", screen);
             Assert.Contains("[2]* SMS", screen);
-            screen = app.Do("type sendMessageInputTxtView Husk gymtoy", "tap sendMessageBtn");
+            screen = Do("type sendMessageInputTxtView Husk gymtoy", "tap sendMessageBtn");
             Assert.Contains("Husk gymtoy\"", screen.Split("ConversationMessagesListView")[1]);
 
-            app.Do("back");
-            Assert.Contains("Husk gymtoy", app.Row("Tor Larsen"));
-            Assert.Contains("Husk gymtoy", app.Row("Anne Dahl"));
+            Do("back");
+            Assert.Contains("Husk gymtoy", Row("Tor Larsen"));
+            Assert.Contains("Husk gymtoy", Row("Anne Dahl"));
         }
 
         [Theory]
         [InlineData("", false)]
         [InlineData("<b>Husk gymtoy</b>", true)]
-        public async Task Empty_or_tagged_text_is_not_sent(string text, bool alert)
+        public void EmptyOrTaggedTextIsNotSent(string text, bool alert)
         {
-            await using var app = await AppSession.Start();
-            app.Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
+            Open();
+            Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
 
-            var screen = app.Do($"type sendMessageInputTxtView {text}", "tap sendMessageBtn");
+            var screen = Do($"type sendMessageInputTxtView {text}", "tap sendMessageBtn");
 
             Assert.DoesNotContain("[0]", screen.Split("ConversationMessagesListView")[1]);
-            Assert.Equal(alert, screen.Contains(AppSession.Text(nameof(AppResources.Conversation_ErrorIllegalCharacters))));
+            Assert.Equal(alert, screen.Contains(Text(nameof(AppResources.Conversation_ErrorIllegalCharacters))));
         }
 
         [Fact]
-        public async Task Sent_per_pupil_it_makes_a_group_conversation_for_each_pupil()
+        public void SentPerPupilItMakesAGroupConversationForEachPupil()
         {
-            await using var app = await AppSession.Start();
-            app.Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
+            Open();
+            Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
 
-            var screen = app.Do("tap SwitchGroupMessage", "type sendMessageInputTxtView Tur til museet", "tap sendMessageBtn");
-            Assert.Contains(AppSession.Text(nameof(AppResources.GroupConversation_MessageWasSent)), screen);
+            var screen = Do("tap SwitchGroupMessage", "type sendMessageInputTxtView Tur til museet", "tap sendMessageBtn");
+            Assert.Contains(Text(nameof(AppResources.GroupConversation_MessageWasSent)), screen);
 
-            app.Do("tap OK", "pick tab_layout 2");
-            Assert.Contains("Tur til museet", app.Row("Emma Larsen"));
-            Assert.Contains("Tur til museet", app.Row("Jonas Dahl"));
+            Do("tap OK", "pick tab_layout 2");
+            Assert.Contains("Tur til museet", Row("Emma Larsen"));
+            Assert.Contains("Tur til museet", Row("Jonas Dahl"));
         }
 
         [Fact]
-        public async Task More_groups_than_the_maximum_are_refused()
+        public void MoreGroupsThanTheMaximumAreRefused()
         {
-            await using var app = await AppSession.Start();
+            Open();
             // The device runs the app in a load context of its own: its MessageHelper is set.
             var maxGroups = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(DeviceHost.TopActivity.GetType().Assembly).Assemblies
                 .First(a => a.GetName().Name == "SybeDor.EmployeeApp.Core").GetType(typeof(MessageHelper).FullName).GetField(nameof(MessageHelper.MaxGroupsCount));
@@ -150,12 +178,12 @@ namespace SybeDor.Tests.Messages
             maxGroups.SetValue(null, 1);
             try
             {
-                app.Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
+                Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
 
-                var screen = app.Do("tap btnAddGroup");
+                var screen = Do("tap btnAddGroup");
 
                 Assert.StartsWith("== NewGroupMessageActivity", screen);
-                Assert.Contains(AppSession.Text(nameof(AppResources.NewMessage_TooManyGroups)), screen);
+                Assert.Contains(Text(nameof(AppResources.NewMessage_TooManyGroups)), screen);
             }
             finally
             {
