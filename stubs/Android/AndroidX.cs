@@ -87,21 +87,17 @@ namespace AndroidX.Fragment.App
         public int Id { get; internal set; }
         public string Tag { get; internal set; }
         public View View { get; internal set; }
-        public bool IsAdded => Manager != null;
         public FragmentManager FragmentManager => Manager;
         public FragmentManager ChildFragmentManager => _children ??= new FragmentManager(Activity, this);
         internal FragmentManager ChildrenIfAny => _children;
 
-        public virtual void OnAttach(Context context) { }
         public virtual void OnCreate(Bundle savedInstanceState) { }
         public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) => null;
-        public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
         public virtual void OnActivityCreated(Bundle savedInstanceState) { }
         public virtual void OnStart() { }
         public virtual void OnResume() { }
         public virtual void OnPause() { }
         public virtual void OnStop() { }
-        public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
         public virtual void OnActivityResult(int requestCode, int resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults) { }
@@ -201,7 +197,6 @@ namespace AndroidX.Fragment.App
             fragment.Id = container;
             fragment.Tag = tag;
             Added.Add(fragment);
-            fragment.OnAttach(_host);
             fragment.OnCreate(null);
             var containerView = container == 0 ? null
                 : (_parent?.View?.FindViewById<ViewGroup>(container) ?? _host.FindViewById<ViewGroup>(container))
@@ -223,10 +218,7 @@ namespace AndroidX.Fragment.App
             var view = fragment.OnCreateView(new LayoutInflater(_host, fragment), container, null);
             fragment.View = view;
             if (view != null)
-            {
                 container?.AddView(view);
-                fragment.OnViewCreated(view, null);
-            }
             fragment.State = StateViewCreated;
         }
 
@@ -237,7 +229,6 @@ namespace AndroidX.Fragment.App
             fragment.ParentFragment = _parent;
             fragment.Id = id;
             Added.Add(fragment);
-            fragment.OnAttach(_host);
             fragment.OnCreate(null);
         }
 
@@ -281,7 +272,6 @@ namespace AndroidX.Fragment.App
             }
             if (fragment.State == StateViewCreated && state == StateNone)
             {
-                fragment.OnDestroyView();
                 (fragment.View?.Parent as ViewGroup)?.RemoveView(fragment.View);
                 fragment.View = null;
                 fragment.OnDestroy();
@@ -337,10 +327,6 @@ namespace AndroidX.RecyclerView.Widget
             _adapter = adapter;
             _holders.Clear();
         }
-
-        public Adapter GetAdapter() => _adapter;
-
-        public LayoutManager GetLayoutManager() => _layout;
 
         public void SetLayoutManager(LayoutManager layout)
         {
@@ -413,7 +399,6 @@ namespace AndroidX.RecyclerView.Widget
 
             public View ItemView { get; }
             public int LayoutPosition { get; internal set; } = -1;
-            public int AdapterPosition => LayoutPosition;
             public int ItemViewType { get; internal set; }
         }
 
@@ -457,7 +442,7 @@ namespace AndroidX.RecyclerView.Widget
 
     public class ItemTouchHelper : RecyclerView.ItemDecoration
     {
-        public const int Up = 1, Down = 2, Left = 4, Right = 8;
+        public const int Left = 4;
 
         internal readonly Callback TouchCallback;
 

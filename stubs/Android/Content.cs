@@ -37,7 +37,6 @@ namespace Android
             public const int Home = 0x0102002c;
             public const int List = 0x0102000a;
             public const int Text1 = 0x01020014;
-            public const int Text2 = 0x01020015;
         }
     }
 }
@@ -50,7 +49,6 @@ namespace Android.Content
         public const string KeyguardService = "keyguard";
         public const string InputMethodService = "input_method";
 
-        public virtual Context ApplicationContext => Android.App.Application.Context;
         public Res.Resources Resources => Res.Resources.System;
         public PM.PackageManager PackageManager { get; } = new PM.PackageManager();
         public string PackageName => DeviceState.PackageName;

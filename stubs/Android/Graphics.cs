@@ -17,10 +17,6 @@ namespace Android.Graphics
         public Color(int argb) { Argb = argb; }
 
         public int Argb { get; }
-        public byte A => (byte)(Argb >> 24);
-        public byte R => (byte)(Argb >> 16);
-        public byte G => (byte)(Argb >> 8);
-        public byte B => (byte)Argb;
 
         public int ToArgb() => Argb;
 

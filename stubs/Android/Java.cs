@@ -101,7 +101,7 @@ namespace Javax.Crypto
 
     public class IllegalBlockSizeException : Java.Lang.Exception { }
 
-    public enum CipherMode { EncryptMode = 1, DecryptMode = 2 }
+    public enum CipherMode { EncryptMode = 1 }
 
     public interface ISecretKey : Java.Security.IKey { }
 
@@ -133,11 +133,10 @@ namespace Javax.Crypto
         }
     }
 
-    /// <summary>AES (CBC, PKCS7 padding) with the key it is given; encryption takes a fresh IV each time.</summary>
+    /// <summary>AES (CBC, PKCS7 padding) encryption with the key it is given and a fresh IV each time.</summary>
     public class Cipher : Java.Lang.Object
     {
         private System.Security.Cryptography.Aes _aes;
-        private CipherMode _mode;
 
         private Cipher() { }
 
@@ -149,26 +148,14 @@ namespace Javax.Crypto
         {
             _aes = System.Security.Cryptography.Aes.Create();
             _aes.Key = key.GetEncoded();
-            _mode = opmode;
         }
 
         public byte[] DoFinal(byte[] input)
         {
             if (_aes == null)
                 throw new Java.Lang.Exception("Cipher not initialized");
-            try
-            {
-                if (_mode == CipherMode.EncryptMode)
-                {
-                    _aes.GenerateIV();
-                    return _aes.EncryptCbc(input, _aes.IV);
-                }
-                return _aes.DecryptCbc(input, _aes.IV);
-            }
-            catch (System.Security.Cryptography.CryptographicException)
-            {
-                throw new BadPaddingException();
-            }
+            _aes.GenerateIV();
+            return _aes.EncryptCbc(input, _aes.IV);
         }
     }
 }

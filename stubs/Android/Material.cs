@@ -19,7 +19,6 @@ namespace Google.Android.Material.Tabs
 
         public TabLayout(Context context) : base(context) { }
 
-        public int TabCount => Tabs.Count;
         public int SelectedTabPosition => _selected == null ? -1 : Tabs.IndexOf(_selected);
 
         public event EventHandler<TabSelectedEventArgs> TabSelected;

@@ -221,8 +221,6 @@ namespace Android.Device
 
         internal static void Run(Action action) => _loop.Send(_ => action(), null);
 
-        internal static bool OnUiThread => _loop.IsLoopThread;
-
         /// <summary>
         /// Waits until the app has been quiet for a while: the UI thread idle, no request in flight
         /// and no more thread-pool threads busy than before the command (work that the app hands to
@@ -421,7 +419,7 @@ namespace Android.Device
                 case Activity caller when Stack.Contains(caller):
                     caller.PerformActivityResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
                     break;
-                case AndroidX.Fragment.App.Fragment fragment when fragment.IsAdded:
+                case AndroidX.Fragment.App.Fragment fragment when fragment.Manager != null:
                     fragment.OnActivityResult(activity.RequestCode, (int)activity.ResultCode, activity.ResultData);
                     break;
             }
