@@ -232,23 +232,22 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
             try
             {
-                var attachmentContent = await AttachmentService.CheckAndWaitForPermissions(this, _permissionsTaskCompletionSource)
-                    ? await ExecuteWithExceptionHandlingAsync(() => FileService.GetAttachmentContent(fileId, messageId))
-                    : null;
-
-                if (attachmentContent != null)
+                if (!await AttachmentService.CheckAndWaitForPermissions(this, _permissionsTaskCompletionSource))
                 {
-                    var fileUri = AttachmentService.SaveAttachment(this, attachmentContent, fileName);
-
-                    if (fileUri == null && AttachmentService is AttachmentService attachmentService)
-                    {
-                        var archiveFile = new Java.IO.File(attachmentService.GetPath(fileName));
-                        archiveFile.SetReadable(true);
-                        fileUri = FileProvider.GetUriForFile(this, PackageName + ".fileprovider", archiveFile);
-                    }
-
-                    AttachmentService.OpenAttachment(this, fileUri, attachmentContent.ContentType);
+                    return;
                 }
+
+                var attachmentContent = await ExecuteWithExceptionHandlingAsync(() => FileService.GetAttachmentContent(fileId, messageId));
+                var fileUri = AttachmentService.SaveAttachment(this, attachmentContent, fileName);
+
+                if (fileUri == null && AttachmentService is AttachmentService attachmentService)
+                {
+                    var archiveFile = new Java.IO.File(attachmentService.GetPath(fileName));
+                    archiveFile.SetReadable(true);
+                    fileUri = FileProvider.GetUriForFile(this, PackageName + ".fileprovider", archiveFile);
+                }
+
+                AttachmentService.OpenAttachment(this, fileUri, attachmentContent.ContentType);
             }
             catch (ActivityNotFoundException)
             {
