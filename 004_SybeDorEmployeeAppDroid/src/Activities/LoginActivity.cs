@@ -68,9 +68,6 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         void LoginButtonOnClick(object sender, EventArgs e)
         {
-            if (_municipalitySpinner.SelectedItemPosition < 0)
-                return;
-
             _selectedMunicipality = ((MunicipalitySpinnerAdapter)_municipalitySpinner.Adapter).GetValue(_municipalitySpinner.SelectedItemPosition);
             var url = IdPortenCredentials.GetIdPortenFullAuthenticationUrl(null, IdPortenEmployeeAppCredentials.ClientId, IdPortenEmployeeAppCredentials.ReturnUri);
             new IdPortenPresenter(AuthenticatorState.Authenticator, new IdPortenAdditionalParameters()).Login(this, url);

@@ -158,12 +158,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 
         private void MessagesListViewOnItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            var message = _messages.ElementAtOrDefault(e.Position);
-
-            if (message == null)
-            {
-                return;
-            }
+            var message = _messages[e.Position];
 
             var intent = new Intent(Activity, typeof(ConversationActivity));
             intent.PutExtra(message.MessageId != null ? IntentName.SelectedNotification : IntentName.SelectedMessage, JsonConvert.SerializeObject(message));
