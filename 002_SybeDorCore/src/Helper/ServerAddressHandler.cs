@@ -25,7 +25,7 @@ namespace SybeDor.Core.Helper
             return base.SendAsync(request, cancellationToken);
         }
 
-        public static Uri Redirect(Uri uri)
+        private static Uri Redirect(Uri uri)
         {
             var server = Environment.GetEnvironmentVariable(ServerSetting);
             if (string.IsNullOrEmpty(server) || uri == null || Array.IndexOf(ReplacedHosts, uri.Host) < 0)

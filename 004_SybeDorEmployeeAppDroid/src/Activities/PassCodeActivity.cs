@@ -95,14 +95,22 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         void SetStatus(enumPassCodeViewStatus status)
         {
             _status = status;
-            _titleTextView.Text = status switch
+            switch (status)
             {
-                enumPassCodeViewStatus.AfterAppLaunch => StorageService.GetStorageValue(Globals.TouchIdEnabled) == Globals.True
-                    ? AppResources.TouchId_PincodeOrTouchId : AppResources.TouchId_EnterPasCode,
-                enumPassCodeViewStatus.Change => AppResources.Pincode_TypeCurrent,
-                enumPassCodeViewStatus.AddNew => AppResources.Pincode_AddNew,
-                _ => AppResources.Pincode_ConfirmNew
-            };
+                case enumPassCodeViewStatus.AfterAppLaunch:
+                    _titleTextView.Text = StorageService.GetStorageValue(Globals.TouchIdEnabled) == Globals.True
+                        ? AppResources.TouchId_PincodeOrTouchId : AppResources.TouchId_EnterPasCode;
+                    break;
+                case enumPassCodeViewStatus.Change:
+                    _titleTextView.Text = AppResources.Pincode_TypeCurrent;
+                    break;
+                case enumPassCodeViewStatus.AddNew:
+                    _titleTextView.Text = AppResources.Pincode_AddNew;
+                    break;
+                default:
+                    _titleTextView.Text = AppResources.Pincode_ConfirmNew;
+                    break;
+            }
         }
 
         async void PadOnItemClick(object sender, AdapterView.ItemClickEventArgs e)
