@@ -383,7 +383,6 @@ namespace AndroidX.RecyclerView.Widget
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
             public virtual int GetItemViewType(int position) => 0;
-            public virtual long GetItemId(int position) => -1;
 
             /// <summary>The list binds its rows each time the screen is printed, so a change shows at the next print.</summary>
             public void NotifyDataSetChanged() => Changes++;

@@ -387,7 +387,6 @@ namespace Android.Widget
     {
         public abstract int Count { get; }
         public abstract Java.Lang.Object GetItem(int position);
-        public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
 
@@ -414,7 +413,6 @@ namespace Android.Widget
         public Context Context { get; }
         public override int Count => _count();
         public override Java.Lang.Object GetItem(int position) => _item(position) as Java.Lang.Object ?? (Java.Lang.Object)_item(position)?.ToString();
-        public override long GetItemId(int position) => position;
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
