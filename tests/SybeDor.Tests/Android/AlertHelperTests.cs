@@ -1,3 +1,7 @@
+/*
+ * AlertHelper's dialogs on the stand-in device: the default alert and the delete confirmation call
+ * back on their buttons, and nothing shows over a finishing activity.
+ */
 using Android.Device;
 using SybeDor.Common.Android.Helper;
 using Xunit;
@@ -8,7 +12,7 @@ namespace SybeDor.Tests.Android
     public class AlertHelperTests
     {
         [Fact]
-        public void Default_alert_shows_and_its_OK_calls_back()
+        public void DefaultAlertShowsAndItsOkCallsBack()
         {
             var activity = TestDevice.Start();
             var called = 0;
@@ -23,7 +27,7 @@ namespace SybeDor.Tests.Android
         }
 
         [Fact]
-        public void Delete_confirmation_calls_back_on_delete_only()
+        public void DeleteConfirmationCallsBackOnDeleteOnly()
         {
             var activity = TestDevice.Start();
             var deleted = 0;
@@ -39,7 +43,7 @@ namespace SybeDor.Tests.Android
         }
 
         [Fact]
-        public void Nothing_is_shown_over_a_finishing_activity()
+        public void NothingIsShownOverAFinishingActivity()
         {
             var activity = TestDevice.Start();
             string screen = null;

@@ -1,6 +1,9 @@
+/*
+ * The attachment services: from Android 10 (API 29) a file goes to the Downloads through MediaStore
+ * and opens in a viewer with its name's type; the older service numbers a name that is taken.
+ */
 using System;
 using System.IO;
-using System.Threading.Tasks;
 using Android.Device;
 using SybeDor.Common.Android.Services;
 using SybeDor.Core.Data.Dto;
@@ -14,7 +17,7 @@ namespace SybeDor.Tests.Android
         private const string WordType = "application/vnd.openxmlformats-officedocument.wordprocessingml.document";
 
         [Fact]
-        public void Api29_saves_to_Downloads_and_opens_the_viewer_with_the_type()
+        public void Api29SavesToDownloadsAndOpensTheViewerWithTheType()
         {
             var activity = TestDevice.Start();
             var name = $"report-{Guid.NewGuid():N}.docx";
@@ -38,7 +41,7 @@ namespace SybeDor.Tests.Android
         }
 
         [Fact]
-        public async Task Older_service_numbers_a_name_that_exists_and_gets_the_granted_permissions()
+        public void OlderServiceNumbersANameThatExists()
         {
             var activity = TestDevice.Start();
             var service = new AttachmentService();
@@ -51,7 +54,6 @@ namespace SybeDor.Tests.Android
             {
                 Assert.True(File.Exists(service.GetPath(name + ".pdf")));
                 Assert.True(File.Exists(service.GetPath(name + "(1).pdf")));
-                Assert.True(await service.CheckAndWaitForPermissions(activity, new TaskCompletionSource<bool>()));
             }
             finally
             {

@@ -1,3 +1,6 @@
+/*
+ * BottomNavigationService: the main bar and the "more" list, and the selection across both.
+ */
 using System.Collections.Generic;
 using System.Linq;
 using SybeDor.Common.Android.Common;
@@ -14,7 +17,7 @@ namespace SybeDor.Tests.Android
         [Theory]
         [InlineData(5, new[] { 1, 2, 3, 4, 5 }, new int[0])]
         [InlineData(7, new[] { 1, 2, 3, 4, 99 }, new[] { 5, 6, 7 })]
-        public void Main_bar_holds_five_at_most_and_the_rest_go_to_more(int count, int[] main, int[] more)
+        public void MainBarHoldsFiveAtMostAndTheRestGoToMore(int count, int[] main, int[] more)
         {
             var service = BottomNavigationService.Initialize(Items(count), new BottomMenuItem("More", 99, 0, 0, null));
 
@@ -23,7 +26,7 @@ namespace SybeDor.Tests.Android
         }
 
         [Fact]
-        public void SelectItem_and_GetMenuItem_reach_both_lists()
+        public void SelectItemAndGetMenuItemReachBothLists()
         {
             var service = BottomNavigationService.Initialize(Items(7), new BottomMenuItem("More", 99, 0, 0, null));
 

@@ -1,3 +1,6 @@
+/*
+ * PassCodeHelper: the pass code screen's intent asks for a new PIN unless a six-digit one is stored.
+ */
 using System.Collections.Generic;
 using Android.Content;
 using SybeDor.Common.Android.Helper;
@@ -23,7 +26,7 @@ namespace SybeDor.Tests.Android
         [InlineData(null, 2, true)]
         [InlineData("12345", 2, true)]
         [InlineData("123456", 0, false)]
-        public void Asks_for_a_new_PIN_unless_a_six_digit_one_is_stored(string stored, int status, bool firstTime)
+        public void AsksForANewPinUnlessASixDigitOneIsStored(string stored, int status, bool firstTime)
         {
             var storage = new Storage();
             if (stored != null) storage.SetStorageValue(Globals.UserPassCode, stored);

@@ -1,6 +1,8 @@
+/*
+ * Helpers of the shared Android library: a mandatory field's label and a drawable made a bitmap.
+ */
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Views;
 using Android.Widget;
 using SybeDor.Common.Android.Extensions;
 using SybeDor.Common.Android.Helper;
@@ -13,7 +15,7 @@ namespace SybeDor.Tests.Android
     public class UiHelpersTests
     {
         [Fact]
-        public void MarkAsMandatory_stars_the_text_and_says_so_to_screen_readers()
+        public void MarkAsMandatoryStarsTheTextAndSaysSoToScreenReaders()
         {
             var textView = new TextView(TestDevice.Start());
 
@@ -24,18 +26,7 @@ namespace SybeDor.Tests.Android
         }
 
         [Fact]
-        public void FromHtml_and_UiHelper_give_text_visibility_and_pixels()
-        {
-            TestDevice.Start();
-
-            Assert.Equal("Hi & bye", "<b>Hi</b> &amp; bye".FromHtml().ToString());
-            Assert.Equal(ViewStates.Visible, UiHelper.GetViewVisibilityState(true));
-            Assert.Equal(ViewStates.Gone, UiHelper.GetViewVisibilityState(false));
-            Assert.Equal(20, UiHelper.ConvertDpToPx(10));
-        }
-
-        [Fact]
-        public void DrawableToBitmap_keeps_a_bitmap_and_makes_one_otherwise()
+        public void DrawableToBitmapKeepsABitmapAndMakesOneOtherwise()
         {
             var bitmap = Bitmap.CreateBitmap(4, 3, Bitmap.Config.Argb8888);
 

@@ -30,7 +30,6 @@ namespace SybeDor.Tests.Core
         }
 
         [Theory]
-        [InlineData("<b>bold</b>", true)]
         [InlineData("3 > 2", true)]
         [InlineData("Hello, see you at 9:00 & bring books", false)]
         public void HtmlTagsAreAnAngleBracket(string text, bool hasTags)

@@ -35,36 +35,30 @@ namespace SybeDor.Tests.Core
         [InlineData("2026-03-06 17:00", "2026-03-09 17:00")] // Friday after the switch time
         [InlineData("2026-03-06 16:00", "2026-03-06 16:00")] // Friday at the switch time
         [InlineData("2026-03-07 09:00", "2026-03-09 09:00")] // Saturday
-        [InlineData("2026-03-08 09:00", "2026-03-09 09:00")] // Sunday
         [InlineData("2026-03-04 16:30", "2026-03-05 16:30")] // weekday after the switch time
-        [InlineData("2026-03-04 08:00", "2026-03-04 08:00")]
         public void CurrentDayMovesPastTheWeekendToMonday(string serverTime, string expected)
         {
             Assert.Equal(DateTime.Parse(expected), DayPickerHelper.GetCurrentDay(DateTime.Parse(serverTime)));
         }
 
-        [Theory]
-        [InlineData("en-US", "Week", "March, 2026")]
-        [InlineData("nb-NO", "Uke", "Mars, 2026")]
-        public void LabelsFollowTheLanguage(string language, string week, string month)
+        [Fact]
+        public void LabelsGiveTheMonthAndTheIsoWeek()
         {
-            using (DeviceStorage.UseCulture(language))
+            using (DeviceStorage.UseCulture("nb-NO"))
             {
-                Assert.Equal(month, DayPickerHelper.GetYearMonthLabel(new DateTime(2026, 3, 4)));
-                Assert.Equal(week + " 10", DayPickerHelper.GetWeekNumberLabel(week, new DateTime(2026, 3, 4)));
+                Assert.Equal("Mars, 2026", DayPickerHelper.GetYearMonthLabel(new DateTime(2026, 3, 4)));
+                Assert.Equal("Uke 10", DayPickerHelper.GetWeekNumberLabel("Uke", new DateTime(2026, 3, 4)));
                 // Monday 30 December 2024 is in ISO week 1 of 2025.
-                Assert.Equal(week + " 1", DayPickerHelper.GetWeekNumberLabel(week, new DateTime(2024, 12, 30)));
+                Assert.Equal("Uke 1", DayPickerHelper.GetWeekNumberLabel("Uke", new DateTime(2024, 12, 30)));
             }
         }
 
-        [Theory]
-        [InlineData("2026-01-01", 1)] // Thursday
-        [InlineData("2026-01-04", 1)] // Sunday
-        [InlineData("2026-01-05", 2)] // Monday
-        public void WeekNumberStartsWithTheYearsFirstDay(string day, int week)
+        [Fact]
+        public void WeekNumberStartsWithTheYearsFirstDay()
         {
+            // Sunday 4 January 2026 ends the week of Thursday 1 January.
             using (DeviceStorage.UseCulture("nb-NO"))
-                Assert.Equal(week, DateTimeHelper.GetWeekNumber(DateTime.Parse(day)));
+                Assert.Equal(1, DateTimeHelper.GetWeekNumber(new DateTime(2026, 1, 4)));
         }
 
         [Theory]

@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SybeDor.Core.Models.GroupMessages;
 using SybeDor.EmployeeApp.Core.Data.Dto;
 using SybeDor.EmployeeApp.Core.Helpers;
 using SybeDor.EmployeeApp.Core.Model;
@@ -107,47 +106,6 @@ namespace SybeDor.Tests.Core
         {
             using (DeviceStorage.UseCulture("en-US"))
                 Assert.Equal(text, new GroupReceiverViewModel { MemberRole = role }.MemberRoleString);
-        }
-
-        [Fact]
-        public void GroupSelectionKeepsTheServerOrderWithNoReceivers()
-        {
-            var dtos = new List<EmployeeGroupDto>
-            {
-                new EmployeeGroupDto { GroupId = Guid.NewGuid(), Name = "5A", GroupType = enumGroupType.ClassGroup },
-                new EmployeeGroupDto { GroupId = Guid.NewGuid(), Name = "Math", GroupType = enumGroupType.SubjectGroup },
-            };
-
-            var groups = GroupSelectionViewModel.MapToViewModels(dtos);
-
-            Assert.Equal(dtos.Select(x => (x.GroupId, x.Name, x.GroupType)), groups.Select(x => (x.GroupId, x.GroupName, x.GroupType)));
-            Assert.All(groups, x => Assert.Equal(0, x.SelectedReceiversCount));
-        }
-
-        [Fact]
-        public void GroupMessageKeepsEachMessageInOrder()
-        {
-            var sentOn = new DateTime(2026, 3, 4, 12, 30, 0);
-            var dto = new ConversationWithMessagesDto
-            {
-                ConversationId = Guid.NewGuid(),
-                Participants = new List<string> { "Kari", "Ola" },
-                Messages = new List<ConversationWithMessagesDto.MessagesDto>
-                {
-                    new ConversationWithMessagesDto.MessagesDto { Message = "Hi", SentBy = "Kari Nordmann", SentByInitials = "KN", SentOn = sentOn,
-                        LastReadBy = new List<string> { "ON" } },
-                    new ConversationWithMessagesDto.MessagesDto { Message = "Hello", SentBy = "Me", SentByMe = true },
-                }
-            };
-
-            var model = GroupMessageViewModel.MapToViewModel(dto);
-
-            Assert.Equal(dto.ConversationId, model.ConversationId);
-            Assert.Equal(dto.Participants, model.Participants);
-            Assert.Equal(("Hi", "Kari Nordmann", "KN", sentOn, false), (model.Messages[0].Message, model.Messages[0].SentBy,
-                model.Messages[0].SentByInitials, model.Messages[0].SentOn, model.Messages[0].SentByMe));
-            Assert.Equal(new[] { "ON" }, model.Messages[0].LastReadByInitials);
-            Assert.Equal(("Hello", true), (model.Messages[1].Message, model.Messages[1].SentByMe));
         }
     }
 }

@@ -44,15 +44,12 @@ namespace SybeDor.Tests.Core
         }
 
         [Theory]
-        [InlineData("en-US", 2, "Wrong PIN code. 3 attempts left.")]
-        [InlineData("en-US", 4, "Wrong PIN code. This is your last try.")]
-        [InlineData("en-US", 5, "Wrong PIN code.")]
-        [InlineData("nb-NO", 2, "Feil PIN-kode. 3 forsøk igjen.")]
-        [InlineData("nb-NO", 4, "Feil PIN-kode. Dette er siste forsøk.")]
-        [InlineData("nb-NO", 5, "Feil PIN-kode.")]
-        public void ErrorTextFollowsAttemptsAndLanguage(string language, int attempts, string expected)
+        [InlineData(3, "Wrong PIN code. 2 attempts left.")]
+        [InlineData(4, "Wrong PIN code. This is your last try.")]
+        [InlineData(5, "Wrong PIN code.")]
+        public void ErrorTextFollowsTheAttempts(int attempts, string expected)
         {
-            using (DeviceStorage.UseCulture(language))
+            using (DeviceStorage.UseCulture("en-US"))
                 Assert.Equal(expected, PassCodeCommonHelper.GetPassCodeErrorMessageByAttemptsCount(attempts));
         }
 

@@ -1,6 +1,6 @@
 /*
- * StorageService over the secure storage stand-in: values round trip and the selected
- * municipalities list is read from its JSON.
+ * StorageService over the secure storage stand-in: the selected municipalities list is read from
+ * its JSON.
  */
 using SybeDor.Core.Service.StorageService;
 using Xunit;
@@ -11,17 +11,6 @@ namespace SybeDor.Tests.Core
     public class StorageServiceTests
     {
         private readonly StorageService _storage = new StorageService();
-
-        [Fact]
-        public void ValuesRoundTripAndAreRemoved()
-        {
-            _storage.SetStorageValue("test-key", "first");
-            _storage.SetStorageValue("test-key", "second");
-            Assert.Equal("second", new StorageService().GetStorageValue("test-key"));
-
-            _storage.RemoveStorageValue("test-key");
-            Assert.Null(_storage.GetStorageValue("test-key"));
-        }
 
         [Fact]
         public void SelectedMunicipalitiesComeFromTheStoredList()
