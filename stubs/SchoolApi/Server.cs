@@ -16,14 +16,16 @@ namespace SchoolApi
     {
         /// <summary>
         /// Builds the server from the arguments (--urls; --tokenLifetimeSeconds N overrides the
-        /// lifetime in data.json) and the data.json beside the program.
+        /// lifetime in data.json) and the data.json beside the program. Its Db is one of the app's
+        /// services, for a test in the same process to read.
         /// </summary>
         public static WebApplication Build(string[] args)
         {
             var builder = WebApplication.CreateBuilder(args);
             builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
-            var app = builder.Build();
             var db = Db.Load(Path.Combine(AppContext.BaseDirectory, "data.json"));
+            builder.Services.AddSingleton(db);
+            var app = builder.Build();
             db.TokenLifetimeSeconds = app.Configuration.GetValue("tokenLifetimeSeconds", db.TokenLifetimeSeconds);
             var gate = new SemaphoreSlim(1);
 

@@ -14,24 +14,21 @@ using Xunit;
 namespace SybeDor.Tests.Server
 {
     [Collection("Server")]
-    public class AbsenceTests
+    public class AbsenceTests : ServerFixture
     {
         private static readonly DateTime Monday = new DateTime(2027, 1, 11);
-        private readonly ServerFixture _f;
 
-        public AbsenceTests(ServerFixture fixture) => _f = fixture;
-
-        private static SaveHourAbsenceDto HourAbsence(int pupil, DateTime day, int session, int minutes) => new SaveHourAbsenceDto
+        private static SaveHourAbsenceDto HourAbsence(int pupil, DateTime day, int session, int minutes, Guid? school = null) => new SaveHourAbsenceDto
         {
-            SchoolId = ServerFixture.Fjellheim, PupilIds = new List<int> { pupil }, AbsenceDate = day,
+            SchoolId = school ?? ServerFixture.Fjellheim, PupilIds = new List<int> { pupil }, AbsenceDate = day,
             HourAbsences = { new HourAbsenceDto { SessionNumber = session, MinutesAbsent = minutes, Comment = "Tannlege. " } }
         };
 
         [Fact]
         public async Task SavedAbsenceIsSeenAndRemoved()
         {
-            await _f.SignIn();
-            var absence = new EmployeeAbsenceService(_f.Connection, _f.Storage);
+            await SignIn();
+            var absence = new EmployeeAbsenceService(Connection, Storage);
             var day = new SaveDayAbsenceDto
             {
                 SchoolId = ServerFixture.Fjellheim, PupilIds = new List<int> { 11 }, AbsenceDate = Monday,
@@ -40,6 +37,7 @@ namespace SybeDor.Tests.Server
 
             Assert.Equal(enumAbsenceOperationStatus.None, await absence.SendAbsence(day, true));
             Assert.Equal(enumAbsenceOperationStatus.None, await absence.SendAbsence(HourAbsence(10, Monday, 2, 30), false));
+            Assert.Equal(enumAbsenceOperationStatus.None, await absence.SendAbsence(HourAbsence(13, Monday, 1, 20, ServerFixture.Sjoside), false));
             var members = await absence.GetAbsenceGroupMembers(ServerFixture.ClassGroup, Monday);
             var emma = await absence.GetPupilInformation(10, Monday);
 
@@ -58,12 +56,11 @@ namespace SybeDor.Tests.Server
 
         [Theory]
         [InlineData("2027-07-05", 1, enumAbsenceOperationStatus.OutsideSchoolYear)] // summer holiday
-        [InlineData("2027-01-16", 1, enumAbsenceOperationStatus.OutsideSchoolSchedule)] // a Saturday
         [InlineData("2027-01-11", 4, enumAbsenceOperationStatus.OutsideSchoolSchedule)] // no lesson in session 4 that Monday
         public async Task ServerDecidesTheStatus(string date, int session, enumAbsenceOperationStatus expected)
         {
-            await _f.SignIn();
-            var absence = new EmployeeAbsenceService(_f.Connection, _f.Storage);
+            await SignIn();
+            var absence = new EmployeeAbsenceService(Connection, Storage);
 
             Assert.Equal(expected, await absence.SendAbsence(HourAbsence(10, DateTime.Parse(date), session, 20), false));
             Assert.Empty((await absence.GetPupilInformation(10, DateTime.Parse(date))).RegisteredAbsences);

@@ -17,18 +17,14 @@ using Xunit;
 namespace SybeDor.Tests.Server
 {
     [Collection("Server")]
-    public class MessageTests
+    public class MessageTests : ServerFixture
     {
-        private readonly ServerFixture _f;
-
-        public MessageTests(ServerFixture fixture) => _f = fixture;
-
-        private EmployeeMessageService Messages => new EmployeeMessageService(_f.Connection, _f.Storage);
+        private EmployeeMessageService Messages => new EmployeeMessageService(Connection, Storage);
 
         [Fact]
         public async Task SentMessageIsListedAndInTheConversation()
         {
-            await _f.SignIn();
+            await SignIn();
             var messages = Messages;
 
             var before = await messages.GetLatestMessages();
@@ -55,7 +51,7 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task GroupMessageIsListedWithItsReceivers()
         {
-            await _f.SignIn();
+            await SignIn();
             var messages = Messages;
             var id = Guid.NewGuid();
             SendGroupMessageDto Message(Guid school, int alternative, Dictionary<int, List<int>> receivers) => new SendGroupMessageDto
@@ -80,7 +76,7 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task NotificationMarkedReadStaysRead()
         {
-            await _f.SignIn();
+            await SignIn();
             var messages = Messages;
 
             var unread = (await messages.GetLatestEmployeeNotifications()).Single(n => n.ReadDate == null);
@@ -96,17 +92,18 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task ConversationIsCreatedListedAnsweredAndRead()
         {
-            await _f.SignIn();
-            var conversations = new ConversationService(_f.Connection, _f.Storage);
-
-            var created = await conversations.CreateConversation(new CreateConversationFromEmployeeWithConcerningPupilDto
+            await SignIn();
+            var conversations = new ConversationService(Connection, Storage);
+            CreateConversationFromEmployeeWithConcerningPupilDto Meeting(int pupil, int parent) => new CreateConversationFromEmployeeWithConcerningPupilDto
             {
                 Message = "Foreldremote neste uke",
                 CreateConversationWithConcerningPupilModels = new List<CreateConversationWithConcerningPupilDto>
                 {
-                    new CreateConversationWithConcerningPupilDto { ConcerningPersonId = 11, ParticipantPersonBaseIds = new List<int> { 22 } }
+                    new CreateConversationWithConcerningPupilDto { ConcerningPersonId = pupil, ParticipantPersonBaseIds = new List<int> { parent } }
                 }
-            });
+            };
+
+            var created = await conversations.CreateConversation(Meeting(11, 22));
             var list = await conversations.GetConversationsByOrganizationId();
             var replied = await conversations.ReplyToConversation(new ReplyToConversationDto { ConversationId = list[0].ConversationId, Message = "Klokken 18." });
             var opened = await conversations.GetConversationById(list[0].ConversationId);
@@ -119,13 +116,15 @@ namespace SybeDor.Tests.Server
             Assert.Equal(new[] { "Kari Nordmann", "Anne Dahl" }, opened.Participants);
             Assert.Equal(new[] { "HL" }, trip.Messages[0].LastReadBy);
             Assert.Equal(0, (await conversations.GetConversationsByOrganizationId()).Single(c => c.Title == "Klassetur").UnreadMessageCount);
+            Storage.SetStorageValue(AppData.Globals.SelectedSchoolId, ServerFixture.Sjoside.ToString());
+            Assert.True(await conversations.CreateConversation(Meeting(13, 23)));
         }
 
         [Fact]
         public async Task AttachmentOfAMessageIsFetched()
         {
-            await _f.SignIn();
-            var files = new FileService(_f.Connection, _f.Storage);
+            await SignIn();
+            var files = new FileService(Connection, Storage);
 
             var message = (await Messages.GetConversationWithParent(10, 20)).ParentMessages.Single(m => m.Attachments?.Count > 0);
             var file = message.Attachments.Single();

@@ -3,8 +3,10 @@
  * members, and the timetable.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using SybeDor.Core.Data.Dto;
 using SybeDor.EmployeeApp.Core.Model;
 using SybeDor.EmployeeApp.Core.Services;
 using Xunit;
@@ -12,22 +14,23 @@ using Xunit;
 namespace SybeDor.Tests.Server
 {
     [Collection("Server")]
-    public class SchoolTests
+    public class SchoolTests : ServerFixture
     {
-        private readonly ServerFixture _f;
-
-        public SchoolTests(ServerFixture fixture) => _f = fixture;
-
         [Fact]
         public async Task SchoolsAreSortedWithUnreadCountsThatFollowReads()
         {
-            await _f.SignIn(ServerFixture.Sjoside);
-            var schools = new SchoolService(_f.Connection, _f.Storage);
-            var messages = new EmployeeMessageService(_f.Connection, _f.Storage);
+            await SignIn(ServerFixture.Sjoside);
+            var schools = new SchoolService(Connection, Storage);
+            var messages = new EmployeeMessageService(Connection, Storage);
 
             var before = await schools.GetSchools();
             await messages.GetConversationWithParent(13, 23);
             await messages.MarkNotificationAsRead((await messages.GetLatestEmployeeNotifications()).Single().MessageId);
+            // A group message of her own, to herself among 7B's staff, is not unread.
+            Assert.True(await messages.SendGroupMessage(new SendGroupMessageDto
+            {
+                SchoolId = ServerFixture.Sjoside, Text = "Husk gymtoy.", MessageReceiversIdsDictionary = new Dictionary<int, List<int>> { { 1, new List<int>() } }
+            }));
             var after = (await schools.GetSchools())[1];
 
             Assert.Equal(new[] { "Fjellheim skole", "Sjoside skole" }, before.Select(s => s.Name));
@@ -38,8 +41,8 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task GroupsAndTheMembersAGroupMessageCanReach()
         {
-            await _f.SignIn();
-            var service = new EmployeeGroupService(_f.Connection, _f.Storage);
+            await SignIn();
+            var service = new EmployeeGroupService(Connection, Storage);
 
             var groups = await service.GetEmployeeGroups();
             var members = await service.GetGroupMembersForGroupMessage(groups[0].GroupId);
@@ -51,14 +54,16 @@ namespace SybeDor.Tests.Server
             Assert.Equal(new[] { 20, 21 }, members[0].Parents.Select(p => p.ParentId));
             Assert.True(members[0].Parents[1].AppNotActivated);
             Assert.True(await service.IsGroupMessagesInEmployeeAppEnabled());
+            Db.Schools.ForEach(s => s.GroupMessages = false);
+            Assert.False(await service.IsGroupMessagesInEmployeeAppEnabled());
         }
 
         [Fact]
         public async Task TimeTableGivesTheWeekOfTheDate()
         {
-            await _f.SignIn();
+            await SignIn();
 
-            var week = await new EmployeeTimeTableService(_f.Connection, _f.Storage).GetEmployeeTimeTable(ServerFixture.Fjellheim, new DateTime(2027, 1, 13));
+            var week = await new EmployeeTimeTableService(Connection, Storage).GetEmployeeTimeTable(ServerFixture.Fjellheim, new DateTime(2027, 1, 13));
 
             Assert.Equal(Enumerable.Range(11, 5).Select(d => new DateTime(2027, 1, d)), week.Select(d => d.Day));
             Assert.Equal(new[] { "Norsk", "Matematikk" }, week[0].TimeTableDayModel.Select(s => s.SubjectName));

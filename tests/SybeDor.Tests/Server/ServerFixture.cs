@@ -1,10 +1,11 @@
 /*
  * Starts the school API and ID-porten stand-in (stubs/SchoolApi) in this process on a free loopback
- * port for the tests of the "Server" collection, points SYBEDOR_SERVER at it and keeps the device's
+ * port for each test of the "Server" collection, points SYBEDOR_SERVER at it and keeps the device's
  * storage in a temp folder (SYBEDOR_DEVICE_DIR). Tokens live a few seconds, so the app's
  * refresh-and-retry runs. SignIn goes the way the app signs in: ID-porten in the login web view,
  * the API token exchange, the municipality, then a school. The collection runs alone, since the
- * storage and the two settings are shared by the whole process.
+ * storage and the two settings are shared by the whole process. Its test classes derive from this
+ * class, so each test has a server of its own, whose data Db gives.
  */
 using System;
 using System.IO;
@@ -12,6 +13,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using SybeDor.Core.Helper;
 using SybeDor.Core.Security.IdPorten;
 using SybeDor.Core.Security.IdPorten.Models;
@@ -23,7 +25,7 @@ using Xunit;
 namespace SybeDor.Tests.Server
 {
     [CollectionDefinition("Server", DisableParallelization = true)]
-    public class ServerCollection : ICollectionFixture<ServerFixture>
+    public class ServerCollection
     {
     }
 
@@ -42,6 +44,7 @@ namespace SybeDor.Tests.Server
         public StorageService Storage { get; } = new StorageService();
         public BravitixMobileClientConnectionEmployeeApp Connection { get; private set; }
         public AuthenticationService Authentication { get; private set; }
+        public SchoolApi.Db Db => _server.Services.GetRequiredService<SchoolApi.Db>();
 
         public async Task InitializeAsync()
         {

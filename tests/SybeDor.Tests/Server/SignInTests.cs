@@ -15,16 +15,12 @@ using Xunit;
 namespace SybeDor.Tests.Server
 {
     [Collection("Server")]
-    public class SignInTests
+    public class SignInTests : ServerFixture
     {
-        private readonly ServerFixture _f;
-
-        public SignInTests(ServerFixture fixture) => _f = fixture;
-
         [Fact]
         public async Task MunicipalitiesAreListedPerApp()
         {
-            var service = new MunicipalityService(_f.Connection);
+            var service = new MunicipalityService(Connection);
 
             var employee = await service.GetMunicipalitiesForEmployeeApp();
             var parent = await service.GetMunicipalitiesForParentApp();
@@ -37,7 +33,7 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task IdPortenSignInGivesTokensAndPidAndTradesACodeOnce()
         {
-            var redirect = await _f.Authorize();
+            var redirect = await Authorize();
 
             var (tokens, user, error) = await ServerFixture.PageLoading(redirect);
             var (_, _, replayed) = await ServerFixture.PageLoading(redirect);
@@ -63,11 +59,11 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task SignedInUserIsCheckedAndLoggedOut()
         {
-            await _f.SignIn();
-            var auth = _f.Authentication;
+            await SignIn();
+            var auth = Authentication;
 
             Assert.True(auth.CheckIfUserIsAuthenticated());
-            Assert.True(await new UserService(_f.Connection, _f.Storage).GetEmployeeAccess());
+            Assert.True(await new UserService(Connection, Storage).GetEmployeeAccess());
             Assert.True(await auth.LogoutFromBravitixApiServer(null));
 
             var refused = Assert.Throws<AggregateException>(() => auth.CheckIfUserIsAuthenticated());
@@ -79,24 +75,24 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task ExpiredAccessTokenIsRefreshedAndTheCallRetried()
         {
-            await _f.SignIn();
-            var before = _f.Storage.GetStorageValue(AppData.Globals.BravitixApiAccessTokenName);
+            await SignIn();
+            var before = Storage.GetStorageValue(AppData.Globals.BravitixApiAccessTokenName);
             await Task.Delay(TimeSpan.FromSeconds(ServerFixture.TokenLifetimeSeconds + 0.5));
 
-            var user = await new UserService(_f.Connection, _f.Storage).GetCurrentUser();
+            var user = await new UserService(Connection, Storage).GetCurrentUser();
 
             Assert.Equal("Kari", user.FirstName);
-            Assert.NotEqual(before, _f.Storage.GetStorageValue(AppData.Globals.BravitixApiAccessTokenName));
+            Assert.NotEqual(before, Storage.GetStorageValue(AppData.Globals.BravitixApiAccessTokenName));
         }
 
         [Fact]
         public async Task RefusedRefreshThrowsUnauthorized()
         {
-            await _f.SignIn();
-            _f.Storage.SetStorageValue(AppData.Globals.BravitixApiAccessTokenName, "unknown");
-            _f.Storage.SetStorageValue(AppData.Globals.BravitixApiRefreshTokenName, "unknown");
+            await SignIn();
+            Storage.SetStorageValue(AppData.Globals.BravitixApiAccessTokenName, "unknown");
+            Storage.SetStorageValue(AppData.Globals.BravitixApiRefreshTokenName, "unknown");
 
-            await Assert.ThrowsAsync<BravitixWebApiUnauthorizedException>(() => new UserService(_f.Connection, _f.Storage).GetEmployeeAccess());
+            await Assert.ThrowsAsync<BravitixWebApiUnauthorizedException>(() => new UserService(Connection, Storage).GetEmployeeAccess());
         }
 
         [Theory]
@@ -104,9 +100,9 @@ namespace SybeDor.Tests.Server
         [InlineData("Atlantis", typeof(BravitixWebApiCustomException))] // no such municipality
         public async Task MunicipalityWithoutAccessIsRefused(string municipality, Type expected)
         {
-            await _f.SignIn();
+            await SignIn();
 
-            var error = await Record.ExceptionAsync(() => _f.Authentication.UpdateAccessTokenAfterMunicipalitySelect(municipality));
+            var error = await Record.ExceptionAsync(() => Authentication.UpdateAccessTokenAfterMunicipalitySelect(municipality));
 
             Assert.IsType(expected, error);
         }
@@ -114,14 +110,14 @@ namespace SybeDor.Tests.Server
         [Fact]
         public async Task IdPortenLogoutEndsItsSession()
         {
-            var (tokens, _, _) = await ServerFixture.PageLoading(await _f.Authorize());
+            var (tokens, _, _) = await ServerFixture.PageLoading(await Authorize());
 
             // ID-porten answers with a redirect into the app's scheme, which the Core leaves to the app.
-            Assert.True(await _f.Authentication.LogoutFromIdPorten(new IdPortenAdditionalParameters
+            Assert.True(await Authentication.LogoutFromIdPorten(new IdPortenAdditionalParameters
             {
                 IdPortenFullLogoutUrl = IdPortenCredentials.GetIdPortenFullLogoutUrl(tokens.IdToken, IdPortenEmployeeAppCredentials.ReturnUri)
             }));
-            var exchange = await _f.Authentication.LoginToBravitixApiServer(tokens.AccessToken, Guid.NewGuid(),
+            var exchange = await Authentication.LoginToBravitixApiServer(tokens.AccessToken, Guid.NewGuid(),
                 AppData.BravitixMobileApiEmployees.Secret, AppData.BravitixMobileApiEmployees.ClientId);
 
             Assert.False(exchange.Success);

@@ -3,6 +3,7 @@
  */
 using System;
 using System.Threading.Tasks;
+using Newtonsoft.Json;
 using SybeDor.Core.Enums;
 using SybeDor.Core.Service;
 using SybeDor.Core.Service.UserService;
@@ -12,41 +13,45 @@ using Xunit;
 namespace SybeDor.Tests.Server
 {
     [Collection("Server")]
-    public class UserTests
+    public class UserTests : ServerFixture
     {
-        private readonly ServerFixture _f;
-
-        public UserTests(ServerFixture fixture) => _f = fixture;
-
         [Fact]
         public async Task UserCallsAnswerForTheSignedInEmployee()
         {
-            await _f.SignIn();
-            var users = new UserService(_f.Connection, _f.Storage);
+            await SignIn();
+            var users = new UserService(Connection, Storage);
 
             var me = await users.GetCurrentUser();
+            var kari = Db.Person(1);
+            Storage.SetStorageValue(AppData.Globals.LoginType, "pin");
+            await users.UpdateLoginInfo(AppData.Globals.Android, enumAppType.EmployeeApp);
+            await users.UpdateLoginInfo(AppData.Globals.Ios, enumAppType.ParentApp);
+            await users.UpdateEmployeeDeviceToken("employee-device");
+            await users.UpdateParentDeviceToken("parent-device");
+            await users.UserSessionBegins(AppData.Globals.EmployeeAndroid);
 
             Assert.Equal(("Kari", "Nordmann", Guid.Parse("9e000000-0000-4000-8000-000000000001")), (me.FirstName, me.LastName, me.Id));
-            Assert.True(await users.UpdateLoginInfo(AppData.Globals.Android, enumAppType.EmployeeApp));
-            Assert.True(await users.UpdateLoginInfo(AppData.Globals.Android, enumAppType.ParentApp));
-            Assert.True(await users.UpdateEmployeeDeviceToken("employee-device"));
-            Assert.True(await users.UpdateParentDeviceToken("parent-device"));
+            Assert.Equal("{\"employee\":{\"OsType\":\"Android\",\"LoginType\":\"pin\",\"UseLoginType\":true}," +
+                         "\"parent\":{\"OsType\":\"iOS\",\"LoginType\":\"pin\",\"UseLoginType\":true}}", JsonConvert.SerializeObject(kari.LoginInfo));
+            Assert.Equal(new[] { "employee-device", "parent-device" }, kari.DeviceTokens);
+            Assert.EndsWith(" Employee Android", Assert.Single(kari.SessionsBegun));
             Assert.False(await users.GetParentAccess()); // she has no child at school in Bergen
+            Db.Person(10).Parents.Add(1); // now Emma's parent too
+            Assert.True(await users.GetParentAccess());
             Assert.True((await users.GetUserSettings(10)).IsConsentsAvailable);
-            Assert.True(await users.UserSessionBegins(AppData.Globals.EmployeeAndroid));
             Assert.Equal(Tuple.Create(1, 0), await users.GetMobileAppVersion(enumMobileAppVersion.EmployeeAndroid));
             Assert.True((await users.GetEmployeeMenuSettings()).IsTimeTableAvailable);
-            _f.Storage.SetStorageValue(AppData.Globals.SelectedSchoolId, ServerFixture.Sjoside.ToString());
+            Storage.SetStorageValue(AppData.Globals.SelectedSchoolId, ServerFixture.Sjoside.ToString());
             Assert.False((await users.GetEmployeeMenuSettings()).IsTimeTableAvailable);
         }
 
         [Fact]
         public async Task ServerTimeIsNow()
         {
-            await _f.SignIn();
+            await SignIn();
 
-            var session = await new SessionService(_f.Connection).GetServerDateTime();
-            var school = await new SchoolService(_f.Connection, _f.Storage).GetServerDateTime();
+            var session = await new SessionService(Connection).GetServerDateTime();
+            var school = await new SchoolService(Connection, Storage).GetServerDateTime();
 
             Assert.InRange(session, DateTime.Now.AddMinutes(-1), DateTime.Now);
             Assert.InRange(school, session, DateTime.Now);
