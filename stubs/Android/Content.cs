@@ -211,7 +211,7 @@ namespace Android.Util
     /// <summary>The screen of the device: 1080 x 2160 pixels at 320 dpi.</summary>
     public class DisplayMetrics : Java.Lang.Object
     {
-        public float Xdpi => 320f;
+        public DisplayMetricsDensity DensityDpi => DisplayMetricsDensity.Xhigh;
         public int WidthPixels => 1080;
     }
 }

@@ -14,7 +14,7 @@ namespace SybeDor.Common.Android.Helper
         public static int ConvertDpToPx(int dp)
         {
             var displayMetrics = Application.Context.Resources.DisplayMetrics;
-            return (int)System.Math.Round(dp * (displayMetrics.Xdpi / (int)DisplayMetricsDensity.Default));
+            return (int)System.Math.Round(dp * ((float)displayMetrics.DensityDpi / (int)DisplayMetricsDensity.Default));
         }
     }
 }

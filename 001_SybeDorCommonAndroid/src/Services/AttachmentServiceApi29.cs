@@ -27,8 +27,14 @@ namespace SybeDor.Common.Android.Services
                 return null;
 
             var stream = activity!.ContentResolver!.OpenOutputStream(contentUri);
-            stream?.Write(attachmentContent.FileContent, 0 , attachmentContent.FileContent.Length);
-            stream?.Close();
+            try
+            {
+                stream?.Write(attachmentContent.FileContent, 0 , attachmentContent.FileContent.Length);
+            }
+            finally
+            {
+                stream?.Close();
+            }
             
             return contentUri;
         }

@@ -5,7 +5,7 @@ namespace SybeDor.Core.Enums
 {
     public enum enumAbsenceCodeType
     {
-        NotSet = 1,
+        NotSet = 0,
         Day = 1,
         Hour = 2
     }

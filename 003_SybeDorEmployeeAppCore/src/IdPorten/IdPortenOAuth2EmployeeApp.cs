@@ -42,7 +42,8 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
         /// Takes the text between "code=" and "&amp;state=" in the query. Example: the query
         /// ?code=abc&amp;state=xyz gives abc. A query with no state parameter after the code gives
         /// an empty match and an error event instead. The exchange then runs on a background task,
-        /// so this method returns before any event fires.
+        /// so this method returns before any event fires; a request that fails on the way (no
+        /// network, a timeout) gives an AuthenticationFailed error event.
         /// </summary>
         public void OnPageLoading(Uri url)
         {
@@ -51,7 +52,8 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
 
             if (!string.IsNullOrEmpty(code))
             {
-                Task.Run(() => RunAsyncAndRaiseEvents(code));
+                Task.Run(() => RunAsyncAndRaiseEvents(code)).ContinueWith(t => RaiseErrorEvent(enumIdPortenErrorType.AuthenticationFailed, t.Exception.GetBaseException().Message),
+                    TaskContinuationOptions.OnlyOnFaulted);
             }
             else
             {
@@ -64,7 +66,7 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
         /// authentication expects. AuthenticationCompleted is raised before user info is requested,
         /// so listeners get the tokens even if that later call fails.
         /// </summary>
-        private async void RunAsyncAndRaiseEvents(string code)
+        private async Task RunAsyncAndRaiseEvents(string code)
         {
             var text = IdPortenEmployeeAppCredentials.ClientId + ":" + IdPortenEmployeeAppCredentials.Secret;
             var base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(text));

@@ -96,7 +96,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                 return;
 
             PupilInformation = await this.ExecuteWithExceptionHandlingAsync(() => EmployeeAbsenceService.GetPupilInformation(pupil.Id, SelectedDate.Date));
-            CurrentAbsenceState = new Models.AbsenceViewModel(PupilInformation?.Sessions);
+            CurrentAbsenceState = new Models.AbsenceViewModel(PupilInformation?.Sessions ?? new Dictionary<int, int>());
 
             SetInitialState();
 
@@ -145,7 +145,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             SetFragment<SessionPickerFragment>(Resource.Id.session_layout, GetSessionPickerArgs(), null, false, false);
 
             ToggleHourAbsenceControlsVisibility();
-            ShowAbsenceCodes(AbsenceCodesOfSelectedType.Any());
+            ShowAbsenceCodes(AbsenceCodesOfSelectedType?.Any() == true);
         }
 
         protected virtual void AbsenceCodeSpinnerOnItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
@@ -191,7 +191,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             CurrentAbsenceState.AbsenceType = type;
 
             ToggleHourAbsenceControlsVisibility();
-            ShowAbsenceCodes(AbsenceCodesOfSelectedType.Any());
+            ShowAbsenceCodes(AbsenceCodesOfSelectedType?.Any() == true);
         }
 
         protected virtual void HandleSessionPickerClick(List<SessionPickerItemViewModel> selectedItems)
@@ -265,7 +265,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             var sessions = new List<SessionPickerItemViewModel>();
 
-            foreach (var (key, value) in PupilInformation.Sessions.OrderBy(x => x.Key))
+            foreach (var (key, value) in (PupilInformation?.Sessions ?? new Dictionary<int, int>()).OrderBy(x => x.Key))
             {
                 sessions.Add(new SessionPickerItemViewModel
                 {

@@ -291,8 +291,11 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             var res = CurrentAbsences.FirstOrDefault();
             AbsenceComment.Text = res?.Comment;
 
-            MinutesSlider.Progress = res?.Minutes ?? res?.SessionLength ?? 0;
+            MinutesSlider.ProgressChanged -= OnMinutesSliderValueUpdate;
             MinutesSlider.Max = res?.SessionLength ?? 0;
+            MinutesSlider.Progress = res?.Minutes ?? res?.SessionLength ?? 0;
+            MinutesSlider.ProgressChanged += OnMinutesSliderValueUpdate;
+            MinutesAbsentNumber.Text = Minutes.ToString();
         }
 
         private void SetCurrentValues()

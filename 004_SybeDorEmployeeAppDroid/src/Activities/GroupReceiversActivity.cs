@@ -133,6 +133,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                 }
             }
 
+            _receivers ??= new List<GroupReceiverViewModel>();
             _adapter = new GroupReceiversAdapter(this, _receivers, this.UpdateNumbers);
             _receiversListView.SetAdapter(_adapter);
             SetWholeGroupSwitchValue();

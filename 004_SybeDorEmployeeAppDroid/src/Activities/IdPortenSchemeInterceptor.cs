@@ -3,6 +3,7 @@ using Android.App;
 using Android.Content;
 using Android.Net;
 using AndroidX.AppCompat.App;
+using Microsoft.AppCenter.Crashes;
 using SybeDor.Core.Data.AppData;
 using SybeDor.Core.Interface;
 using SybeDor.EmployeeApp.Droid.IoC;
@@ -50,7 +51,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                 }
                 else
                 {
-                    throw new Exception("Unknown IdPorten data path provided: " + Intent.Data.ToString());
+                    Crashes.TrackError(new Exception("Unknown IdPorten data path provided: " + Intent.Data.ToString()));
                 }
             }
 

@@ -184,6 +184,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
             if (_tabLayout != null)
             {
+                var selectedTab = _tabLayout.SelectedTabPosition;
                 _tabLayout.RemoveAllTabs();
                 
                 var firstTab = _tabLayout.NewTab().SetText(AppResources.NewMessage_WebOnly);
@@ -198,6 +199,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                     var simTab = _tabLayout.NewTab().SetText(AppResources.NewMessage_Sms);
                     _tabLayout.AddTab(simTab);
                 }
+
+                _tabLayout.GetTabAt(selectedTab)?.Select();
             }
 
             _messageTypeLayout.Visibility = _groupConversationsActivated ? ViewStates.Visible : ViewStates.Gone;
@@ -318,7 +321,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             var messageDto = new SendGroupMessageDto
             {
                 SchoolId = _employeeInfo.SchoolId,
-                MessageId = new Guid(),
+                MessageId = Guid.NewGuid(),
                 Title = AppResources.Message_Title,
                 Text = _sendMessageInputTxtView.Text,
                 MessageReceiversIdsDictionary = createMessageReceiversIdsDictionary,

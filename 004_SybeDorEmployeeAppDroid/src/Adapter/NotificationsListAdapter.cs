@@ -39,6 +39,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
             }
             else
             {
+                tvTitle.SetTypeface(Typeface.Default, TypefaceStyle.Normal);
                 tvCounter.Visibility = ViewStates.Invisible;
             }
 

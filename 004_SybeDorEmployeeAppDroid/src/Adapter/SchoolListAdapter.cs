@@ -65,6 +65,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
         {
             convertView = convertView ?? (Context as Activity).LayoutInflater.Inflate(Resource.Layout.asccess_pass_code_row_layout, parent, false);
             var number = GetItem(position);
+            convertView.Visibility = ViewStates.Visible;
 
             if (_passCodeActivityInfo.Item1 == SybeDor.Core.Enums.enumPassCodeViewStatus.AfterAppLaunch || _isFirstTime)
             {

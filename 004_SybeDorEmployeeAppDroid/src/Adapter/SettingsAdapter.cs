@@ -10,6 +10,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
     public class SettingsAdapter : ArrayAdapter<SettingsCellViewModel>
     {
         private readonly IList<SettingsCellViewModel> _userSettingsDictionary;
+        private readonly Dictionary<Switch, System.EventHandler<CompoundButton.CheckedChangeEventArgs>> _switchHandlers = new Dictionary<Switch, System.EventHandler<CompoundButton.CheckedChangeEventArgs>>();
 
         public SettingsAdapter(Context context, IList<SettingsCellViewModel> list) : base(context, 0, list)
         {
@@ -22,22 +23,26 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 
             if (!itemViewModel.IsDefaultButton)
             {
-                convertView = convertView ?? (Context as Activity).LayoutInflater.Inflate(Resource.Layout.settings_cell, parent, false);
+                convertView = convertView?.FindViewById<TextView>(Resource.Id.title) != null ? convertView : (Context as Activity).LayoutInflater.Inflate(Resource.Layout.settings_cell, parent, false);
                 convertView.FindViewById<TextView>(Resource.Id.title).Text = itemViewModel.Title;
                 convertView.FindViewById<TextView>(Resource.Id.value).Text = itemViewModel.Value;
                 convertView.FindViewById<ImageView>(Resource.Id.rightarrow).Visibility = itemViewModel.HasArrow ? ViewStates.Visible : ViewStates.Invisible;
             }
             else
             {
-                convertView = convertView ?? (Context as Activity).LayoutInflater.Inflate(Resource.Layout.settings_button_cell, parent, false);
+                convertView = convertView?.FindViewById<TextView>(Resource.Id.button_title) != null ? convertView : (Context as Activity).LayoutInflater.Inflate(Resource.Layout.settings_button_cell, parent, false);
                 convertView.FindViewById<TextView>(Resource.Id.button_title).Text = itemViewModel.Value;
                 convertView.FindViewById<ImageView>(Resource.Id.rightarrowbutton).Visibility = itemViewModel.HasArrow ? ViewStates.Visible : ViewStates.Invisible;
                 var switchButton = convertView.FindViewById<Switch>(Resource.Id.notification_switch);
+                if (_switchHandlers.TryGetValue(switchButton, out var previousHandler))
+                {
+                    switchButton.CheckedChange -= previousHandler;
+                }
                 if (itemViewModel.HasSwitch)
                 {
                     switchButton.Visibility = ViewStates.Visible;
                     switchButton.Checked = itemViewModel.IsChecked;
-                    switchButton.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs args) =>
+                    switchButton.CheckedChange += _switchHandlers[switchButton] = (object sender, CompoundButton.CheckedChangeEventArgs args) =>
                     {
                         itemViewModel.IsChecked = args.IsChecked;
                         itemViewModel.OnClickAction(sender, args);

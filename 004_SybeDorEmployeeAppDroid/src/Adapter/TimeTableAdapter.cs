@@ -268,7 +268,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
                 {
                     if (_timeTableForSelectedDay?.SchoolEventModel == null || _timeTableForSelectedDay?.SchoolEventModel.Count <= 0)
                     {
-                        return _timeTableForSelectedDay.TimeTableDayModel.Count;
+                        return _timeTableForSelectedDay.TimeTableDayModel?.Count ?? 0;
                     }
 
                     return _timeTableForSelectedDay.SchoolEventModel.Count;

@@ -76,6 +76,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
             _progressBar.Visibility = ViewStates.Visible;
             base.OnResume();
             await GetAbsenceGroupMembers();
+            SetDataBySelectedTab((int)_tabLayout.GetTabAt(_tabLayout.SelectedTabPosition).Tag);
             _progressBar.Visibility = ViewStates.Gone;
         }
 

@@ -37,6 +37,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         public override void OnActivityCreated(Bundle savedInstanceState)
         {
             base.OnActivityCreated(savedInstanceState);
+            _listeners.Clear();
             if (Activity is IDayPickerListener activityListener)
             {
                 _listeners.Add(activityListener);

@@ -24,6 +24,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         public override void OnActivityCreated(Bundle savedInstanceState)
         {
             base.OnActivityCreated(savedInstanceState);
+            _listeners.Clear();
 
             if (Activity is IPickerListener activityListener)
                 _listeners.Add(activityListener);

@@ -96,7 +96,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
                 return await TimeTableService.GetEmployeeTimeTable(_schoolModel.SchoolId, selectedDaySelectedDateTime.Date);
             });
 
-            foreach (var timeTable in _timeTable)
+            foreach (var timeTable in _timeTable ?? new List<TimeTableDto>())
             {
                 timeTable.TimeTableDayModel = timeTable.TimeTableDayModel?
                     .Where(x => x.SessionEndTime != null && x.SessionStartTime != null).ToList();
@@ -141,7 +141,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 
         private void UpdateTimeTableForSelectedDay(TimeTableDto timeTable)
         {
-            if (timeTable == null)
+            if (timeTable == null && _timeTableListAdapter == null)
             {
                 return;
             }

@@ -34,10 +34,9 @@ namespace SybeDor.EmployeeApp.Droid.Helper
                 var totalItemCount = _recyclerViewLayoutManager.ChildCount;
                 var pastVisiblesItems = _recyclerViewLayoutManager.ItemCount;
 
-                // With a LinearLayoutManager this is true when the last visible position does not
-                // exceed the count of attached children.
+                // With a LinearLayoutManager this is true when the last item of the list is visible.
                 _hasReachedBottom = totalItemCount <= pastVisiblesItems &&
-                                    visibleItemCount - totalItemCount <= 0;
+                                    visibleItemCount >= pastVisiblesItems - 1;
             }
         }
 

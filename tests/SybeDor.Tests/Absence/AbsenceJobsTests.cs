@@ -59,6 +59,7 @@ namespace SybeDor.Tests.Absence
             Do("pick absenceStatusTabLayout 1");
             Assert.Contains("Dahl Jonas", Screen);
             Assert.DoesNotContain("Larsen Emma", Screen);
+            Assert.DoesNotContain("Larsen Emma", Do("home 1"));
 
             PickDay(new DateTime(2027, 1, 11));
             Assert.Contains("Uke 2", Screen);
@@ -70,7 +71,10 @@ namespace SybeDor.Tests.Absence
         public void RegisterDayAndHourAbsenceForOnePupil()
         {
             OpenGroup5A(new DateTime(2027, 1, 18));
-            Do("tap Larsen Emma");
+            Reply = ("GetPupilInformation", 500, "");
+            Assert.Contains(Text("Error_popup_text"), Do("tap Larsen Emma"));
+            Reply = null;
+            Do("tap OK", "back", "tap Larsen Emma");
             Assert.Contains("== AbsenceRegistrationActivity", Screen);
             Do("tap " + Text("Absence_Documented"));
             Do("pick absence_code_spinner 1");
@@ -125,17 +129,16 @@ namespace SybeDor.Tests.Absence
         [Fact]
         public void EditAndDeleteAbsence()
         {
-            OpenGroup5A(new DateTime(2027, 1, 25));
+            // On Wednesdays Jonas has session 1 (45 minutes) and session 3 (30 minutes).
+            OpenGroup5A(new DateTime(2027, 1, 27));
+            Do("tap Dahl Jonas", "type absence_comment Syk", "tap send_absence");
             Do("tap Dahl Jonas");
-            Do("tap " + Text("Absence_Hour"));
-            Do("tap 1");
-            Do("tap 2");
-            Do("type absence_comment Syk");
-            Do("tap send_absence");
+            Assert.Contains("== AbsenceEditActivity", Screen);
+            Do("tap " + Text("Absence_Hour"), "tap 3", "tap 1", "type absence_comment Syk", "tap send_absence");
             Assert.Matches(@"\(3\).*\(0\).*\(1\).*\(2\)", Line("absenceStatusTabLayout"));
 
             Do("tap Dahl Jonas");
-            Assert.Contains("== AbsenceEditActivity", Screen);
+            Assert.Contains("minutes_slider SeekBar 30/30", Do("tap 3"));
             Do("tap 1");
             Assert.Contains("minutes_slider SeekBar 45/45", Screen);
             Do("seek minutes_slider 30");
@@ -176,6 +179,14 @@ namespace SybeDor.Tests.Absence
             Assert.Contains("EventName TextView \"Skidag\"", Screen);
             Do("tap Skidag");
             Assert.Contains("Hele skolen drar til Kvamskogen.", Screen);
+            Do("tap OK");
+
+            // A day with neither sessions nor events, then a week the server fails to give.
+            Reply = ("GetEmployeeTimeTable", 200, "[{\"Day\":\"2027-01-18T00:00:00\"}]");
+            PickDay(new DateTime(2027, 1, 18));
+            Assert.DoesNotContain("SessionTime", Screen);
+            Reply = ("GetEmployeeTimeTable", 500, "");
+            Do("tap imgBtnNext");
         }
     }
 }

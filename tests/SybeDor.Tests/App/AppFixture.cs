@@ -4,7 +4,8 @@
  * loopback port and a device with its data in a temp folder, with SYBEDOR_SERVER pointing at the
  * server. The device runs in this process; each Start loads the app afresh, as a new process on a
  * phone. While Reply is set, the server gives each request whose path holds its text that reply (a
- * fault, another app version, another server time) instead. The collection runs alone: the device
+ * fault, another app version, another server time, a redirect to the body, or with status 0 a
+ * dropped connection) instead. The collection runs alone: the device
  * and the settings are shared by the whole process.
  */
 using System;
@@ -49,7 +50,14 @@ namespace SybeDor.Tests.App
                     await next();
                     return;
                 }
+                if (status == 0)
+                {
+                    context.Abort();
+                    return;
+                }
                 context.Response.StatusCode = status;
+                if (status / 100 == 3)
+                    context.Response.Headers.Location = body;
                 await context.Response.WriteAsync(body);
             });
             await _server.StartAsync();

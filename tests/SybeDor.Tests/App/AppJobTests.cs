@@ -34,6 +34,14 @@ namespace SybeDor.Tests.App
             Assert.Contains("\"Bergen\"", login);
             Assert.Contains("\"Tromso\"", login);
 
+            // A link of another scheme on the sign-in page, and a dropped token exchange, leave the app on that page.
+            Reply = ("authorize", 302, "sms:12345678");
+            Assert.StartsWith("== IdPortenWebViewActivity", Do("tap login_button"));
+            Reply = ("idporten-oidc-provider/token", 0, "");
+            Assert.StartsWith("== IdPortenWebViewActivity", Do("back", "tap login_button"));
+            Reply = null;
+            Do("back");
+
             Do("pick login_spinner_municipality 0", "tap login_button");
             Assert.Contains("\"Velg ny PIN-kode\"", Until("== PassCodeActivity"));
             Assert.Contains("\"Bekreft ny PIN-kode\"", Pin("123456"));

@@ -123,7 +123,11 @@ namespace SybeDor.Tests.Messages
         public void NewGroupMessageGoesToTheChosenReceiversBySms()
         {
             Open();
-            Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
+            Reply = ("GetGroupMembersV2", 500, "");
+            Assert.Contains(Text("Error_popup_text"), Do("tap NewMessageButton", "tap btnAddGroup", "tap 5A"));
+            Reply = null;
+            Do("tap OK", "back");
+            Do("tap btnAddGroup", "tap 5A", "tap wholeGroupSwitch", "tap button_done");
             Do("tap btnAddGroup", "tap Matematikk 5", "pick group_receivers_listview 0", "tap chbSelectMember", "tap button_done");
             Assert.Contains("\"Matematikk 5\"", Row("Matematikk 5"));
             Assert.Contains("\"1 ", Row("Matematikk 5"));

@@ -14,15 +14,17 @@ namespace SybeDor.Core.Models.GroupMessages
         public List<string> ConcerningPersons { get; set; }
 
         /// <summary>
-        /// Copies the id and participants and turns each message into a SingleGroupMessageViewModel
-        /// in the same order. The Participants list is the same instance as the DTO's, so a change
-        /// to one shows in the other, and a null Messages list throws NullReferenceException.
+        /// Copies the id, participants and concerning persons and turns each message into a
+        /// SingleGroupMessageViewModel in the same order. The Participants and ConcerningPersons
+        /// lists are the same instances as the DTO's, so a change to one shows in the other, and a
+        /// null Messages list throws NullReferenceException.
         /// </summary>
         public static GroupMessageViewModel MapToViewModel(ConversationWithMessagesDto conversationMessageDtos)
         {
             var returnObject = new GroupMessageViewModel
             {
                 Participants = conversationMessageDtos.Participants,
+                ConcerningPersons = conversationMessageDtos.ConcerningPersons,
                 ConversationId = conversationMessageDtos.ConversationId,
                 Messages = new List<SingleGroupMessageViewModel>()
             };

@@ -32,7 +32,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter.GroupMessages
                 messageViewModel.SentOn.ToString(Globals.TimeFormat) :
                 $"{messageViewModel.SentOn.ToString(Globals.TimeFormat)} {messageViewModel.SentBy}";
 
-            if (viewHolder.SenderInitialsTextView != null && !messageViewModel.SentByMe && !string.IsNullOrEmpty(messageViewModel.SentByInitials))
+            if (viewHolder.SenderInitialsTextView != null && !messageViewModel.SentByMe)
             {
                 viewHolder.SenderInitialsTextView.Text = messageViewModel.SentByInitials;
             }
