@@ -242,7 +242,7 @@ namespace Android.Net
 
 namespace Android.OS
 {
-    public enum BuildVersionCodes { N = 24, O = 26, P = 28, Q = 29, R = 30 }
+    public enum BuildVersionCodes { M = 23, N = 24, O = 26, P = 28, Q = 29, R = 30 }
 
     public static class Build
     {

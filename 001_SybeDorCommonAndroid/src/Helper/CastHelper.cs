@@ -8,8 +8,8 @@ namespace SybeDor.Common.Android.Helper
     {
         public static T? GetInstance<T>(object objectToCast) where T : class
         {
-            var isInstanceRegistered = objectToCast?.GetType().GetProperty("Instance");
-            return isInstanceRegistered?.GetValue(objectToCast, null) as T;
+            var instanceProperty = objectToCast?.GetType().GetProperty("Instance");
+            return instanceProperty?.GetValue(objectToCast, null) as T;
         }
         public static Bitmap? DrawableToBitmap(Drawable drawable)
         {

@@ -1,5 +1,7 @@
 using Android.Content;
+using SybeDor.Common.Android.Common;
 using SybeDor.Core.Data.AppData;
+using SybeDor.Core.Enums;
 using SybeDor.Core.Interface;
 
 namespace SybeDor.Common.Android.Helper
@@ -12,14 +14,14 @@ namespace SybeDor.Common.Android.Helper
 
             intent.AddFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
 
-            if (string.IsNullOrEmpty(passCode) || passCode!.Length < 6)
+            if (string.IsNullOrEmpty(passCode) || passCode!.Length < Globals.PinCodeDigitsCount)
             {
-                intent.PutExtra("passCodeViewStatus", 2);
-                intent.PutExtra("isFirstTime", true);
+                intent.PutExtra(IntentName.PassCodeStatus, (int)enumPassCodeViewStatus.AddNew);
+                intent.PutExtra(IntentName.IsFirstTime, true);
             }
             else
             {
-                intent.PutExtra("passCodeViewStatus", 0);
+                intent.PutExtra(IntentName.PassCodeStatus, (int)enumPassCodeViewStatus.AfterAppLaunch);
             }
 
             return intent;

@@ -20,7 +20,7 @@ namespace SybeDor.Common.Android.Helper
 
         private static bool ArePermissionsGranted(Context context, string[] permissions)
         {
-            if ((int)Build.VERSION.SdkInt < 23)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                 return true;
 
             return permissions.All(x => context.PackageManager?.CheckPermission(x, context.PackageName) != Permission.Denied);

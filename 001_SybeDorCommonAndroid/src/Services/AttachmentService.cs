@@ -17,7 +17,7 @@ namespace SybeDor.Common.Android.Services
 
         public async Task<bool> CheckAndWaitForPermissions(global::Android.App.Activity activity, TaskCompletionSource<bool> taskCompletionSource)
         {
-            return await SybeDor.Common.Android.Helper.PermissionHelper.CheckAndWaitForPermissions(activity, taskCompletionSource, _permissions);
+            return await PermissionHelper.CheckAndWaitForPermissions(activity, taskCompletionSource, _permissions);
         }
 
         public Uri? SaveAttachment(global::Android.App.Activity activity, AttachmentContentDto attachmentContent, string fileName)
@@ -35,7 +35,7 @@ namespace SybeDor.Common.Android.Services
         private string GetAttachmentName(string fileName)
         {
             var count = 1;
-            var result = string.Copy(fileName);
+            var result = fileName;
 
             while (File.Exists(GetPath(result)))
             {
