@@ -228,7 +228,7 @@ namespace SybeDor.Core.Helper
                 {"session_Id", sessionId.ToString()}
             };
 
-            var message = new HttpRequestMessage(HttpMethod.Post, "https://school-api.example/webapi/token")
+            var message = new HttpRequestMessage(HttpMethod.Post, BravitixMobileApi.TokenUrl)
             {
                 Content = new FormUrlEncodedContent(body)
             };
@@ -251,7 +251,7 @@ namespace SybeDor.Core.Helper
                 {"client_id", clientId}
             };
 
-            var message = new HttpRequestMessage(HttpMethod.Post, "https://school-api.example/webapi/token")
+            var message = new HttpRequestMessage(HttpMethod.Post, BravitixMobileApi.TokenUrl)
             {
                 Content = new FormUrlEncodedContent(body)
             };
@@ -281,7 +281,7 @@ namespace SybeDor.Core.Helper
 
             // Union drops only identical key-value pairs, so a key present in both dictionaries
             // with different values is posted twice.
-            var message = new HttpRequestMessage(HttpMethod.Post, "https://school-api.example/webapi/token")
+            var message = new HttpRequestMessage(HttpMethod.Post, BravitixMobileApi.TokenUrl)
             {
                 Content = new FormUrlEncodedContent(combinedDictionary)
             };

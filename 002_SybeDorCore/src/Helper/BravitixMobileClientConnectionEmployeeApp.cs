@@ -11,8 +11,8 @@ namespace SybeDor.Core.Helper
         public BravitixMobileClientConnectionEmployeeApp(IStorageService storageService, BravitixMobileHttpClient httpClient)
             : base(storageService, httpClient)
         {
-            ClientId = "YOUR_EMPLOYEE_CLIENT_ID";
-            SecretId = "YOUR_EMPLOYEE_CLIENT_SECRET";
+            ClientId = AppData.BravitixMobileApiEmployees.ClientId;
+            SecretId = AppData.BravitixMobileApiEmployees.Secret;
         }
     }
 }

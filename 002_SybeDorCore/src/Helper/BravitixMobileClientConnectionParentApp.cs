@@ -11,8 +11,8 @@ namespace SybeDor.Core.Helper
         public BravitixMobileClientConnectionParentApp(IStorageService storageService, BravitixMobileHttpClient httpClient)
             : base(storageService, httpClient)
         {
-            ClientId = "YOUR_PARENT_CLIENT_ID";
-            SecretId = "YOUR_PARENT_CLIENT_SECRET";
+            ClientId = AppData.BravitixMobileApiParents.ClientId;
+            SecretId = AppData.BravitixMobileApiParents.Secret;
         }
     }
 }

@@ -18,11 +18,10 @@ namespace SybeDor.Core.Helper
         public static int GetWeekNumber(DateTime day)
         {
             var curCulture = CultureInfo.CurrentCulture;
-            var weekNo = curCulture.Calendar.GetWeekOfYear(
+            return curCulture.Calendar.GetWeekOfYear(
                 day,
                 CalendarWeekRule.FirstDay,
                 DayOfWeek.Monday);
-            return weekNo;
         }
     }
 }

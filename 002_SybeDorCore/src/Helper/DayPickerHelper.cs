@@ -33,7 +33,7 @@ namespace SybeDor.Core.Helper
             // same Monday-based week, so the number follows the ISO 8601 rule that a week belongs
             // to the year of its Thursday. Without the shift, GetWeekOfYear with FirstFourDayWeek
             // can report week 53 for such days at year end.
-            if ((int) selectedDay.DayOfWeek >= 1 && (int) selectedDay.DayOfWeek <= 3)
+            if (selectedDay.DayOfWeek >= DayOfWeek.Monday && selectedDay.DayOfWeek <= DayOfWeek.Wednesday)
                 selectedDay = selectedDay.AddDays(3);
             return resource + " " +
                    CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(selectedDay, CalendarWeekRule.FirstFourDayWeek,
@@ -128,12 +128,11 @@ namespace SybeDor.Core.Helper
         public static string GetFullDayName(DateTime day)
         {
             var culture = CultureInfo.CurrentCulture;
-            var dayName = culture.TextInfo
-                .ToTitleCase(day.ToString("dddd"));
-            return dayName;
+            return culture.TextInfo
+                .ToTitleCase(day.ToString(Globals.FullWeekDayInWordsFormat));
         }
 
-        public static string ConvertDateToString(DateTime dateTime) => dateTime.ToString("dd.MM.yyyy");
+        public static string ConvertDateToString(DateTime dateTime) => dateTime.ToString(Globals.BravitixDateFormatShort);
 
         public static bool IsWeekend(DateTime day) =>
             day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday;

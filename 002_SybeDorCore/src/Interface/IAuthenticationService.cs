@@ -23,6 +23,6 @@ namespace SybeDor.Core.Interface
 
         Task<bool> UpdateAccessTokenAfterMunicipalitySelect(string municipalityName);
 
-        Task<bool> LogoutFromIdPorten(IdPortenAdditionalParameters idPoreIdPortenCredentials);
+        Task<bool> LogoutFromIdPorten(IdPortenAdditionalParameters parameters);
     }
 }

@@ -187,12 +187,11 @@ namespace SybeDor.Core.Data.AppData
         }
 
         /// <summary>
-        /// The field's name says parent, but it holds the employee action User/UpdateEmployeeToken.
         /// The parent class uses User/UpdateDeviceToken instead.
         /// </summary>
         public static string UpdateEmployeeDeviceToken(IStorageService storageService)
         {
-            return $"{GetBaseUrlWithCutomer(storageService)}/{_updateParentDeviceToken}";
+            return $"{GetBaseUrlWithCutomer(storageService)}/{_updateEmployeeDeviceToken}";
         }
 
         /// <summary>
@@ -343,7 +342,7 @@ namespace SybeDor.Core.Data.AppData
 
         #region Private fields
 
-        private static string _updateParentDeviceToken = "User/UpdateEmployeeToken"; // POST: Обновить информацию для отправки PUSH уведомлений конкретному сотруднику
+        private static string _updateEmployeeDeviceToken = "User/UpdateEmployeeToken"; // POST: Обновить информацию для отправки PUSH уведомлений конкретному сотруднику
         private static string _getLatestEmployeeNotifications = "EmployeeParticipants/GetNotifications"; // GET: Получить уведомления
         private static string _markNotificationAsRead = "EmployeeParticipants/MarkNotificationAsRead"; // POST: Отметить уведомление как прочитанное
         private static string _getConversationWithParent = "EmployeeParticipants/GetConversationWithParent2"; // POST: Получить историю сообщений с родителем

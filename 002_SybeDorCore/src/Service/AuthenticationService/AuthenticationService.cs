@@ -42,7 +42,7 @@ namespace SybeDor.Core.Service.AuthenticationService
             var authHeaderValue = _clientConnection.GetBravitixWebApiAuthorizationValue(clientSecret, clientId);
             var returnData = new ValidationResult();
 
-            var rawResponse = await _clientConnection.LoginToBravitixApiServer(externalAccessToken, sessionId, "idporten", authHeaderValue);
+            var rawResponse = await _clientConnection.LoginToBravitixApiServer(externalAccessToken, sessionId, AppData.BravitixMobileApi.IdPortenGrantType, authHeaderValue);
             if (rawResponse.IsSuccessStatusCode)
             {
                 var responseObject = JsonConvert.DeserializeObject<AppData.AuthenticationData>(await rawResponse.Content.ReadAsStringAsync());
@@ -147,7 +147,7 @@ namespace SybeDor.Core.Service.AuthenticationService
         {
             var changeMunicipalityBodyContent = new Dictionary<string, string>
             {
-                {"municipality", municipalityName},
+                {AppData.BravitixMobileApi.MunicipalityKeyword, municipalityName},
             };
 
             var rawResponse = await _clientConnection.RefreshBravitixApiAccessTokenWithClaimUpdate(changeMunicipalityBodyContent);

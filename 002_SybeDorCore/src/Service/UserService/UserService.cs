@@ -127,8 +127,7 @@ namespace SybeDor.Core.Service.UserService
             var rawResponse = await _clientConnection.GetRawResponse(getUrl);
             if (rawResponse.IsSuccessStatusCode)
             {
-                var responseData = JsonConvert.DeserializeObject<bool>(await rawResponse.Content.ReadAsStringAsync());
-                return responseData;
+                return JsonConvert.DeserializeObject<bool>(await rawResponse.Content.ReadAsStringAsync());
             }
             else if (rawResponse.StatusCode == HttpStatusCode.Unauthorized)
             {
@@ -149,8 +148,7 @@ namespace SybeDor.Core.Service.UserService
             var rawResponse = await _clientConnection.GetRawResponse(getUrl);
             if (rawResponse.IsSuccessStatusCode)
             {
-                var responseData = JsonConvert.DeserializeObject<bool>(await rawResponse.Content.ReadAsStringAsync());
-                return responseData;
+                return JsonConvert.DeserializeObject<bool>(await rawResponse.Content.ReadAsStringAsync());
             }
             else if (rawResponse.StatusCode == HttpStatusCode.Unauthorized)
             {

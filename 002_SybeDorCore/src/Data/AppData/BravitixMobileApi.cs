@@ -39,12 +39,11 @@ namespace SybeDor.Core.Data.AppData
         /// Reads the stored municipality name on every call, so a new selection changes every later
         /// address. With a stored name of abc, GetCurrentUserUrl returns the root followed by
         /// /abc/User/GetCurrentUserDetails. A null value is interpolated as nothing, which leaves
-        /// an empty segment. The root text matches BaseUrl but is written out separately, so
-        /// changing BaseUrl does not change it.
+        /// an empty segment.
         /// </summary>
         protected static string GetBaseUrlWithCutomer(IStorageService storageService)
         {
-            return $"https://school-api.example/webapi/{storageService.GetStorageValue(Globals.BravitixAppSelectedMunicipalityName)}";
+            return $"{BaseUrl}/{storageService.GetStorageValue(Globals.BravitixAppSelectedMunicipalityName)}";
         }
 
         #endregion Protected methods
