@@ -73,8 +73,8 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
 
             using (var httpClient = new HttpClient(_handler, false))
             {
-                var response = await GetAccessToken(httpClient, "https://oidc.difi.no/idporten-oidc-provider/token", code,
-                    "authorization_code", IdPortenCredentials.FullReturnUri(IdPortenEmployeeAppCredentials.ReturnUri), IdPortenEmployeeAppCredentials.ClientId, base64);
+                var response = await GetAccessToken(httpClient, IdPortenCredentials.AccessTokenEndpoint, code,
+                    IdPortenCredentials.AuthorizationCodeGrantType, IdPortenCredentials.FullReturnUri(IdPortenEmployeeAppCredentials.ReturnUri), IdPortenEmployeeAppCredentials.ClientId, base64);
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -86,7 +86,7 @@ namespace SybeDor.EmployeeApp.Core.IdPorten
                     // UserInfoRetrieved.
                     if (UserInfoRetrieved != null)
                     {
-                        var dataResponse = await GetUserData(httpClient, "https://oidc.difi.no/idporten-oidc-provider/userinfo", tokenResponse.Access_token);
+                        var dataResponse = await GetUserData(httpClient, IdPortenCredentials.UserInfoEndpoint, tokenResponse.Access_token);
 
                         if (dataResponse.IsSuccessStatusCode)
                         {

@@ -25,7 +25,7 @@ namespace SybeDor.EmployeeApp.Core.Services
         {
             var returnList = new List<SchoolModel>();
 
-            var response = await _clientConnection.GetRawResponse(AppData.BravitixMobileApi.GetUrl(_storageService, "EmployeeSchool/GetAllSchools"));
+            var response = await _clientConnection.GetRawResponse(AppData.BravitixMobileApi.GetUrl(_storageService, AppData.BravitixMobileApiEmployees.GetEmployeeSchoolsList));
 
             var schoolModels = await _clientConnection.ParseJsonResponse<List<SchoolModel>>(response, $"Exception in SchoolService - GetSchools: {(int)response.StatusCode} {response.StatusCode}");
 
