@@ -1,10 +1,10 @@
 namespace SybeDor.Translations {
     /// <summary>
-    ///   En strongly-typed ressursklasse for Ã¥ slÃ¥ opp lokaliserte strenger osv.
+    ///   En strongly-typed ressursklasse for å slå opp lokaliserte strenger osv.
     /// </summary>
     // Denne klassen ble automatisk generert av StronglyTypedResourceBuilder
-    // -klassen via et verktÃ¸y som Resources.Designer.cs. For Ã¥ legge til eller fjerne et medlem, redigerer du .ResX-filen og kjÃ¸rer deretter ResGen
-    // pÃ¥ nytt med /str alternativet, eller gjenoppretter Visual Studio-prosjektet.
+    // -klassen via et verktøy som Resources.Designer.cs. For å legge til eller fjerne et medlem, redigerer du .ResX-filen og kjører deretter ResGen
+    // på nytt med /str alternativet, eller gjenoppretter Visual Studio-prosjektet.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public class AppResources {
@@ -32,7 +32,7 @@ namespace SybeDor.Translations {
         }
         
         /// <summary>
-        ///   Overstyr gjeldende trÃ¥dens CurrentUICulture-egenskap for alle
+        ///   Overstyr gjeldende trådens CurrentUICulture-egenskap for alle
         ///   ressurs-oppslag som bruker denne strongly typed ressursklassen.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
