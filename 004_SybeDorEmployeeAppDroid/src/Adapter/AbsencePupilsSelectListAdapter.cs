@@ -29,9 +29,9 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 
         public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
         {
-            var storageView = LayoutInflater.From(parent.Context)
+            var itemView = LayoutInflater.From(parent.Context)
                 .Inflate(Resource.Layout.AbsencePupilSelectItem, parent, false);
-            return new AbsencePupilSelectViewHolder(storageView, OnCheckBoxClick);
+            return new AbsencePupilSelectViewHolder(itemView, OnCheckBoxClick);
         }
 
         private void OnCheckBoxClick(int position, bool isChecked)

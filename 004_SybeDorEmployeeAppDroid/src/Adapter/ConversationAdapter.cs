@@ -30,9 +30,9 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 		{
 			_conversationMessages = list;
 			_onReceiversClick = onReceiversClick;
-			_dateFormat = storageService.GetStorageValue(Globals.MobileAppLanguage) == "nb-NO"
-				? "ddd, d. MMM, HH':'mm"
-				: "ddd, d MMM, HH:mm";
+			_dateFormat = storageService.GetStorageValue(Globals.MobileAppLanguage) == Globals.LanguageNorwegian
+				? Globals.ConversationDateFormatNorwegian
+				: Globals.ConversationDateFormatEnglish;
 		}
 
 		void SetReadDateLabel(ConversationMessageViewModel message, string dateFormat, TextView tvReadDate)
@@ -68,7 +68,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 			if (nextMessage == null || message.SentDate.Date != nextMessage.SentDate.Date)
 			{
 				holder.SentDateLayout.Visibility = ViewStates.Visible;
-				holder.SentDateTextView.Text = message.SentDate.ToString("d MMM, yyyy");
+				holder.SentDateTextView.Text = message.SentDate.ToString(Globals.ConversationSeparatorDateFormat);
 			}
 			else
 			{

@@ -27,7 +27,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 
         public override Java.Lang.Object GetChild(int groupPosition, int childPosition)
         {
-            return (Java.Lang.Object)_groupReceivers[groupPosition].Parents[childPosition].ParentId;
+            return _groupReceivers[groupPosition].Parents[childPosition].ParentId;
         }
 
         public override long GetChildId(int groupPosition, int childPosition)
@@ -66,7 +66,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 
         public override Java.Lang.Object GetGroup(int groupPosition)
         {
-            return (Java.Lang.Object)_groupReceivers[groupPosition].MemberId;
+            return _groupReceivers[groupPosition].MemberId;
         }
 
         public override long GetGroupId(int groupPosition)

@@ -76,8 +76,8 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
                 }
             }
 
-            var txtSchoolName = convertView.FindViewById<TextView>(Resource.Id.textView1);
-            txtSchoolName.Text = number;
+            var txtNumber = convertView.FindViewById<TextView>(Resource.Id.textView1);
+            txtNumber.Text = number;
             
             return convertView;
         }

@@ -9,12 +9,12 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
 {
     public class SettingsAdapter : ArrayAdapter<SettingsCellViewModel>
     {
-        private readonly IList<SettingsCellViewModel> _userSettingsDictionary;
+        private readonly IList<SettingsCellViewModel> _userSettings;
         private readonly Dictionary<Switch, System.EventHandler<CompoundButton.CheckedChangeEventArgs>> _switchHandlers = new Dictionary<Switch, System.EventHandler<CompoundButton.CheckedChangeEventArgs>>();
 
         public SettingsAdapter(Context context, IList<SettingsCellViewModel> list) : base(context, 0, list)
         {
-            _userSettingsDictionary = list;
+            _userSettings = list;
         }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
@@ -57,6 +57,6 @@ namespace SybeDor.EmployeeApp.Droid.Adapter
             return convertView;
         }
 
-        public override int Count => _userSettingsDictionary.Count;
+        public override int Count => _userSettings.Count;
     }
 }

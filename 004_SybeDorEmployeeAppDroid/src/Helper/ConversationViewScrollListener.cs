@@ -30,13 +30,13 @@ namespace SybeDor.EmployeeApp.Droid.Helper
             }
             else
             {
-                var visibleItemCount = ((LinearLayoutManager)_recyclerViewLayoutManager).FindLastVisibleItemPosition();
-                var totalItemCount = _recyclerViewLayoutManager.ChildCount;
-                var pastVisiblesItems = _recyclerViewLayoutManager.ItemCount;
+                var lastVisibleItemPosition = ((LinearLayoutManager)_recyclerViewLayoutManager).FindLastVisibleItemPosition();
+                var childCount = _recyclerViewLayoutManager.ChildCount;
+                var itemCount = _recyclerViewLayoutManager.ItemCount;
 
                 // With a LinearLayoutManager this is true when the last item of the list is visible.
-                _hasReachedBottom = totalItemCount <= pastVisiblesItems &&
-                                    visibleItemCount >= pastVisiblesItems - 1;
+                _hasReachedBottom = childCount <= itemCount &&
+                                    lastVisibleItemPosition >= itemCount - 1;
             }
         }
 

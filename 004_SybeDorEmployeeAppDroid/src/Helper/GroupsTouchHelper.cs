@@ -29,7 +29,7 @@ namespace SybeDor.EmployeeApp.Droid.Helper
             _clearPaint.SetXfermode(new PorterDuffXfermode(PorterDuff.Mode.Clear));
         }
         
-        public override int GetMovementFlags(RecyclerView p0, RecyclerView.ViewHolder p1)
+        public override int GetMovementFlags(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder)
         {
             return MakeMovementFlags(0, ItemTouchHelper.Left);
         }
@@ -63,9 +63,9 @@ namespace SybeDor.EmployeeApp.Droid.Helper
             base.OnChildDraw(c, recyclerView, viewHolder, dX, dY, actionState, isCurrentlyActive);
         }
         
-        private void ClearCanvas(Canvas c, float v, float top, float right, float bottom)
+        private void ClearCanvas(Canvas c, float left, float top, float right, float bottom)
         {
-            c.DrawRect(v, top, right, bottom, _clearPaint);
+            c.DrawRect(left, top, right, bottom, _clearPaint);
         }
         
         public override bool OnMove(RecyclerView recyclerView, RecyclerView.ViewHolder viewHolder, RecyclerView.ViewHolder target)

@@ -51,7 +51,7 @@ namespace SybeDor.EmployeeApp.Droid.IoC
             TinyIocFactory.RegisterBinding<IConversationService, ConversationService>();
 
             // API level 29 is Android 10; devices from that level on get AttachmentServiceApi29.
-            if ((int)Build.VERSION.SdkInt >= 29)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Q)
             {
                 TinyIocFactory.RegisterBinding<IAttachmentService, AttachmentServiceApi29>();
             }

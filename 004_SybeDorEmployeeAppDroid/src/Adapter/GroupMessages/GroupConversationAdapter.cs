@@ -40,7 +40,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter.GroupMessages
             if (previousItem == null || messageViewModel.SentOn.Date != previousItem.SentOn.Date)
             {
                 viewHolder.SentDateLayout.Visibility = Android.Views.ViewStates.Visible;
-                viewHolder.SentDateTextView.Text = messageViewModel.SentOn.ToString("d MMM, yyyy");
+                viewHolder.SentDateTextView.Text = messageViewModel.SentOn.ToString(Globals.ConversationSeparatorDateFormat);
             }
             else
             {
@@ -72,7 +72,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter.GroupMessages
         {
             var inflater = From(parent.Context);
             var myView = (Android.Views.View)null;
-            if (viewType == 1)
+            if (viewType == (int)enumGroupConversationMessageType.SentByOther)
             {
                 myView = inflater.Inflate(Resource.Layout.conversation_message_left, parent, false);
             }
@@ -86,7 +86,7 @@ namespace SybeDor.EmployeeApp.Droid.Adapter.GroupMessages
 
         public override int GetItemViewType(int position)
         {
-            return _messageViewModels[position].SentByMe ? 0 : 1;
+            return _messageViewModels[position].SentByMe ? (int)enumGroupConversationMessageType.SentByMe : (int)enumGroupConversationMessageType.SentByOther;
         }
 
         public override int ItemCount => _messageViewModels.Count;
