@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using SybeDor.Common.Android.Common;
+using SybeDor.Core.Enums;
 using SybeDor.EmployeeApp.Core.Data.Dto;
 using SybeDor.EmployeeApp.Core.Enums;
 using SybeDor.EmployeeApp.Core.Helpers;
@@ -57,7 +59,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         protected PupilAbsenceInformationDto PupilInformation;
         protected DateTime ServerDateTime;
 
-        private IQueryable<AbsenceCodeDto> AbsenceCodesOfSelectedType => PupilInformation?.AbsenceCodes?.Where(x => x.CodeType == (CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour ? 2 : 1)).AsQueryable();
+        private IQueryable<AbsenceCodeDto> AbsenceCodesOfSelectedType => PupilInformation?.AbsenceCodes?.Where(x => x.CodeType == (CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour ? (int)enumAbsenceCodeType.Hour : (int)enumAbsenceCodeType.Day)).AsQueryable();
 
         public IEmployeeAbsenceService EmployeeAbsenceService { get; set; }
         public ISessionService SessionService { get; set; }
@@ -126,7 +128,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         protected virtual void BindData()
         {
-            var selectedDateData = Intent.Extras.GetString("selectedDay");
+            var selectedDateData = Intent.Extras.GetString(IntentName.SelectedDay);
 
             SelectedDate = JsonConvert.DeserializeObject<DateTime>(selectedDateData);
         }
@@ -243,7 +245,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         private AbsenceCodesSpinnerAdapter GetAbsenceCodesAdapter()
         {
-            var absenceType = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Day ? 1 : CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour ? 2 : 1;
+            var absenceType = CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Day ? (int)enumAbsenceCodeType.Day : CurrentAbsenceState.AbsenceType == CoreEnums.enumAbsenceType.Hour ? (int)enumAbsenceCodeType.Hour : (int)enumAbsenceCodeType.Day;
             var codesList = PupilInformation?.AbsenceCodes?.Where(x => x.CodeType == absenceType).OrderByDescending(x => x.IsStandard).ToList() ?? new List<AbsenceCodeDto>();
 
             if (!codesList.Any(x => x.IsStandard))
@@ -280,8 +282,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         protected virtual Bundle GetSessionPickerArgs()
         {
             var args = new Bundle();
-            args.PutString("pickerType", JsonConvert.SerializeObject(enumPickerType.Multiple));
-            args.PutString("selectGroupItems", JsonConvert.SerializeObject(GetSessions()));
+            args.PutString(IntentName.PickerType, JsonConvert.SerializeObject(enumPickerType.Multiple));
+            args.PutString(IntentName.SelectGroupItems, JsonConvert.SerializeObject(GetSessions()));
 
             return args;
         }
@@ -297,8 +299,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             };
 
             var args = new Bundle();
-            args.PutString("pickerType", JsonConvert.SerializeObject(enumPickerType.Single));
-            args.PutString("selectGroupItems", JsonConvert.SerializeObject(absenceTypes));
+            args.PutString(IntentName.PickerType, JsonConvert.SerializeObject(enumPickerType.Single));
+            args.PutString(IntentName.SelectGroupItems, JsonConvert.SerializeObject(absenceTypes));
 
             return args;
         }
@@ -314,8 +316,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             };
 
             var args = new Bundle();
-            args.PutString("pickerType", JsonConvert.SerializeObject(enumPickerType.Single));
-            args.PutString("selectGroupItems", JsonConvert.SerializeObject(absenceTypes));
+            args.PutString(IntentName.PickerType, JsonConvert.SerializeObject(enumPickerType.Single));
+            args.PutString(IntentName.SelectGroupItems, JsonConvert.SerializeObject(absenceTypes));
 
             return args;
         }

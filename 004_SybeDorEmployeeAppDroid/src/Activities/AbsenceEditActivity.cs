@@ -9,6 +9,7 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
+using SybeDor.Common.Android.Common;
 using SybeDor.Common.Android.Helper;
 using SybeDor.EmployeeApp.Core.Data.Dto;
 using SybeDor.EmployeeApp.Core.Enums;
@@ -126,7 +127,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             base.BindData();
 
-            Pupils = JsonConvert.DeserializeObject<List<AbsencePupilViewModel>>(Intent.Extras.GetString("selectedPupils"));
+            Pupils = JsonConvert.DeserializeObject<List<AbsencePupilViewModel>>(Intent.Extras.GetString(IntentName.SelectedPupils));
             SelectedPupilsData.Text = Pupil?.FullName;
         }
 
@@ -273,8 +274,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         protected override Bundle GetSessionPickerArgs()
         {
             var args = new Bundle();
-            args.PutString("pickerType", JsonConvert.SerializeObject(enumPickerType.Hybrid));
-            args.PutString("selectGroupItems", JsonConvert.SerializeObject(GetSessions()));
+            args.PutString(IntentName.PickerType, JsonConvert.SerializeObject(enumPickerType.Hybrid));
+            args.PutString(IntentName.SelectGroupItems, JsonConvert.SerializeObject(GetSessions()));
             return args;
         }
 

@@ -15,6 +15,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
+using SybeDor.Common.Android.Common;
 using SybeDor.Common.Android.Helper;
 using SybeDor.Core.Data.AppData;
 using SybeDor.EmployeeApp.Core.Data.Dto;
@@ -70,7 +71,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             base.BindData();
 
-            Pupils = JsonConvert.DeserializeObject<List<AbsencePupilViewModel>>(Intent.Extras.GetString("selectedPupils"));
+            Pupils = JsonConvert.DeserializeObject<List<AbsencePupilViewModel>>(Intent.Extras.GetString(IntentName.SelectedPupils));
             SelectedPupilsData.Text = SelectedPupilText;
         }
 

@@ -10,6 +10,7 @@ using Android.Views;
 using Android.Widget;
 using Firebase.Iid;
 using Microsoft.AppCenter.Crashes;
+using SybeDor.Common.Android.Common;
 using SybeDor.Common.Android.Helper;
 using SybeDor.Core.Data.AppData;
 using SybeDor.Core.Data.Exceptions;
@@ -67,7 +68,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             if (!string.IsNullOrEmpty(timeInBackground))
             {
                 DateTime parsedTimeInBackground = Convert.ToDateTime(timeInBackground);
-                if ((DateTime.Now - parsedTimeInBackground).TotalSeconds <= 30)
+                if ((DateTime.Now - parsedTimeInBackground).TotalSeconds <= Globals.MaxSecondsInBackground)
                     return;
 
                 var intentActivity = ChangeRootViewController(this, StorageService, AuthenticationService);
@@ -76,7 +77,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             }
         }
 
-        protected void SendSessionBegins() => MobileUserService.UserSessionBegins("Employee Android");
+        protected void SendSessionBegins() => MobileUserService.UserSessionBegins(Globals.EmployeeAndroid);
 
 
         protected Intent ChangeRootViewController(Context context, IStorageService storageService, IAuthenticationService authenticationService)
@@ -216,7 +217,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
             {
-                var noNetworkParam = Intent?.Extras?.GetBoolean("noNetworkConnection");
+                var noNetworkParam = Intent?.Extras?.GetBoolean(IntentName.NoNetworkConnectionActivityOpened);
                 if (noNetworkParam == null || !(bool)noNetworkParam)
                 {
                     Intent infoViewIntent = InformationViewHelper.GetInformationViewIntentByType(this, enumInformationViewActivityType.NoNetwork);

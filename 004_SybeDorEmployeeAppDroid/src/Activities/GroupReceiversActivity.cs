@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Droid.Adapter;
 using SybeDor.EmployeeApp.Core.Data.Dto;
 using SybeDor.EmployeeApp.Core.Interfaces;
@@ -62,14 +63,14 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             _selectedGroup.SelectedReceiversCount = totalReceivers;
             Intent intent = new Intent(this, typeof(NewGroupMessageActivity));
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
-            intent.PutExtra("selectedGroup", JsonConvert.SerializeObject(_selectedGroup));
-            intent.PutExtra("selectedReceivers", JsonConvert.SerializeObject(_receivers));
+            intent.PutExtra(IntentName.SelectedGroup, JsonConvert.SerializeObject(_selectedGroup));
+            intent.PutExtra(IntentName.SelectedReceivers, JsonConvert.SerializeObject(_receivers));
 
-            var intentExtras = Intent.Extras.GetString("groupsCount");
+            var intentExtras = Intent.Extras.GetString(IntentName.GroupsCount);
             if (!string.IsNullOrEmpty(intentExtras))
             {
                 var groupsCount = JsonConvert.DeserializeObject<int>(intentExtras);
-                intent.PutExtra("groupsCount", JsonConvert.SerializeObject(groupsCount));
+                intent.PutExtra(IntentName.GroupsCount, JsonConvert.SerializeObject(groupsCount));
             }
 
             SetResult(Result.Ok, intent);
@@ -94,9 +95,9 @@ namespace SybeDor.EmployeeApp.Droid.Activities
 
         private void SetData()
         {
-            _selectedGroup = JsonConvert.DeserializeObject<GroupSelectionViewModel>(Intent.Extras.GetString("selectedGroup"));
+            _selectedGroup = JsonConvert.DeserializeObject<GroupSelectionViewModel>(Intent.Extras.GetString(IntentName.SelectedGroup));
 
-            var intentExtras = Intent.Extras.GetString("selectedReceivers");
+            var intentExtras = Intent.Extras.GetString(IntentName.SelectedReceivers);
             if (!string.IsNullOrEmpty(intentExtras))
             {
                 _receivers = JsonConvert.DeserializeObject<List<GroupReceiverViewModel>>(intentExtras);

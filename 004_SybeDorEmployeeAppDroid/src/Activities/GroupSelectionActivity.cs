@@ -2,6 +2,7 @@ using Android.Content;
 using Android.OS;
 using AndroidX.AppCompat.App;
 using Newtonsoft.Json;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Core.Model;
 using SybeDor.EmployeeApp.Droid.Fragments;
 using SybeDor.EmployeeApp.Droid.Interfaces;
@@ -23,8 +24,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         private Bundle GetArgsBundle()
         {
             var args = new Bundle();
-            args.PutString("selectedSchool", Intent.Extras.GetString("selectedParticipant"));
-            args.PutString("selectedGroupsIds", Intent.Extras.GetString("selectedGroupsIds"));
+            args.PutString(IntentName.SelectedSchool, Intent.Extras.GetString(IntentName.SelectedParticipant));
+            args.PutString(IntentName.SelectedGroupsIds, Intent.Extras.GetString(IntentName.SelectedGroupsIds));
             return args;
         }
 
@@ -33,8 +34,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             var intent = new Intent(this, typeof(GroupReceiversActivity));
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
             intent.AddFlags(ActivityFlags.ForwardResult);
-            intent.PutExtra("selectedGroup", JsonConvert.SerializeObject(selectedGroup));
-            intent.PutExtra("groupsCount", JsonConvert.SerializeObject(groupsCount));
+            intent.PutExtra(IntentName.SelectedGroup, JsonConvert.SerializeObject(selectedGroup));
+            intent.PutExtra(IntentName.GroupsCount, JsonConvert.SerializeObject(groupsCount));
             this.StartActivity(intent);
             this.Finish();
         }

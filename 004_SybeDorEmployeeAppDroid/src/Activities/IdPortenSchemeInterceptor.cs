@@ -6,6 +6,7 @@ using AndroidX.AppCompat.App;
 using Microsoft.AppCenter.Crashes;
 using SybeDor.Core.Data.AppData;
 using SybeDor.Core.Interface;
+using SybeDor.Core.Security.IdPorten;
 using SybeDor.EmployeeApp.Droid.IoC;
 using SybeDor.EmployeeApp.Droid.Security;
 using SybeDor.Translations;
@@ -29,11 +30,11 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             base.OnCreate(savedInstanceState);
             string path = Intent.Data.Path;
 
-            if (path == "/idportenredirect")
+            if (path == IdPortenCredentials.LoginDataPath)
             {
                 ProceedLogin();
             }
-            else if (path == "/idportenlogoutredirect")
+            else if (path == IdPortenCredentials.LogoutDataPath)
             {
                 ProceedLogout();
             }

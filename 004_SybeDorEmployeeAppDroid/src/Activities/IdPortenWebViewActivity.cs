@@ -3,6 +3,7 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
 using Android.Widget;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Droid.Security;
 using SybeDor.EmployeeApp.Droid.IoC;
 using SybeDor.Core.Data.AppData;
@@ -27,7 +28,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             SetContentView(Resource.Layout.activity_idporten_web_view);
 
             LinearLayout progressBar = FindViewById<LinearLayout>(Resource.Id.idportenWebviewProgressBar);
-            var idPortenUrl = Intent.Extras.GetString("idPortenUrl");
+            var idPortenUrl = Intent.Extras.GetString(IntentName.IdPortenUrl);
 
             _webView = FindViewById<Android.Webkit.WebView>(Resource.Id.idPortenWebView);
             _webView.Settings.JavaScriptEnabled = true;

@@ -9,6 +9,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Xamarin.Essentials;
+using SybeDor.Common.Android.Common;
 using SybeDor.Core.Data.AppData;
 using SybeDor.EmployeeApp.Droid.IoC;
 using SybeDor.Translations;
@@ -34,7 +35,7 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             base.OnCreate(savedInstanceState);
 
             SetContentView(Resource.Layout.activity_information_view_state);
-            _activityType = (enumInformationViewActivityType)Intent.GetIntExtra("InformationActivityType", 0);
+            _activityType = (enumInformationViewActivityType)Intent.GetIntExtra(IntentName.InformationActivityType, (int)enumInformationViewActivityType.SomethingWentWrong);
             SetupViews();
             BindData();
         }

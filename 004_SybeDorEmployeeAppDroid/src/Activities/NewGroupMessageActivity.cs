@@ -7,6 +7,7 @@ using Android.Runtime;
 using Android.Views.InputMethods;
 using AndroidX.RecyclerView.Widget;
 using Newtonsoft.Json;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Core.Interfaces;
 using Microsoft.AppCenter.Crashes;
 using Android.Content;
@@ -119,13 +120,13 @@ namespace SybeDor.EmployeeApp.Droid.Activities
         {
             _receiversDictionary = new Dictionary<Guid, List<GroupReceiverViewModel>>();
 
-            _groupConversationsActivated = JsonConvert.DeserializeObject<bool>(Intent.Extras.GetString("groupMessagesActivated"));
+            _groupConversationsActivated = JsonConvert.DeserializeObject<bool>(Intent.Extras.GetString(IntentName.GroupMessagesActivated));
 
             _tabLayout.Visibility = !_groupConversationsActivated ? ViewStates.Gone : ViewStates.Visible;
 
-            if (!string.IsNullOrEmpty(Intent.Extras.GetString("selectedParticipant")))
+            if (!string.IsNullOrEmpty(Intent.Extras.GetString(IntentName.SelectedParticipant)))
             {
-                _employeeInfo = JsonConvert.DeserializeObject<SchoolViewModel>(Intent.Extras.GetString("selectedParticipant"));
+                _employeeInfo = JsonConvert.DeserializeObject<SchoolViewModel>(Intent.Extras.GetString(IntentName.SelectedParticipant));
             }
 
             _sendMessageInputTxtView.Hint = AppResources.Common_PlaceholderSensitiveInformation;
@@ -378,8 +379,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             var receivers = _receiversDictionary[selectedGroup.GroupId];
 
             var intent = new Intent(this, typeof(GroupReceiversActivity));
-            intent.PutExtra("selectedGroup", JsonConvert.SerializeObject(selectedGroup));
-            intent.PutExtra("selectedReceivers", JsonConvert.SerializeObject(receivers));
+            intent.PutExtra(IntentName.SelectedGroup, JsonConvert.SerializeObject(selectedGroup));
+            intent.PutExtra(IntentName.SelectedReceivers, JsonConvert.SerializeObject(receivers));
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
             StartActivityForResult(intent, 1);
         }
@@ -399,8 +400,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             }
 
             var intent = new Intent(this, typeof(GroupSelectionActivity));
-            intent.PutExtra("selectedParticipant", JsonConvert.SerializeObject(_employeeInfo));
-            intent.PutExtra("selectedGroupsIds", JsonConvert.SerializeObject(_selectedGroups.Select(x => x.GroupId)));
+            intent.PutExtra(IntentName.SelectedParticipant, JsonConvert.SerializeObject(_employeeInfo));
+            intent.PutExtra(IntentName.SelectedGroupsIds, JsonConvert.SerializeObject(_selectedGroups.Select(x => x.GroupId)));
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
             StartActivityForResult(intent, 1);
         }
@@ -414,18 +415,18 @@ namespace SybeDor.EmployeeApp.Droid.Activities
                 return;
             }
 
-            var selectedGroupStr = data.Extras.GetString("selectedGroup");
-            var selectedGroupReceivers = data.Extras.GetString("selectedReceivers");
+            var selectedGroupStr = data.Extras.GetString(IntentName.SelectedGroup);
+            var selectedGroupReceivers = data.Extras.GetString(IntentName.SelectedReceivers);
 
             if (selectedGroupStr != null && selectedGroupReceivers != null)
             {
                 var group = JsonConvert.DeserializeObject<GroupSelectionViewModel>(selectedGroupStr);
                 var receivers = JsonConvert.DeserializeObject<List<GroupReceiverViewModel>>(selectedGroupReceivers);
 
-                if (!string.IsNullOrEmpty(data.Extras.GetString("groupsCount")))
+                if (!string.IsNullOrEmpty(data.Extras.GetString(IntentName.GroupsCount)))
                 {
                     _groupsCount =
-                        JsonConvert.DeserializeObject<int>(data.Extras.GetString("groupsCount"));
+                        JsonConvert.DeserializeObject<int>(data.Extras.GetString(IntentName.GroupsCount));
                 }
 
                 if (group != null && receivers != null)

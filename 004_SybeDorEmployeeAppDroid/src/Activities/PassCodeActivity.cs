@@ -16,6 +16,7 @@ using Android.OS;
 using Android.Widget;
 using AndroidX.Core.Hardware.Fingerprint;
 using Javax.Crypto;
+using SybeDor.Common.Android.Common;
 using SybeDor.Common.Android.Enums;
 using SybeDor.Common.Android.Helper;
 using SybeDor.Core.Data.AppData;
@@ -53,8 +54,8 @@ namespace SybeDor.EmployeeApp.Droid.Activities
             base.OnCreate(savedInstanceState);
 
             SetContentView(Resource.Layout.activity_pass_code);
-            _status = (enumPassCodeViewStatus)Intent.GetIntExtra("passCodeViewStatus", 0);
-            _isFirstTime = Intent.GetBooleanExtra("isFirstTime", false);
+            _status = (enumPassCodeViewStatus)Intent.GetIntExtra(IntentName.PassCodeStatus, (int)enumPassCodeViewStatus.AfterAppLaunch);
+            _isFirstTime = Intent.GetBooleanExtra(IntentName.IsFirstTime, false);
 
             _titleTextView = FindViewById<TextView>(Resource.Id.passcode_textview_title);
             _digitsTextView = FindViewById<TextView>(Resource.Id.passcode_textview_digits);

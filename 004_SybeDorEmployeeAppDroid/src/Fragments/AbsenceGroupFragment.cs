@@ -11,9 +11,11 @@ using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.BottomNavigation;
 using Google.Android.Material.Tabs;
 using Newtonsoft.Json;
+using SybeDor.Common.Android.Common;
 using SybeDor.Core.Helper;
 using SybeDor.Core.Models;
 using SybeDor.EmployeeApp.Core.Data.Dto;
+using SybeDor.EmployeeApp.Core.Enums;
 using SybeDor.EmployeeApp.Core.Interfaces;
 using SybeDor.EmployeeApp.Core.Model;
 using SybeDor.EmployeeApp.Droid.Activities;
@@ -96,9 +98,9 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 
         private void SetData()
         {
-            _employeeInfo = JsonConvert.DeserializeObject<SchoolViewModel>(Arguments.GetString("selectedSchool"));
+            _employeeInfo = JsonConvert.DeserializeObject<SchoolViewModel>(Arguments.GetString(IntentName.SelectedSchool));
             _selectedGroup =
-                JsonConvert.DeserializeObject<GroupSelectionViewModel>(Arguments.GetString("selectedGroup"));
+                JsonConvert.DeserializeObject<GroupSelectionViewModel>(Arguments.GetString(IntentName.SelectedGroup));
 
             _headerEmployeeNameTxtView.Text = $"{_employeeInfo?.EmployeeFirstName} {_employeeInfo?.EmployeeLastName}";
             _headerInfoTxtView.Text = _selectedGroup.GroupName;
@@ -131,10 +133,10 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 
         private void SetupTabs()
         {
-            _tabLayout.AddTab(_allTab = _tabLayout.NewTab().SetTag(0));
-            _tabLayout.AddTab(_dayAbsenceTab = _tabLayout.NewTab().SetTag(1));
-            _tabLayout.AddTab(_timeAbsenceTab = _tabLayout.NewTab().SetTag(2));
-            _tabLayout.AddTab(_presentTab = _tabLayout.NewTab().SetTag(3));
+            _tabLayout.AddTab(_allTab = _tabLayout.NewTab().SetTag(AbsenceTabs.AllTabId));
+            _tabLayout.AddTab(_dayAbsenceTab = _tabLayout.NewTab().SetTag(AbsenceTabs.DayTabId));
+            _tabLayout.AddTab(_timeAbsenceTab = _tabLayout.NewTab().SetTag(AbsenceTabs.HourTabId));
+            _tabLayout.AddTab(_presentTab = _tabLayout.NewTab().SetTag(AbsenceTabs.PresentTabId));
 
             UpdateTabsText(false);
         }
@@ -166,16 +168,16 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             switch (tag)
             {
-                case 1:
+                case AbsenceTabs.DayTabId:
                     SetPupilsListToAdapters(_dayAbsence);
                     break;
-                case 2:
+                case AbsenceTabs.HourTabId:
                     SetPupilsListToAdapters(_timeAbsence);
                     break;
-                case 3:
+                case AbsenceTabs.PresentTabId:
                     SetPupilsListToAdapters(_present);
                     break;
-                case 0: default:
+                case AbsenceTabs.AllTabId: default:
                     SetPupilsListToAdapters(_all);
                     break;
             }
@@ -251,8 +253,8 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
                 pupil.AbsenceType == Core.Enums.enumAbsenceType.None ? typeof(AbsenceRegistrationActivity) : typeof(AbsenceEditActivity);
 
             var intent = new Intent(Activity, intentClassType);
-            intent.PutExtra("selectedPupils", JsonConvert.SerializeObject(new List<AbsencePupilViewModel>(){pupil}));
-            intent.PutExtra("selectedDay", JsonConvert.SerializeObject(_selectedDate));
+            intent.PutExtra(IntentName.SelectedPupils, JsonConvert.SerializeObject(new List<AbsencePupilViewModel>(){pupil}));
+            intent.PutExtra(IntentName.SelectedDay, JsonConvert.SerializeObject(_selectedDate));
             intent.AddFlags(ActivityFlags.ClearTop);
             StartActivityForResult(intent, 0);
         }
@@ -267,8 +269,8 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
                 return;
             }
                 
-            intent.PutExtra("selectedPupils", JsonConvert.SerializeObject(pupilsSelected));
-            intent.PutExtra("selectedDay", JsonConvert.SerializeObject(_selectedDate));
+            intent.PutExtra(IntentName.SelectedPupils, JsonConvert.SerializeObject(pupilsSelected));
+            intent.PutExtra(IntentName.SelectedDay, JsonConvert.SerializeObject(_selectedDate));
             intent.AddFlags(ActivityFlags.ClearTop);
             StartActivityForResult(intent, 0);
         }

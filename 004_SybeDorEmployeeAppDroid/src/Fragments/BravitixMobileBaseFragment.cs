@@ -9,6 +9,7 @@ using AndroidX.AppCompat.App;
 using AndroidX.Fragment.App;
 using Firebase.Iid;
 using Microsoft.AppCenter.Crashes;
+using SybeDor.Common.Android.Common;
 using SybeDor.Common.Android.Helper;
 using SybeDor.Core.Data.AppData;
 using SybeDor.Core.Data.Exceptions;
@@ -55,7 +56,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             if (Connectivity.NetworkAccess != NetworkAccess.Internet)
             {
-                if (Activity.Intent?.Extras?.GetBoolean("noNetworkConnection") != true)
+                if (Activity.Intent?.Extras?.GetBoolean(IntentName.NoNetworkConnectionActivityOpened) != true)
                 {
                     var intent = InformationViewHelper.GetInformationViewIntentByType(Activity, enumInformationViewActivityType.NoNetwork);
                     StartActivity(intent);
@@ -154,11 +155,11 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
             {
                 if (show)
                 {
-                    (Activity as Android.App.Activity)?.Window?.AddFlags(WindowManagerFlags.NotTouchable);
+                    Activity?.Window?.AddFlags(WindowManagerFlags.NotTouchable);
                 }
                 else
                 {
-                    (Activity as Android.App.Activity)?.Window?.ClearFlags(WindowManagerFlags.NotTouchable);
+                    Activity?.Window?.ClearFlags(WindowManagerFlags.NotTouchable);
                 }
             }
         }

@@ -11,6 +11,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Core.Interfaces;
 using SybeDor.EmployeeApp.Core.Model;
 using SybeDor.EmployeeApp.Droid.Adapter;
@@ -59,7 +60,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
                 return;
             }
 
-            var selectedGroupsIds = Arguments?.GetString("selectedGroupsIds");
+            var selectedGroupsIds = Arguments?.GetString(IntentName.SelectedGroupsIds);
             var leaveOut = selectedGroupsIds == null ? new List<Guid>() : JsonConvert.DeserializeObject<List<Guid>>(selectedGroupsIds);
 
             _groupsCount = groups.Count;

@@ -3,6 +3,7 @@ using Android.Views;
 using AndroidX.RecyclerView.Widget;
 using Newtonsoft.Json;
 using System.Collections.Generic;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Droid.Adapter;
 using SybeDor.EmployeeApp.Droid.Enums;
 using SybeDor.EmployeeApp.Droid.Interfaces;
@@ -39,9 +40,9 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
             var layoutManager = new LinearLayoutManager(Activity) { Orientation = LinearLayoutManager.Horizontal };
             recyclerView.SetLayoutManager(layoutManager);
 
-            var pickerItems = JsonConvert.DeserializeObject<List<PickerItemViewModel>>(Arguments.GetString("selectGroupItems"));
+            var pickerItems = JsonConvert.DeserializeObject<List<PickerItemViewModel>>(Arguments.GetString(IntentName.SelectGroupItems));
 
-            var pickerType = JsonConvert.DeserializeObject<enumPickerType>(Arguments.GetString("pickerType"));
+            var pickerType = JsonConvert.DeserializeObject<enumPickerType>(Arguments.GetString(IntentName.PickerType));
 
             var listAdapter = new SelectGroupAdapter(Id, pickerItems, _listeners, pickerType);
 

@@ -7,6 +7,7 @@ using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using Google.Android.Material.BottomSheet;
 using Newtonsoft.Json;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Core.Data.Dto;
 using SybeDor.EmployeeApp.Droid.Adapter;
 
@@ -30,7 +31,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
             var receiversList = view?.FindViewById<RecyclerView>(Resource.Id.receiversList);
             receiversList?.SetLayoutManager(new LinearLayoutManager(Activity, LinearLayoutManager.Vertical, false));
 
-            var listData = JsonConvert.DeserializeObject<List<GroupMessageReceiverDto>>(Arguments.GetString("receiversList"))?.OrderByDescending(a => a.MessageReadDate)
+            var listData = JsonConvert.DeserializeObject<List<GroupMessageReceiverDto>>(Arguments.GetString(IntentName.ReceiversList))?.OrderByDescending(a => a.MessageReadDate)
                 .ThenBy(x => x.ReceiverFullName).ToList()
                 ?? new List<GroupMessageReceiverDto>();
 

@@ -8,7 +8,10 @@ using AndroidX.Core.Content;
 using AndroidX.Core.Hardware.Fingerprint;
 using AndroidX.Fragment.App;
 using Microsoft.AppCenter.Crashes;
+using SybeDor.Common.Android.Common;
 using SybeDor.Core.Data.AppData;
+using SybeDor.Core.Enums;
+using SybeDor.EmployeeApp.Core.Enums;
 using SybeDor.EmployeeApp.Droid.Adapter;
 using SybeDor.EmployeeApp.Droid.Models;
 using SybeDor.Core.Data.Dto;
@@ -110,7 +113,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 
             if (keyguardManager.IsKeyguardSecure && manager.IsHardwareDetected && manager.HasEnrolledFingerprints && permissionResult.Equals(Permission.Granted))
             {
-                var isCheckedTouchId = (StorageService.GetStorageValue("touchId") ?? "false") == "true";
+                var isCheckedTouchId = (StorageService.GetStorageValue(Globals.TouchIdEnabled) ?? Globals.False) == Globals.True;
 
                 commonSettingsList.Add(new SettingsCellViewModel(Translations.AppResources.Settings_LoginWithTouchID,
                     null,
@@ -129,8 +132,8 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
 
             var languages = new Dictionary<string, string>
             {
-                { "en-US", Translations.AppResources.Language_English },
-                { "nb-NO", Translations.AppResources.Language_Norwegian }
+                { Globals.LanguageEnglish, Translations.AppResources.Language_English },
+                { Globals.LanguageNorwegian, Translations.AppResources.Language_Norwegian }
             };
 
             dialog.SetItems(languages.Values.ToArray(), (s, e) =>
@@ -144,10 +147,10 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
                 BindData(_employee);
 
                 var activity = (BottomNavigationActivity)Activity;
-                activity.Menu.FindItem(1).SetTitle(Translations.AppResources.Common_Messages);
-                activity.Menu.FindItem(2).SetTitle(Translations.AppResources.Common_Settings);
-                activity.Menu.FindItem(3)?.SetTitle(Translations.AppResources.Common_Absence);
-                activity.Menu.FindItem(4)?.SetTitle(Translations.AppResources.Common_Timetable);
+                activity.Menu.FindItem(MenuItems.MessageTabId).SetTitle(Translations.AppResources.Common_Messages);
+                activity.Menu.FindItem(MenuItems.ProfilleTabId).SetTitle(Translations.AppResources.Common_Settings);
+                activity.Menu.FindItem(MenuItems.AbsenceTabId)?.SetTitle(Translations.AppResources.Common_Absence);
+                activity.Menu.FindItem(MenuItems.TimeTableTabId)?.SetTitle(Translations.AppResources.Common_Timetable);
             });
 
             dialog.SetTitle(Translations.AppResources.Settings_SelectLanguage);
@@ -160,7 +163,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             if (!(eventArgs is CompoundButton.CheckedChangeEventArgs changeEventArgs)) return;
 
-            StorageService.SetStorageValue("touchId", changeEventArgs.IsChecked ? "true" : "false");
+            StorageService.SetStorageValue(Globals.TouchIdEnabled, changeEventArgs.IsChecked ? Globals.True : Globals.False);
         }
 
         private void SettingsUserListViewOnItemClick(object sender, AdapterView.ItemClickEventArgs e)
@@ -179,7 +182,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             var intent = new Intent(Activity, typeof(PassCodeActivity));
 
-            intent.PutExtra("passCodeViewStatus", 1);
+            intent.PutExtra(IntentName.PassCodeStatus, (int)enumPassCodeViewStatus.Change);
             intent.AddFlags(ActivityFlags.ClearTop | ActivityFlags.SingleTop);
             StartActivity(intent);
         }
@@ -211,7 +214,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             _logoutBtn.Text = Translations.AppResources.Common_Logout;
 
-            var language = StorageService.GetStorageValue(Globals.MobileAppLanguage) == "nb-NO" ? Translations.AppResources.Language_Norwegian : Translations.AppResources.Language_English;
+            var language = StorageService.GetStorageValue(Globals.MobileAppLanguage) == Globals.LanguageNorwegian ? Translations.AppResources.Language_Norwegian : Translations.AppResources.Language_English;
 
             var commonSettings = GetCommonSettings();
 

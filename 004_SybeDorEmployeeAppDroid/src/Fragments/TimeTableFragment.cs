@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using SybeDor.Common.Android.Common;
 using SybeDor.Core.Data.Dto.TimeTable;
 using SybeDor.Core.Helper;
 using SybeDor.Core.Interface;
@@ -60,7 +61,7 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             base.SetupView(view);
 
-            _schoolModel = JsonConvert.DeserializeObject<SchoolViewModel>(Arguments.GetString("selectedSchool"));
+            _schoolModel = JsonConvert.DeserializeObject<SchoolViewModel>(Arguments.GetString(IntentName.SelectedSchool));
 
             _tvParticipantName = view.FindViewById<TextView>(Resource.Id.tvParticipantName);
             _tvParticipantName.Text = _schoolModel.EmployeeFirstName + " " + _schoolModel.EmployeeLastName;
@@ -109,12 +110,10 @@ namespace SybeDor.EmployeeApp.Droid.Fragments
         {
             ToggleProgressBar(true);
 
-            var serverDateTime = await this.ExecuteWithExceptionHandlingAsync(async () =>
+            _serverDateTime = await this.ExecuteWithExceptionHandlingAsync(async () =>
             {
                 return await SessionService.GetServerDateTime();
             });
-
-            _serverDateTime = serverDateTime;
             if (_serverDateTime == new DateTime())
             {
                 _serverDateTime = DateTime.Now;

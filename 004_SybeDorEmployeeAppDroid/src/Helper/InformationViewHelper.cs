@@ -5,6 +5,7 @@
  */
 using Android.App;
 using Android.Content;
+using SybeDor.Common.Android.Common;
 using SybeDor.EmployeeApp.Droid.Activities;
 
 namespace SybeDor.EmployeeApp.Droid.Helper
@@ -15,10 +16,10 @@ namespace SybeDor.EmployeeApp.Droid.Helper
         {
             var informationActivity = new Intent(activity, typeof(InformationViewActivity));
             informationActivity.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask);
-            informationActivity.PutExtra("InformationActivityType", (int)informationViewActivityType);
+            informationActivity.PutExtra(IntentName.InformationActivityType, (int)informationViewActivityType);
             if (informationViewActivityType == enumInformationViewActivityType.NoNetwork)
             {
-                informationActivity.PutExtra("noNetworkConnection", true);
+                informationActivity.PutExtra(IntentName.NoNetworkConnectionActivityOpened, true);
             }
 
             return informationActivity;

@@ -7,6 +7,7 @@ using Android.App;
 using Android.Content;
 using Android.Net;
 using AndroidX.Browser.CustomTabs;
+using SybeDor.Common.Android.Common;
 using SybeDor.Core.Interface;
 using SybeDor.Core.Security.IdPorten.Models;
 using SybeDor.EmployeeApp.Droid.Activities;
@@ -99,7 +100,7 @@ namespace SybeDor.EmployeeApp.Droid.Security
         {
             var intent = new Intent(activity, typeof(IdPortenWebViewActivity));
             // The target activity must read the URL under this exact extra key.
-            intent.PutExtra("idPortenUrl", url);
+            intent.PutExtra(IntentName.IdPortenUrl, url);
             activity.StartActivity(intent);
         }
 
